@@ -1,0 +1,132 @@
+using System;
+using System.Runtime.InteropServices;
+using System.Text;
+
+using Newtonsoft.Json;
+
+using Meeting3D;
+using CyroTro.Helper;
+
+namespace CyroTro.DataCache
+{
+    /// <summary>
+    /// Shared dispatch for native meeting events. Handler exceptions are logged and never rethrown,
+    /// so one failing subscriber stops the subscribers after it but not the caller.
+    /// </summary>
+    public class DataInterfaceBase
+    {
+        protected virtual void ExecuteEvent(Delegate d)
+        {
+            try
+            {
+                d?.DynamicInvoke();
+            }
+            catch (Exception ex)
+            {
+                LogHelper.WriteErrorLog(d.ToString() + "errorInfo：", ex);
+            }
+        }
+
+        /// <summary>
+        /// The payload is read as an ANSI string up to its first NUL and passed as the single
+        /// argument, so the delegate must take exactly one string.
+        /// </summary>
+        protected virtual void ExecuteEvent(twMeeting3DEvent data, Delegate d)
+        {
+            var retStr = Marshal.PtrToStringAnsi(GetIntPtr(data));
+
+            try
+            {
+                d?.DynamicInvoke(retStr);
+            }
+            catch (Exception ex)
+            {
+                LogHelper.WriteErrorLog(d.ToString() + "errorInfo：", ex);
+            }
+        }
+
+        /// <summary>
+        /// Deserialization sits outside the try, so malformed JSON throws to the caller instead of
+        /// being logged.
+        /// </summary>
+        protected virtual void ExecuteEvent<T>(twMeeting3DEvent data, Delegate d, bool useUtf8)
+        {
+            var ptr = GetIntPtr(data);
+            string ret;
+            if (useUtf8)
+            {
+                ret = GetUtf8String(ptr);
+            }
+            else
+            {
+                ret = Marshal.PtrToStringAnsi(ptr);
+            }
+
+            var retObj = JsonConvert.DeserializeObject<T>(ret);
+            try
+            {
+                d?.DynamicInvoke(retObj);
+            }
+            catch (Exception ex)
+            {
+                LogHelper.WriteErrorLog(d.ToString() + "errorInfo：", ex);
+            }
+        }
+
+        /// <summary>
+        /// 私有方法：获取Ptr
+        /// </summary>
+        /// <param name="e"></param>
+        /// <returns></returns>
+        private IntPtr GetIntPtr(twMeeting3DEvent e)
+        {
+            unsafe
+            {
+                return new IntPtr(e.ReadString());
+            }
+        }
+
+        /// <summary>
+        /// Reads the pointer as UTF-16, then reinterprets those bytes as UTF-8, so a UTF-8 buffer
+        /// comes back readable.
+        /// </summary>
+        private string GetUtf8String(IntPtr ptr)
+        {
+            string utf8Str = null;
+            try
+            {
+                //先获取UNICODE编码形式字符串   
+                byte[] bytes = Encoding.Unicode.GetBytes(Marshal.PtrToStringUni(ptr));
+
+                //转为UTF-8编码   
+                utf8Str = Encoding.UTF8.GetString(bytes);
+                // Cut at whichever comes first, a replacement character or a NUL. Both marks end
+                // the valid text, and the two can never share a position.
+                var pos1 = utf8Str.IndexOf('\ufffd');
+                var pos2 = utf8Str.IndexOf('\0');
+                if (pos1 != -1 && pos2 != -1)
+                {
+                    if (pos1 > pos2)
+                        utf8Str = utf8Str.Substring(0, pos2);
+                    else if (pos1 < pos2)
+                        utf8Str = utf8Str.Substring(0, pos1);
+                }
+                else if (pos1 != -1 && pos2 == -1)
+                {
+                    utf8Str = utf8Str.Substring(0, pos1);
+                }
+                else if (pos1 == -1 && pos2 != -1)
+                {
+                    utf8Str = utf8Str.Substring(0, pos2);
+                }
+            }
+            catch (Exception ex)
+            {
+                LogHelper.WriteErrorLog("GetUtf8String", ex);
+            }
+            // Stays null if decoding threw.
+            return utf8Str;
+        }
+
+    }
+}
