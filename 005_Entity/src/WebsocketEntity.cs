@@ -222,6 +222,15 @@ namespace Entity
         AdminOffline,
         Decline,
         Agree,
-        AdminNotOffice
+        AdminNotOffice,
+        Agreed,
+        Cancel,
+        Handled,
+        Employee_Response,
+        Employer_Response,
+        Employer_Fail,
+        Employer_Success,
+        Employer_NotOffice,
+        Employer_NotOnline
     }
 }
