@@ -6,7 +6,10 @@ using System.Text;
 using Newtonsoft.Json;
 using Microsoft.International.Converters.PinYinConverter;
 using LogServerRealize;
+using Thrift;
 using Thrift.Transport;
+using Thrift.Transport.Client;
+using System.Configuration;
 using Thrift.Protocol;
 
 namespace Common
@@ -535,21 +538,25 @@ namespace Common
 
     public class ThriftHelper
     {
+        /// <summary>
+        /// The remote log server's address: appSettings "LogServer" of the program's config file.
+        /// </summary>
+        public static string LogServer = ConfigurationManager.AppSettings["LogServer"];
+
         public static void WriteLog(string account, int errorLevel, string errorInfo)
         {
             TTransport transport = null;
             try
             {
-                transport = new TSocket("203.0.113.10", 8899, 3000);
+                transport = new TSocketTransport(LogServer, 8899, new TConfiguration(), 3000);
                 TProtocol protocol = new TCompactProtocol(transport);
                 WriteLogService.Client client = new WriteLogService.Client(protocol);
-                transport.Open();
 
                 Dictionary<string, string> dic = new Dictionary<string, string>();
                 dic.Add("account", account);
                 dic.Add("errorLevel", errorLevel.ToString());
                 dic.Add("errorInfo", errorInfo);
-                client.WriteLog(JsonConvert.SerializeObject(dic));
+                client.WriteLog(JsonConvert.SerializeObject(dic)).Wait();
             }
             catch (Exception)
             {
