@@ -179,6 +179,7 @@ namespace CloudBuildingSOHO
                 var chatDC = ChatDC.Instance;
                 var addressBookDC = AddressBookDC.Instance;
                 var settingDC = SettingDC.Instance;
+                var officeAreaAuthorityDC = OfficeAreaAuthorityDC.Instance;
                 try
                 {
                     DirectoryInfo di = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory + "AutoUpdate");

@@ -1,7 +1,6 @@
 using Common;
 using CustomEnum;
 using DataBase;
-using DataBase.Office;
 using Entity;
 using Newtonsoft.Json;
 using System;

@@ -1,4 +1,3 @@
-using MyHelper.Controls;
 using Entity;
 using Newtonsoft.Json;
 using System;
@@ -6,7 +5,6 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Windows;
-using jalvevel.model;
 
 namespace DataCache
 {
@@ -207,6 +205,59 @@ namespace DataCache
         {
             get { return applyOfficeId; }
             set { applyOfficeId = value; }
+        }
+
+        /// <summary>
+        /// 设置管理员的会议室
+        /// </summary>
+        AreaInfo managerMeetingRoom;
+        public AreaInfo ManagerMeetingRoom
+        {
+            get { return managerMeetingRoom; }
+            set
+            {
+                managerMeetingRoom = value;
+                RaisePropertyChanged(() => ManagerMeetingRoom);
+            }
+        }
+
+        /// <summary>
+        /// 选中的会议室管理员
+        /// </summary>
+        ObservableCollection<ContactInfo> selectMeetingRoomManagers = new ObservableCollection<ContactInfo>();
+        public ObservableCollection<ContactInfo> SelectMeetingRoomManagers
+        {
+            get { return selectMeetingRoomManagers; }
+            set
+            {
+                selectMeetingRoomManagers = value;
+                RaisePropertyChanged(() => SelectMeetingRoomManagers);
+            }
+        }
+
+        int selectMeetingRoomManagersCount;
+        public int SelectMeetingRoomManagersCount
+        {
+            get { return selectMeetingRoomManagersCount; }
+            set
+            {
+                selectMeetingRoomManagersCount = value;
+                RaisePropertyChanged(() => SelectMeetingRoomManagersCount);
+            }
+        }
+
+        /// <summary>
+        /// 没有选中管理员
+        /// </summary>
+        bool noneMeetingRoomManager;
+        public bool NoneMeetingRoomManager
+        {
+            get { return noneMeetingRoomManager; }
+            set
+            {
+                noneMeetingRoomManager = value;
+                RaisePropertyChanged(() => NoneMeetingRoomManager);
+            }
         }
         #endregion
 

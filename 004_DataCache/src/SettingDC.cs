@@ -35,7 +35,7 @@ namespace DataCache
 
         /// <summary>
         /// Drops the singleton without locking; the next Instance access builds a fresh object with
-        /// default Setting and SelectMenu.
+        /// the stored Setting and default SelectMenu.
         /// </summary>
         public static void Clearn()
         {
@@ -53,7 +53,7 @@ namespace DataCache
             }
         }
 
-        private SYSTEMSETTING setting = new SYSTEMSETTING();
+        private SYSTEMSETTING setting = new DataBase.SystemConfiguration().GetSystemConfiguration() ?? new SYSTEMSETTING();
         public SYSTEMSETTING Setting
         {
             get { return setting; }

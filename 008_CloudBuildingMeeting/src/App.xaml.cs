@@ -168,6 +168,7 @@ namespace CloudBuildingMeeting
                 var t3 = DataCache.ChatDC.Instance;
                 var t4 = DataCache.AddressBookDC.Instance;
                 var t5 = DataCache.SettingDC.Instance;
+                var t6 = DataCache.OfficeAreaAuthorityDC.Instance;
                 try
                 {
                     DirectoryInfo dinfo = new DirectoryInfo(Common.AppDataPathHelper.Instance.AppUpdateImage);
