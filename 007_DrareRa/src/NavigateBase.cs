@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using System.Windows;
 using System.Windows.Controls;
 
-namespace DrareRa
+namespace CyroTro
 {
     /// <summary>
     /// Keeps at most one main window of type T and an optional grid used as a host for embedded

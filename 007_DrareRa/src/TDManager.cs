@@ -4,12 +4,12 @@ using System.Threading;
 using System.Windows;
 
 using Meeting3D;
-using DrareRa.DataCache;
-using DrareRa.Pipe;
+using CyroTro.DataCache;
+using CyroTro.Pipe;
 using WPFMediaKit.DirectShow.Controls;
 using Newtonsoft.Json;
 
-namespace DrareRa
+namespace CyroTro
 {
     internal class TDManager
     {
@@ -39,7 +39,7 @@ namespace DrareRa
                 base.OnEvent(e);//t发送至Meeting3D.twMeeting3DEvent父类的OnEvent
                 if (e.GetPacketProtocol() == 20)// c2E_SHOW_3D_MODEL
                 {
-                    DrareRa.Pipe.PipeHelper.SendPipeContent(20);
+                    CyroTro.Pipe.PipeHelper.SendPipeContent(20);
                 }
                 else if (e.GetPacketProtocol() == 101)// x65
                 {
@@ -48,7 +48,7 @@ namespace DrareRa
                 }
                 else if (e.GetPacketProtocol() == 110)// c2E_MEETING_ADD_OBJECT
                 {
-                    DrareRa.Pipe.PipeHelper.SendPipeContent(110,e);
+                    CyroTro.Pipe.PipeHelper.SendPipeContent(110,e);
                 }
                 else if (e.GetPacketProtocol() == 116)// x73
                 {
@@ -63,45 +63,45 @@ namespace DrareRa
                 }
                 else if (e.GetPacketProtocol() == 300)
                 {
-                    DrareRa.Pipe.PipeHelper.SendPipeContent(300, e);
+                    CyroTro.Pipe.PipeHelper.SendPipeContent(300, e);
                 }
                 else if (e.GetPacketProtocol() == 301)
                 {
-                    DrareRa.Pipe.PipeHelper.SendPipeContent(301, e);
+                    CyroTro.Pipe.PipeHelper.SendPipeContent(301, e);
                 }
                 else if (e.GetPacketProtocol() == 302)
                 {
-                    DrareRa.Pipe.PipeHelper.SendPipeContent(302);
+                    CyroTro.Pipe.PipeHelper.SendPipeContent(302);
                 }
                 else if (e.GetPacketProtocol() == 303)
                 {
-                    DrareRa.Pipe.PipeHelper.SendPipeContent(303);
+                    CyroTro.Pipe.PipeHelper.SendPipeContent(303);
                 }
                 else if (e.GetPacketProtocol() == 304)
                 {
-                    DrareRa.Pipe.PipeHelper.SendPipeContent(304, e);
+                    CyroTro.Pipe.PipeHelper.SendPipeContent(304, e);
                 }
                 else if (e.GetPacketProtocol() == 305)
                 {
                     // The scene window is flashed in addition to notifying the client.
-                    DrareRa.Pipe.PipeHelper.SendPipeContent(305);
+                    CyroTro.Pipe.PipeHelper.SendPipeContent(305);
                     TDHelper.Instance.Flash();
                 }
                 else if (e.GetPacketProtocol() == 3999)
                 {
-                    DrareRa.Pipe.PipeHelper.SendPipeContent(3999, e);
+                    CyroTro.Pipe.PipeHelper.SendPipeContent(3999, e);
                 }               
                 else if (e.GetPacketProtocol() == 4000)
                 {
-                    DrareRa.Pipe.PipeHelper.SendPipeContent(4000);
+                    CyroTro.Pipe.PipeHelper.SendPipeContent(4000);
                 }                
                 else if (e.GetPacketProtocol() == 4001)
                 {
-                    DrareRa.Pipe.PipeHelper.SendPipeContent(4001, e);
+                    CyroTro.Pipe.PipeHelper.SendPipeContent(4001, e);
                 }               
                 else if (e.GetPacketProtocol() == 4002)
                 {
-                    DrareRa.Pipe.PipeHelper.SendPipeContent(4002);
+                    CyroTro.Pipe.PipeHelper.SendPipeContent(4002);
                 }               
                 else if (e.GetPacketProtocol() == 4003)
                 {
@@ -110,113 +110,113 @@ namespace DrareRa
                     TDHelper.Instance.SetMainUIResizeMode(ResizeMode.CanResize);
                     if(OpenDoor!=null)
                         OpenDoor();
-                    DrareRa.Pipe.PipeHelper.SendPipeContent(4003);
+                    CyroTro.Pipe.PipeHelper.SendPipeContent(4003);
                 }                
                 else if (e.GetPacketProtocol() == 4004)
                 {
                     // Protocols sent with SendPipeUtf8Content carry text payloads. The others use
                     // SendPipeContent, with or without the event.
-                    DrareRa.Pipe.PipeHelper.SendPipeUtf8Content(4004, e);
+                    CyroTro.Pipe.PipeHelper.SendPipeUtf8Content(4004, e);
                 }                
                 else if (e.GetPacketProtocol() == 4005)
                 {
-                    DrareRa.Pipe.PipeHelper.SendPipeContent(4005,e);
+                    CyroTro.Pipe.PipeHelper.SendPipeContent(4005,e);
                 }               
                 else if (e.GetPacketProtocol() == 4006)
                 {
-                    DrareRa.Pipe.PipeHelper.SendPipeContent(4006, e);
+                    CyroTro.Pipe.PipeHelper.SendPipeContent(4006, e);
                 }                
                 else if (e.GetPacketProtocol() == 4007)
                 {
-                    DrareRa.Pipe.PipeHelper.SendPipeUtf8Content(4007, e);
+                    CyroTro.Pipe.PipeHelper.SendPipeUtf8Content(4007, e);
                 }                
                 else if (e.GetPacketProtocol() == 4008)
                 {
-                    DrareRa.Pipe.PipeHelper.SendPipeUtf8Content(4008, e);
+                    CyroTro.Pipe.PipeHelper.SendPipeUtf8Content(4008, e);
                 }               
                 else if (e.GetPacketProtocol() == 4009)
                 {
-                    DrareRa.Pipe.PipeHelper.SendPipeUtf8Content(4009, e);
+                    CyroTro.Pipe.PipeHelper.SendPipeUtf8Content(4009, e);
                 }               
                 else if (e.GetPacketProtocol() == 4010)
                 {
-                    DrareRa.Pipe.PipeHelper.SendPipeContent(4010, e);
+                    CyroTro.Pipe.PipeHelper.SendPipeContent(4010, e);
                 }                
                 else if (e.GetPacketProtocol() == 4011)
                 {
-                    DrareRa.Pipe.PipeHelper.SendPipeUtf8Content(4011, e);
+                    CyroTro.Pipe.PipeHelper.SendPipeUtf8Content(4011, e);
                 }                
                 else if (e.GetPacketProtocol() == 4012)
                 {
-                    DrareRa.Pipe.PipeHelper.SendPipeContent(4012);
+                    CyroTro.Pipe.PipeHelper.SendPipeContent(4012);
                 }               
                 else if (e.GetPacketProtocol() == 4013)
                 {
-                    DrareRa.Pipe.PipeHelper.SendPipeUtf8Content(4013, e);
+                    CyroTro.Pipe.PipeHelper.SendPipeUtf8Content(4013, e);
                 }                
                 else if (e.GetPacketProtocol() == 4014)
                 {
-                    DrareRa.Pipe.PipeHelper.SendPipeUtf8Content(4014, e);
+                    CyroTro.Pipe.PipeHelper.SendPipeUtf8Content(4014, e);
                 }                
                 else if (e.GetPacketProtocol() == 4015)
                 {
-                    DrareRa.Pipe.PipeHelper.SendPipeUtf8Content(4015, e);
+                    CyroTro.Pipe.PipeHelper.SendPipeUtf8Content(4015, e);
                 }                
                 else if (e.GetPacketProtocol() == 4016)
                 {
-                    DrareRa.Pipe.PipeHelper.SendPipeUtf8Content(4016, e);
+                    CyroTro.Pipe.PipeHelper.SendPipeUtf8Content(4016, e);
                 }               
                 else if (e.GetPacketProtocol() == 4017)
                 {
-                    DrareRa.Pipe.PipeHelper.SendPipeUtf8Content(4017, e);
+                    CyroTro.Pipe.PipeHelper.SendPipeUtf8Content(4017, e);
                 }                
                 else if (e.GetPacketProtocol() == 4018)
                 {
-                    DrareRa.Pipe.PipeHelper.SendPipeContent(4018, e);
+                    CyroTro.Pipe.PipeHelper.SendPipeContent(4018, e);
                 }                
                 else if (e.GetPacketProtocol() == 4019)
                 {
-                    DrareRa.Pipe.PipeHelper.SendPipeContent(4019, e);
+                    CyroTro.Pipe.PipeHelper.SendPipeContent(4019, e);
                 }                
                 else if (e.GetPacketProtocol() == 4020)
                 {
-                    DrareRa.Pipe.PipeHelper.SendPipeContent(4020, e);
+                    CyroTro.Pipe.PipeHelper.SendPipeContent(4020, e);
                 }               
                 else if (e.GetPacketProtocol() == 4021)
                 {
-                    DrareRa.Pipe.PipeHelper.SendPipeUtf8Content(4021, e);
+                    CyroTro.Pipe.PipeHelper.SendPipeUtf8Content(4021, e);
                 }                
                 else if (e.GetPacketProtocol() == 4022)
                 {
-                    DrareRa.Pipe.PipeHelper.SendPipeUtf8Content(4022, e);
+                    CyroTro.Pipe.PipeHelper.SendPipeUtf8Content(4022, e);
                 }                
                 else if (e.GetPacketProtocol() == 4023)
                 {
-                    DrareRa.Pipe.PipeHelper.SendPipeContent(4023, e);
+                    CyroTro.Pipe.PipeHelper.SendPipeContent(4023, e);
                 }                
                 else if (e.GetPacketProtocol() == 4024)
                 {
-                    DrareRa.Pipe.PipeHelper.SendPipeContent(4024, e);
+                    CyroTro.Pipe.PipeHelper.SendPipeContent(4024, e);
                 }                
                 else if (e.GetPacketProtocol() == 4025)
                 {
-                    DrareRa.Pipe.PipeHelper.SendPipeUtf8Content(4025, e);
+                    CyroTro.Pipe.PipeHelper.SendPipeUtf8Content(4025, e);
                 }                
                 else if (e.GetPacketProtocol() == 4026)
                 {
-                    DrareRa.Pipe.PipeHelper.SendPipeContent(4026, e);
+                    CyroTro.Pipe.PipeHelper.SendPipeContent(4026, e);
                 }                
                 else if (e.GetPacketProtocol() == 4027)
                 {
-                    DrareRa.Pipe.PipeHelper.SendPipeUtf8Content(4027, e);
+                    CyroTro.Pipe.PipeHelper.SendPipeUtf8Content(4027, e);
                 }                
                 else if (e.GetPacketProtocol() == 4028)
                 {
-                    DrareRa.Pipe.PipeHelper.SendPipeContent(4028, e);
+                    CyroTro.Pipe.PipeHelper.SendPipeContent(4028, e);
                 }                
                 else if (e.GetPacketProtocol() == 4030)
                 {
-                    DrareRa.Pipe.PipeHelper.SendPipeContent(4030);
+                    CyroTro.Pipe.PipeHelper.SendPipeContent(4030);
 
                     // Window changes must run on the UI thread, and this handler is not known to
                     // be on it. Invoke blocks until the hide is done.
@@ -224,31 +224,31 @@ namespace DrareRa
                 }               
                 else if (e.GetPacketProtocol() == 4031)
                 {
-                    DrareRa.Pipe.PipeHelper.SendPipeContent(4031, e);
+                    CyroTro.Pipe.PipeHelper.SendPipeContent(4031, e);
                 }                
                 else if (e.GetPacketProtocol() == 4032)
                 {
-                    DrareRa.Pipe.PipeHelper.SendPipeContent(4032, e);
+                    CyroTro.Pipe.PipeHelper.SendPipeContent(4032, e);
                 }                
                 else if (e.GetPacketProtocol() == 4033)
                 {
-                    DrareRa.Pipe.PipeHelper.SendPipeContent(4033, e);
+                    CyroTro.Pipe.PipeHelper.SendPipeContent(4033, e);
                 }                
                 else if (e.GetPacketProtocol() == 4034)
                 {
-                    DrareRa.Pipe.PipeHelper.SendPipeContent(4034, e);
+                    CyroTro.Pipe.PipeHelper.SendPipeContent(4034, e);
                 }               
                 else if (e.GetPacketProtocol() == 4035)
                 {
-                    DrareRa.Pipe.PipeHelper.SendPipeUtf8Content(4035, e);
+                    CyroTro.Pipe.PipeHelper.SendPipeUtf8Content(4035, e);
                 }                
                 else if (e.GetPacketProtocol() == 4036)
                 {
-                    DrareRa.Pipe.PipeHelper.SendPipeUtf8Content(4036, e);
+                    CyroTro.Pipe.PipeHelper.SendPipeUtf8Content(4036, e);
                 }                
                 else if (e.GetPacketProtocol() == 4037)
                 {
-                    DrareRa.Pipe.PipeHelper.SendPipeContent(4037, e);
+                    CyroTro.Pipe.PipeHelper.SendPipeContent(4037, e);
                 }                
                 else if (e.GetPacketProtocol() == 4038)
                 {
@@ -262,105 +262,105 @@ namespace DrareRa
                 }               
                 else if (e.GetPacketProtocol() == 4040)
                 {
-                    DrareRa.Pipe.PipeHelper.SendPipeContent(4040);
+                    CyroTro.Pipe.PipeHelper.SendPipeContent(4040);
                 }                
                 else if (e.GetPacketProtocol() == 4041)
                 {
-                    DrareRa.Pipe.PipeHelper.SendPipeContent(4041);
+                    CyroTro.Pipe.PipeHelper.SendPipeContent(4041);
                 }                
                 else if (e.GetPacketProtocol() == 4042)
                 {
-                    DrareRa.Pipe.PipeHelper.SendPipeContent(4042, e);
+                    CyroTro.Pipe.PipeHelper.SendPipeContent(4042, e);
 
                 }                
                 else if (e.GetPacketProtocol() == 4043)
                 {
-                    DrareRa.Pipe.PipeHelper.SendPipeContent(4043, e);
+                    CyroTro.Pipe.PipeHelper.SendPipeContent(4043, e);
                 }               
                 else if (e.GetPacketProtocol() == 4045)//留言
                 {
-                    DrareRa.Pipe.PipeHelper.SendPipeUtf8Content(4045, e);
+                    CyroTro.Pipe.PipeHelper.SendPipeUtf8Content(4045, e);
                 }                
                 else if (e.GetPacketProtocol() == 4060)//调研
                 {
-                    DrareRa.Pipe.PipeHelper.SendPipeContent(4060, e);
+                    CyroTro.Pipe.PipeHelper.SendPipeContent(4060, e);
                 }                
                 else if (e.GetPacketProtocol() == 4061)//调研结束
                 {
-                    DrareRa.Pipe.PipeHelper.SendPipeContent(4061, e);
+                    CyroTro.Pipe.PipeHelper.SendPipeContent(4061, e);
                 }               
                 else if (e.GetPacketProtocol() == 4066)//调查结果
                 {
-                    DrareRa.Pipe.PipeHelper.SendPipeContent(4066, e);
+                    CyroTro.Pipe.PipeHelper.SendPipeContent(4066, e);
                 }               
                 //*************电子沙盘*****************//
                 else if (e.GetPacketProtocol() == 4080)//最高峰
                 {
-                    DrareRa.Pipe.PipeHelper.SendPipeUtf8Content(4080, e);
+                    CyroTro.Pipe.PipeHelper.SendPipeUtf8Content(4080, e);
                 }                
                 else if (e.GetPacketProtocol() == 4081)//最大人口
                 {
-                    DrareRa.Pipe.PipeHelper.SendPipeUtf8Content(4081, e);
+                    CyroTro.Pipe.PipeHelper.SendPipeUtf8Content(4081, e);
                 }                
                 else if (e.GetPacketProtocol() == 4082)//最大面积
                 {
-                    DrareRa.Pipe.PipeHelper.SendPipeUtf8Content(4082, e);
+                    CyroTro.Pipe.PipeHelper.SendPipeUtf8Content(4082, e);
                 }               
                 else if (e.GetPacketProtocol() == 4083)//最大体积
                 {
-                    DrareRa.Pipe.PipeHelper.SendPipeUtf8Content(4083, e);
+                    CyroTro.Pipe.PipeHelper.SendPipeUtf8Content(4083, e);
                 }                
                 else if (e.GetPacketProtocol() == 4084)//最深水深
                 {
-                    DrareRa.Pipe.PipeHelper.SendPipeUtf8Content(4084, e);
+                    CyroTro.Pipe.PipeHelper.SendPipeUtf8Content(4084, e);
                 }                
                 else if (e.GetPacketProtocol() == 4085)//最高GDP
                 {
-                    DrareRa.Pipe.PipeHelper.SendPipeUtf8Content(4085, e);
+                    CyroTro.Pipe.PipeHelper.SendPipeUtf8Content(4085, e);
                 }                
                 else if (e.GetPacketProtocol() == 4086)//最大发电
                 {
-                    DrareRa.Pipe.PipeHelper.SendPipeUtf8Content(4086, e);
+                    CyroTro.Pipe.PipeHelper.SendPipeUtf8Content(4086, e);
                 }                
                 else if (e.GetPacketProtocol() == 4087)//基本信息
                 {
-                    DrareRa.Pipe.PipeHelper.SendPipeUtf8Content(4087, e);
+                    CyroTro.Pipe.PipeHelper.SendPipeUtf8Content(4087, e);
                 }                
                 else if (e.GetPacketProtocol() == 4088)//首都
                 {
-                    DrareRa.Pipe.PipeHelper.SendPipeUtf8Content(4088, e);
+                    CyroTro.Pipe.PipeHelper.SendPipeUtf8Content(4088, e);
                 }                
                 else if (e.GetPacketProtocol() == 4089)//城市人口
                 {
-                    DrareRa.Pipe.PipeHelper.SendPipeUtf8Content(4089, e);
+                    CyroTro.Pipe.PipeHelper.SendPipeUtf8Content(4089, e);
                 }               
                 else if (e.GetPacketProtocol() == 4090)//乡村人口
                 {
-                    DrareRa.Pipe.PipeHelper.SendPipeUtf8Content(4090, e);
+                    CyroTro.Pipe.PipeHelper.SendPipeUtf8Content(4090, e);
                 }               
                 else if (e.GetPacketProtocol() == 4101)//输入源
                 {
-                    DrareRa.Pipe.PipeHelper.SendPipeContent(4101, e);
+                    CyroTro.Pipe.PipeHelper.SendPipeContent(4101, e);
                 }                
                 else if (e.GetPacketProtocol() == 4108)//客户端静音
                 {
-                    DrareRa.Pipe.PipeHelper.SendPipeContent(4108, e);
+                    CyroTro.Pipe.PipeHelper.SendPipeContent(4108, e);
                 }               
                 else if (e.GetPacketProtocol() == 4109)//客户端全体静音
                 {
-                    DrareRa.Pipe.PipeHelper.SendPipeContent(4109, e);
+                    CyroTro.Pipe.PipeHelper.SendPipeContent(4109, e);
                 }                
                 else if (e.GetPacketProtocol() == 4110)//直播备注
                 {
-                    DrareRa.Pipe.PipeHelper.SendPipeUtf8Content(4110, e);
+                    CyroTro.Pipe.PipeHelper.SendPipeUtf8Content(4110, e);
                 }                
                 else if (e.GetPacketProtocol() == 4111)//清理屏幕符号
                 {
-                    DrareRa.Pipe.PipeHelper.SendPipeContent(4111, e);
+                    CyroTro.Pipe.PipeHelper.SendPipeContent(4111, e);
                 }              
                 else if (e.GetPacketProtocol() == 4112)
                 {
-                    DrareRa.Pipe.PipeHelper.SendPipeContent(4112, e);
+                    CyroTro.Pipe.PipeHelper.SendPipeContent(4112, e);
                 }                
                 else if (e.GetPacketProtocol() == 4114)
                 {
@@ -371,46 +371,46 @@ namespace DrareRa
 
                 else if (e.GetPacketProtocol() == 4100)
                 {
-                    DrareRa.Pipe.PipeHelper.SendPipeContent(4100, e);
+                    CyroTro.Pipe.PipeHelper.SendPipeContent(4100, e);
                 }                
                 else if (e.GetPacketProtocol() == 4105)
                 {
-                    DrareRa.Pipe.PipeHelper.SendPipeContent(4105, e);
+                    CyroTro.Pipe.PipeHelper.SendPipeContent(4105, e);
                 }                
                 else if (e.GetPacketProtocol() == 4107)
                 {
-                    DrareRa.Pipe.PipeHelper.SendPipeContent(4107, e);
+                    CyroTro.Pipe.PipeHelper.SendPipeContent(4107, e);
                 }                
                 else if (e.GetPacketProtocol() == 4113)
                 {
-                    DrareRa.Pipe.PipeHelper.SendPipeContent(4113, e);
+                    CyroTro.Pipe.PipeHelper.SendPipeContent(4113, e);
                 }                
                 else if (e.GetPacketProtocol() == 4102)
                 {
-                    DrareRa.Pipe.PipeHelper.SendPipeContent(4102, e);
+                    CyroTro.Pipe.PipeHelper.SendPipeContent(4102, e);
                 }                
                 else if (e.GetPacketProtocol() == 4103)
                 {
-                    DrareRa.Pipe.PipeHelper.SendPipeContent(4103, e);
+                    CyroTro.Pipe.PipeHelper.SendPipeContent(4103, e);
                 }                
                 else if (e.GetPacketProtocol() == 4104)
                 {
-                    DrareRa.Pipe.PipeHelper.SendPipeContent(4104, e);
+                    CyroTro.Pipe.PipeHelper.SendPipeContent(4104, e);
                 }                
                 else if (e.GetPacketProtocol() == 4106)
                 {
-                    DrareRa.Pipe.PipeHelper.SendPipeContent(4106, e);
+                    CyroTro.Pipe.PipeHelper.SendPipeContent(4106, e);
                 }                
                 else if (e.GetPacketProtocol() == 4115)
                 {
                     TDHelper.Instance.ShowMainWindow();
-                    DrareRa.Pipe.PipeHelper.SendPipeContent(4115, e);
+                    CyroTro.Pipe.PipeHelper.SendPipeContent(4115, e);
                 }                
                 else if (e.GetPacketProtocol() == 4116)
                 {
                     if(CloseCameraSelection!=null)
                         CloseCameraSelection();
-                    DrareRa.Pipe.PipeHelper.SendPipeContent(4116, e);
+                    CyroTro.Pipe.PipeHelper.SendPipeContent(4116, e);
                 }               
                 else if (e.GetPacketProtocol() == 4091)
                 {
@@ -420,16 +420,16 @@ namespace DrareRa
                     if (names != null && names.Length>0)
                     {
                         string json = JsonConvert.SerializeObject(names);
-                        DrareRa.Pipe.PipeHelper.SendPipeUtf8Content(4091, json);
+                        CyroTro.Pipe.PipeHelper.SendPipeUtf8Content(4091, json);
                     }
                     else
                     {
-                        DrareRa.Pipe.PipeHelper.SendPipeUtf8Content(4091, "");
+                        CyroTro.Pipe.PipeHelper.SendPipeUtf8Content(4091, "");
                     }                    
                 }                
                 else if (e.GetPacketProtocol() == 4092)
                 {
-                    DrareRa.Pipe.PipeHelper.SendPipeUtf8Content(4092, e);
+                    CyroTro.Pipe.PipeHelper.SendPipeUtf8Content(4092, e);
                 }                
                 else if (e.GetPacketProtocol() == 4117)
                 {
@@ -442,27 +442,27 @@ namespace DrareRa
                         OpenDoor();
                     // Deliberately reported to the client as 4003, the same as the door-open
                     // event.
-                    DrareRa.Pipe.PipeHelper.SendPipeContent(4003);
+                    CyroTro.Pipe.PipeHelper.SendPipeContent(4003);
                 }               
                 else if (e.GetPacketProtocol() == 4118)
                 {
-                    DrareRa.Pipe.PipeHelper.SendPipeUtf8Content(4118, e);
+                    CyroTro.Pipe.PipeHelper.SendPipeUtf8Content(4118, e);
                 }                
                 else if (e.GetPacketProtocol() == 3997)
                 {
-                    DrareRa.Pipe.PipeHelper.SendPipeContent(3997, e);
+                    CyroTro.Pipe.PipeHelper.SendPipeContent(3997, e);
                 }                
                 else if (e.GetPacketProtocol() == 4119)
                 {
-                    DrareRa.Pipe.PipeHelper.SendPipeContent(4119, e);
+                    CyroTro.Pipe.PipeHelper.SendPipeContent(4119, e);
                 }                
                 else if (e.GetPacketProtocol() == 4120)
                 {
-                    DrareRa.Pipe.PipeHelper.SendPipeUtf8Content(4120, e);
+                    CyroTro.Pipe.PipeHelper.SendPipeUtf8Content(4120, e);
                 }             
                 else if (e.GetPacketProtocol() == 4121)
                 {
-                    DrareRa.Pipe.PipeHelper.SendPipeContent(4121, e);
+                    CyroTro.Pipe.PipeHelper.SendPipeContent(4121, e);
                 }               
             }
         }

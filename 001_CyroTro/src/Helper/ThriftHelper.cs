@@ -2,6 +2,8 @@ using LogServerRealize;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
+using System.Configuration;
+using Thrift;
 using Thrift.Protocol;
 using Thrift.Transport;
 
@@ -9,6 +11,11 @@ namespace CyroTro.Helper
 {
     public class ThriftHelper
     {
+        /// <summary>
+        /// The remote log server's address: appSettings "LogServer" of the program's config file.
+        /// </summary>
+        public static string LogServer = ConfigurationManager.AppSettings["LogServer"];
+
         /// <summary>
         /// Opens a new connection for every call, with a 3000 ms timeout. Any failure is ignored,
         /// so logging never throws to its caller.
@@ -18,16 +25,16 @@ namespace CyroTro.Helper
             TTransport transport = null;
             try
             {
-                transport = new TSocket("203.0.113.10", 8899, 3000);
+                transport = new TSocketTransport(LogServer, 8899, new TConfiguration(), 3000);
                 //此处使用了压缩协议传输，和服务端的一致即可
                 WriteLogService.Client service = new WriteLogService.Client(new TCompactProtocol(transport));
-                transport.Open();
+                transport.OpenAsync().Wait();
                 Dictionary<string, string> logInfo = new Dictionary<string, string>();
                 logInfo.Add("account", account);
                 logInfo.Add("errorLevel", errorLevel + "");
                 logInfo.Add("errorInfo", errorInfo);
                 // The entry is sent as JSON with the keys account, errorLevel and errorInfo.
-                service.WriteLog(JsonConvert.SerializeObject(logInfo));
+                service.WriteLog(JsonConvert.SerializeObject(logInfo)).Wait();
             }
             catch (Exception)
             {

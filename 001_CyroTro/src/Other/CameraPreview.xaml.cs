@@ -87,7 +87,7 @@ namespace CyroTro.Other
                 || !IsInsideFolder(AppDataPathHelper.Instance.TempImage, originImage))
             {
                 originImage = null;
-                GARNOVOControl.InfoBox.Show(Application.Current.Resources["uploadFileFailTip"].ToString(), "", MessageBoxButton.OK);
+                CustomControl.InfoBox.Show(Application.Current.Resources["uploadFileFailTip"].ToString(), "", MessageBoxButton.OK);
                 TDHelper.Instance.CloseMdi(this);
                 return;
             }
@@ -96,7 +96,7 @@ namespace CyroTro.Other
 
             if (cameraNames == null || cameraNames.Length == 0)
             {
-                GARNOVOControl.InfoBox.Show(Application.Current.Resources["noCameraDetectedTip"].ToString(), "", MessageBoxButton.OK);
+                CustomControl.InfoBox.Show(Application.Current.Resources["noCameraDetectedTip"].ToString(), "", MessageBoxButton.OK);
                 TDHelper.Instance.CloseMdi(this);
                 return;
             }
@@ -175,7 +175,7 @@ namespace CyroTro.Other
         {
             if (!File.Exists(originImage))
             {
-                GARNOVOControl.InfoBox.Show(Application.Current.Resources["takePhotoFirst"].ToString(), "", MessageBoxButton.OK);
+                CustomControl.InfoBox.Show(Application.Current.Resources["takePhotoFirst"].ToString(), "", MessageBoxButton.OK);
                 return;
             }
 
@@ -197,9 +197,9 @@ namespace CyroTro.Other
                     int higfSize = 1242;
                     int smallSize = 100;
 
-                    CyroTro.MagickImage magickImage = new CyroTro.MagickImage(originImage);
-                    int originWidth = magickImage.Width;
-                    int originHeight = magickImage.Height;
+                    ImageMagick.MagickImage magickImage = new ImageMagick.MagickImage(originImage);
+                    int originWidth = (int)magickImage.Width;
+                    int originHeight = (int)magickImage.Height;
                     // Only the size is needed, and disposing first avoids holding the image while
                     // the files are written.
                     magickImage.Dispose();
@@ -246,7 +246,7 @@ namespace CyroTro.Other
                 {
                     // Any resize, copy or messaging failure shows the upload-failed tip. The
                     // dialog still closes and the temp file is still removed below.
-                    GARNOVOControl.InfoBox.Show(Application.Current.Resources["uploadFileFailTip"].ToString(), "", MessageBoxButton.OK);
+                    CustomControl.InfoBox.Show(Application.Current.Resources["uploadFileFailTip"].ToString(), "", MessageBoxButton.OK);
                 }
             }
             else
@@ -262,7 +262,7 @@ namespace CyroTro.Other
                 }
                 catch (Exception ex)
                 {
-                    GARNOVOControl.InfoBox.Show(Application.Current.Resources["uploadFileFailTip"].ToString(), "", MessageBoxButton.OK);
+                    CustomControl.InfoBox.Show(Application.Current.Resources["uploadFileFailTip"].ToString(), "", MessageBoxButton.OK);
                 }
             }
 
@@ -276,7 +276,7 @@ namespace CyroTro.Other
 
         private void BtnPhotograph_GARNOVOButtonClick(object sender, RoutedEventArgs e)
         {
-            GARNOVOControl.GARNOVOButton garnoVoButton = sender as GARNOVOControl.GARNOVOButton;
+            CustomControl.CCButton garnoVoButton = sender as CustomControl.CCButton;
             // Tag "0" means the camera is live and "1" means a still is shown. The frame is
             // captured before the player is hidden and paused.
             if (garnoVoButton.Tag.ToString() == "0")
@@ -350,9 +350,9 @@ namespace CyroTro.Other
                 byte[] imgBytes = System.IO.File.ReadAllBytes(source);
                 newFile = newFile.Replace("/", "\\");
 
-                using (CyroTro.MagickImage magickImage = new CyroTro.MagickImage(imgBytes))
+                using (ImageMagick.MagickImage magickImage = new ImageMagick.MagickImage(imgBytes))
                 {
-                    CyroTro.MagickGeometry magickGeometry = new CyroTro.MagickGeometry(dWidth, dHeight);
+                    ImageMagick.MagickGeometry magickGeometry = new ImageMagick.MagickGeometry((uint)dWidth, (uint)dHeight);
                     magickGeometry.IgnoreAspectRatio = false;
 
                     magickImage.Resize(magickGeometry);

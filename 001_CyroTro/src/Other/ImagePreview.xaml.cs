@@ -1,5 +1,6 @@
-using CBSControl;
+using CustomControl;
 using CyroTro;
+using ImageMagick;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using System;
@@ -148,8 +149,8 @@ namespace CyroTro.Other
 
                     using (var image = new MagickImage(originImage))
                     {
-                        int originWidth = image.Width;
-                        int originHeight = image.Height;
+                        int originWidth = (int)image.Width;
+                        int originHeight = (int)image.Height;
                         image.Dispose();
                         if (originWidth > maxLength || originHeight > maxLength)
                         {
@@ -221,7 +222,7 @@ namespace CyroTro.Other
                 newFile = newFile.Replace("/", @"\");
                 using (var image = new MagickImage(fileBytes))
                 {
-                    var size = new MagickGeometry(dWidth, dHeight);
+                    var size = new MagickGeometry((uint)dWidth, (uint)dHeight);
                     size.IgnoreAspectRatio = false;
                     image.Resize(size);
                     image.Write(newFile);

@@ -179,6 +179,9 @@ namespace CyroTro.Pipe
                             Application.Current.Dispatcher.Invoke(new Action(() =>
                             {
                                 TDHelper.Instance.ShowMainWindow(null);
+                                // Topmost on and off brings the window in front of the 2D one.
+                                TDHelper.Instance.SetTopmst(true);
+                                TDHelper.Instance.SetTopmst(false);
                             }));
                             break;
 

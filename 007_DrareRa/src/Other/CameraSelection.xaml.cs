@@ -2,13 +2,13 @@ using System;
 using System.Runtime.InteropServices;
 using System.Windows;
 using System.Windows.Controls;
-using DrareRa.Helper;
-using CBSControl;
+using CyroTro.Helper;
+using CustomControl;
 using Meeting3D;
 using WPFMediaKit.DirectShow.Controls;
-using m3d = DrareRa.Pipe.PipeHelper;
+using m3d = CyroTro.Pipe.PipeHelper;
 
-namespace DrareRa.Other
+namespace CyroTro.Other
 {
     /// <summary> 选择摄像头的UserControl类 </summary>
     public partial class CameraSelection : UserControl

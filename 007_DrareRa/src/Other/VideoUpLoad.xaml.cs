@@ -1,7 +1,7 @@
 using System.Windows;
 using System.Windows.Controls;
 
-namespace DrareRa.Other
+namespace CyroTro.Other
 {
     public partial class VideoUpLoad : UserControl
     {
