@@ -64,6 +64,8 @@ namespace CyroTro
                 Shutdown();
                 Environment.Exit(0);
             }
+            // Connected (10): the 2D program answers with the client authority (SetClientAuthority).
+            PipeHelper.SendPipeContent(10);
             TDHelper.Instance.FirstShowMainWindow();
         }
 

@@ -6,6 +6,7 @@ using System.Configuration;
 using Thrift;
 using Thrift.Protocol;
 using Thrift.Transport;
+using Thrift.Transport.Client;
 
 namespace CyroTro.Helper
 {

@@ -1,0 +1,86 @@
+using System;
+using System.IO;
+using System.Runtime.InteropServices;
+using CyroTro.DataCache;
+using CyroTro.Entity;
+using CyroTro.Helper;
+using Meeting3D;
+using Newtonsoft.Json;
+using Xunit;
+
+namespace Tests
+{
+    public class CyroTroTests
+    {
+        /// <summary>An engine event as the engine hands it over: protocol and ANSI text.</summary>
+        static unsafe twMeeting3DEvent EngineEvent(int protocol, string text)
+        {
+            return new twMeeting3DEvent(protocol, (sbyte*)Marshal.StringToHGlobalAnsi(text));
+        }
+
+        [Fact]
+        public void EngineEventsBecomeTheirPayloads()
+        {
+            RECEIVE116 r116 = null;
+            string md5 = null;
+            CommonDI.Handler116 on116 = r => r116 = r;
+            CommonDI.Handler4039 on4039 = s => md5 = s;
+            CommonDI.Event116 += on116;
+            CommonDI.Event4039 += on4039;
+            try
+            {
+                new CommonDI().ExecuteEvent116(EngineEvent(116,
+                    "{\"sLocalFileDir\":\"PhotosTmp/a\",\"nPhotosWidth\":640,\"nPhotosHegih\":480,\"tPM_GeShi\":[\".jpg\"],\"sIsPortrait\":\"1\"}"));
+                new CommonDI().ExecuteEvent4039(EngineEvent(4039, "0cc175b9c0f1b6a831c399e269772661"));
+            }
+            finally
+            {
+                CommonDI.Event116 -= on116;
+                CommonDI.Event4039 -= on4039;
+            }
+            Assert.Equal(480, r116.NPhotosHegih);
+            Assert.Equal(".jpg", r116.TPM_GeShi[0]);
+            Assert.Equal("1", r116.SIsPortrait);
+            Assert.Equal("0cc175b9c0f1b6a831c399e269772661", md5);
+        }
+
+        [Fact]
+        public void AFailingHandlerIsLoggedButBadJsonThrows()
+        {
+            CommonDI.Handler4038 fail = r => throw new InvalidOperationException("handler");
+            CommonDI.Event4038 += fail;
+            try
+            {
+                new CommonDI().ExecuteEvent4038(EngineEvent(4038, "{\"bIsExist\":true,\"sFileMD5\":\"x\"}"));
+                Assert.ThrowsAny<JsonException>(() => new CommonDI().ExecuteEvent4038(EngineEvent(4038, "{bad")));
+            }
+            finally
+            {
+                CommonDI.Event4038 -= fail;
+            }
+        }
+
+        [Fact]
+        public void WindowSizeIsSavedOnlyWhenAllValuesArePositive()
+        {
+            string dir = Directory.CreateTempSubdirectory().FullName;
+            ConfigHelper config = ConfigHelper.Instance;
+            config.XmlPath = Path.Combine(dir, "CBSConfig.xml");
+            Assert.Null(config.LoadSizeConfig());
+
+            File.WriteAllText(config.XmlPath, "<Config><ThreeDimensionWindowSize><LastWindowWidth/><LastWindowHeight/>"
+                + "<LastWindowTop/><LastWindowLeft/></ThreeDimensionWindowSize></Config>");
+            Assert.True(double.IsNaN(config.LoadSizeConfig().LastWindowWidth));
+
+            config.SetThreeDimensionWindowSize(new THREEDIMENSIONWINDOWSIZE { LastWindowWidth = 1280, LastWindowHeight = 690, LastWindowTop = 175, LastWindowLeft = 320 });
+            // A window at the screen's left edge is not saved.
+            config.SetThreeDimensionWindowSize(new THREEDIMENSIONWINDOWSIZE { LastWindowWidth = 800, LastWindowHeight = 600, LastWindowTop = 10, LastWindowLeft = 0 });
+            config.BackUpConfig();
+            File.Delete(config.XmlPath);
+
+            THREEDIMENSIONWINDOWSIZE size = config.LoadSizeConfig();
+            Assert.Equal(new[] { 1280.0, 690, 175, 320 }, new[] { size.LastWindowWidth, size.LastWindowHeight, size.LastWindowTop, size.LastWindowLeft });
+            Directory.Delete(dir, true);
+        }
+    }
+}
