@@ -2,8 +2,11 @@ namespace AppUpdate
 {
     using System;
     using System.Collections.Generic;
+    using System.Configuration;
+    using Thrift;
     using Thrift.Protocol;
     using Thrift.Transport;
+    using Thrift.Transport.Client;
     using Newtonsoft.Json;
     using LogServerRealize;
 
@@ -13,6 +16,11 @@ namespace AppUpdate
     /// </summary>
     public class ThriftHelper
     {
+        /// <summary>
+        /// The remote log server's address: appSettings "LogServer" of the program's config file.
+        /// </summary>
+        public static string LogServer = ConfigurationManager.AppSettings["LogServer"];
+
         #region WriteLog()日志记录
         /// <summary>
         /// 日志记录
@@ -28,9 +36,8 @@ namespace AppUpdate
             // callers such as the unhandled-exception handlers.
             try
             {
-                transport = new TSocket("203.0.113.10", 8899);
+                transport = new TSocketTransport(LogServer, 8899, new TConfiguration());
                 WriteLogService.Client client = new WriteLogService.Client(new TCompactProtocol(transport));
-                transport.Open();
 
                 // The payload is a JSON object with three string fields, so errorLevel travels as
                 // text, e.g. "2".
@@ -40,7 +47,7 @@ namespace AppUpdate
                 dic.Add("errorInfo", errorInfo);
                 string str = JsonConvert.SerializeObject(dic);
 
-                client.WriteLog(str);
+                client.WriteLog(str).Wait();
             }
             catch (Exception)
             {
@@ -48,7 +55,7 @@ namespace AppUpdate
             }
             finally
             {
-                // Null only if the TSocket constructor threw; Close also runs when Open failed.
+                // Null only if the TSocketTransport constructor, which connects, threw.
                 if (transport != null)
                 {
                     transport.Close();

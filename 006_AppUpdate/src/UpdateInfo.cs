@@ -2,6 +2,7 @@ namespace AppUpdate
 {
     using System;
     using System.Windows;
+    using Entity;
 
     /// <summary>
     /// Holds the launch arguments and the download state bound by the update window. Only
