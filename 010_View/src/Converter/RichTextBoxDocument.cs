@@ -64,7 +64,7 @@ namespace View.Converter
                 var key = lastTxt.Substring(1, lastTxt.IndexOf(e) - 1);
                 var sKey = "face_" + key;
                 //判断资源字典里是否存在表情资源
-                if (App.Current.Resources.Contains(sKey))
+                if (Application.Current.Resources.Contains(sKey))
                 {
                     var img = new Image
                         {
@@ -72,7 +72,7 @@ namespace View.Converter
                             Height = 20,
                             Margin = new Thickness(2),
                             Uid = key,
-                            Source = App.Current.Resources[sKey] as BitmapImage
+                            Source = Application.Current.Resources[sKey] as BitmapImage
                         };
                     var img1 = new InlineUIContainer(img, faceDocument.ContentEnd);
                     lastTxt = lastTxt.Substring(lastTxt.IndexOf(e) + 1);

@@ -334,12 +334,12 @@ namespace View.MeetingMain
                 LogHelper.WriteErrorLog("记录MeetingMainWindow窗口指针", ex);
             }
 
-            // One refresh right away, then the thread repeats it every 30 s. The loop never ends,
-            // so the thread runs until Window_IsVisibleChanged aborts it.
+            // One refresh right away, then the thread repeats it every 30 s until it is no longer
+            // refreshPersonNum (Window_IsVisibleChanged drops it on hide).
             RefreshMettingRoom();
             refreshPersonNum = new Thread(new ThreadStart(() =>
             {
-                while (true)
+                while (refreshPersonNum == Thread.CurrentThread)
                 {
                     Thread.Sleep(30000);
                     RefreshMettingRoom();
@@ -466,7 +466,7 @@ namespace View.MeetingMain
         {
             if (loaded)
             {
-                // Showing the window starts a new polling thread. Hiding it aborts the current
+                // Showing the window starts a new polling thread. Hiding it drops the current
                 // one, so only one thread polls at a time. Gated on loaded because Window_Loaded
                 // starts the first thread itself.
                 if (e.NewValue is bool && (bool)e.NewValue)
@@ -474,7 +474,7 @@ namespace View.MeetingMain
                     RefreshMettingRoom();
                     refreshPersonNum = new Thread(new ThreadStart(() =>
                     {
-                        while (true)
+                        while (refreshPersonNum == Thread.CurrentThread)
                         {
                             Thread.Sleep(30000);
                             RefreshMettingRoom();
@@ -484,7 +484,7 @@ namespace View.MeetingMain
                 }
                 else
                 {
-                    refreshPersonNum.Abort();
+                    refreshPersonNum = null;
                 }
             }
         }

@@ -116,7 +116,8 @@ namespace View.OfficeArea
                 Thread.Sleep(60000);
                 // Called from the worker thread, so SendPipeContent must tolerate calls off the UI
                 // thread.
-                RefreshMettingRoom();
+                if (refreshPersonNum == Thread.CurrentThread)
+                    RefreshMettingRoom();
             });
 
             refreshPersonNum.Start();
@@ -134,9 +135,9 @@ namespace View.OfficeArea
         {
             DataCache.OfficeAreaDI.Event4060 -= OfficeAreaDI_Event4060;
 
-            // Thread.Abort ends the delayed refresh; if the 60 seconds already passed, the thread
-            // has finished and the abort has no effect.
-            refreshPersonNum.Abort();
+            // Dropping the thread from refreshPersonNum cancels the delayed refresh; if the 60
+            // seconds already passed, the thread has finished and this has no effect.
+            refreshPersonNum = null;
             DataCache.WindowCache.LoadedWindowHandlers.Remove(myHandler);
 
             loaded = false;
@@ -250,7 +251,7 @@ namespace View.OfficeArea
             if (loaded)
             {
                 // Becoming visible refreshes both lists and starts a fresh one-shot 60-second
-                // timer; hiding aborts the current one.
+                // timer; hiding drops the current one.
                 bool? flag = e.NewValue as bool?;
                 if (flag != null && flag.Value == true)
                 {
@@ -260,13 +261,14 @@ namespace View.OfficeArea
                     refreshPersonNum = new Thread(() =>
                     {
                         Thread.Sleep(60000);
-                        RefreshMettingRoom();
+                        if (refreshPersonNum == Thread.CurrentThread)
+                            RefreshMettingRoom();
                     });
                     refreshPersonNum.Start();
                 }
                 else
                 {
-                    refreshPersonNum.Abort();
+                    refreshPersonNum = null;
                 }
             }
         }

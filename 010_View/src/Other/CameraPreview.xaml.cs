@@ -246,9 +246,9 @@ namespace View.Other
             try
             {
                 newFile = newFile.Replace("/", "\\");
-                using (CyroTro.MagickImage img = new CyroTro.MagickImage(sourceBs))
+                using (ImageMagick.MagickImage img = new ImageMagick.MagickImage(sourceBs))
                 {
-                    var size = new CyroTro.MagickGeometry(dWidth, dHeight);//宽高
+                    var size = new ImageMagick.MagickGeometry((uint)dWidth, (uint)dHeight);//宽高
                     size.IgnoreAspectRatio = false;//高宽比例,true 不保持
                     img.Resize(size);
                     //保存缩略图

@@ -20,6 +20,11 @@ namespace View.Pipe
     /// </summary>
     public class PipeHelper
     {
+        public enum EnumPipeType
+        {
+            PlaySongBySMusicId = 2008, PlaySongByCycle = 1112
+        }
+
         private static object _lock = new object();
         /// <summary>
         /// 调试管道名称
@@ -76,6 +81,7 @@ namespace View.Pipe
         {
             // Only the release name is used, and pipeName_debug is never read in this class.
             var pipeName = pipeName_release;
+            DataCacheBase.PipeSend = SendPipeContent;
 
             // Asynchronous is set so that ReadLineAsync and WriteLineAsync on this stream can use
             // overlapped I/O.

@@ -35,14 +35,14 @@ namespace View.Setting
         {
             // Reads tbAgreement's Tag directly rather than the sender, so it always opens that one
             // link.
-            System.Diagnostics.Process.Start(tbAgreement.Tag.ToString());
+            System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo(tbAgreement.Tag.ToString()) { UseShellExecute = true });
         }
 
         private void TbUrl_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)
         {
             // One handler serves every link: the URL comes from the clicked TextBlock's Tag, which
             // also supplies its displayed text.
-            System.Diagnostics.Process.Start((sender as TextBlock).Tag.ToString());
+            System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo((sender as TextBlock).Tag.ToString()) { UseShellExecute = true });
         }
     }
 }

@@ -1,0 +1,31 @@
+namespace View.MeetingMain
+{
+    /// <summary>
+    /// Holds the single floating toolbar window and its last position (NaN while none is known).
+    /// </summary>
+    public class MeetingMainHelper : NavigateBase<MeetingMainWindow>
+    {
+        private static object _lock = new object();
+        private static MeetingMainHelper instance;
+        public static MeetingMainHelper Instance
+        {
+            get
+            {
+                if (instance == null)
+                {
+                    lock (_lock)
+                    {
+                        if (instance == null)
+                        {
+                            instance = new MeetingMainHelper();
+                        }
+                    }
+                }
+                return instance;
+            }
+        }
+
+        public double LastWindowTop = double.NaN;
+        public double LastWindowLeft = double.NaN;
+    }
+}
