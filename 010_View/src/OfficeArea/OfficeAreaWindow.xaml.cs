@@ -9,7 +9,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media;
-using View.Background;
 using View.Base;
 using View.OfficeArea.Authority;
 using View.Pipe;
