@@ -2,6 +2,8 @@ using System.IO.Pipes;
 using System.Linq;
 using System.Threading;
 using DataCache;
+using CyroTro.Enum;
+using View.Base;
 using View.Pipe;
 using Xunit;
 using static Common.Enum;
@@ -28,12 +30,17 @@ public class ViewTests
         foreach (var name in System.Enum.GetNames(typeof(EnumPipeAction)).Where(n => n.StartsWith("Event")))
             Assert.Equal(int.Parse(name.Substring(5)), (int)System.Enum.Parse<EnumPipeAction>(name));
         Assert.Equal(0, (int)EnumPipeAction.GetHandler);
-        // Codes the 3D program handles itself: its SetClientAuthority and its heartbeat.
-        Assert.Equal(-2, (int)EnumPipeSendAction.GetAuthority);
-        Assert.Equal(6, (int)EnumPipeSendAction.Send);
-        // The rest are chosen: distinct, and clear of the 3D program's own codes.
-        var chosen = new[] { EnumPipeAction.Connected, EnumPipeAction.LoginSuccess, EnumPipeAction.Close };
-        Assert.All(chosen, c => Assert.False((int)c >= -2 && (int)c <= 9));
-        Assert.Equal(chosen.Length, chosen.Distinct().Count());
+        // Codes the 3D program handles itself.
+        Assert.Equal((int)PipeActionCode.SetClientAuthority, (int)EnumPipeSendAction.GetAuthority);
+        Assert.Equal((int)PipeActionCode.HeartBeat, (int)EnumPipeSendAction.Send);
+        Assert.Equal((int)PipeActionCode.ShowMainWindow, (int)PipeCommand.RestoreMainWindow);
+        Assert.Equal((int)PipeActionCode.Language, (int)View.EventClass.ElmentEvents.LanguageNotify);
+        // The chosen ones stay clear of them.
+        var own = System.Enum.GetValues<PipeActionCode>().Select(c => (int)c);
+        var chosen = new[] { (int)EnumPipeAction.Connected, (int)EnumPipeAction.LoginSuccess, (int)EnumPipeAction.Close,
+            (int)SendCommand.OfficeCancelRequest, (int)SendCommand.OfficeConfirmEntering, (int)CommandDefine.SendDocFileTransfer,
+            PipeMessageType.SinkMicphoneOpen, CapabilityEnum.Menu_OtherArea, CapabilityEnum.CloseHomePageAllWin,
+            (int)PipeHelper.EnumPipeType.PlaySongByCycle, (int)View.EventClass.SystemCommonEvent.Language };
+        Assert.Empty(chosen.Intersect(own));
     }
 }
