@@ -7,6 +7,20 @@ using Xunit;
 
 namespace Tests
 {
+    /// <summary>
+    /// One stubs/LogServer on 127.0.0.1:8899 for the whole run: a cancelled server keeps listening
+    /// until the next connection, which then waits for an answer for ever.
+    /// </summary>
+    [CollectionDefinition("LogServer")]
+    public class LogServerCollection : ICollectionFixture<LogServerCollection.Server>
+    {
+        public class Server
+        {
+            public Server() { LogServer.Program.Serve(8899, CancellationToken.None); }
+        }
+    }
+
+    [Collection("LogServer")]
     public class CommonTests
     {
         [Fact]
@@ -64,10 +78,8 @@ namespace Tests
             var output = new StringWriter();
             var previous = Console.Out;
             Console.SetOut(output);
-            var stop = new CancellationTokenSource();
             try
             {
-                var server = LogServer.Program.Serve(8899, stop.Token);
                 ThriftHelper.LogServer = "127.0.0.1";
                 Host.account = "tester";
                 LogHelper.WriteErrorLog("test", new InvalidOperationException("boom"));
@@ -76,7 +88,6 @@ namespace Tests
             }
             finally
             {
-                stop.Cancel();
                 Console.SetOut(previous);
             }
         }

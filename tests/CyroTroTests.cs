@@ -10,6 +10,7 @@ using Xunit;
 
 namespace Tests
 {
+    [Collection("LogServer")]
     public class CyroTroTests
     {
         /// <summary>An engine event as the engine hands it over: protocol and ANSI text.</summary>
@@ -81,6 +82,24 @@ namespace Tests
             THREEDIMENSIONWINDOWSIZE size = config.LoadSizeConfig();
             Assert.Equal(new[] { 1280.0, 690, 175, 320 }, new[] { size.LastWindowWidth, size.LastWindowHeight, size.LastWindowTop, size.LastWindowLeft });
             Directory.Delete(dir, true);
+        }
+
+        [Fact]
+        public void ErrorLogReachesTheLogServer()
+        {
+            var output = new StringWriter();
+            var previous = Console.Out;
+            Console.SetOut(output);
+            try
+            {
+                ThriftHelper.LogServer = "127.0.0.1";
+                LogHelper.WriteErrorLog("test", new InvalidOperationException("scene boom"));
+                Assert.Contains("scene boom", output.ToString());
+            }
+            finally
+            {
+                Console.SetOut(previous);
+            }
         }
     }
 }

@@ -29,7 +29,6 @@ namespace CyroTro.Helper
                 transport = new TSocketTransport(LogServer, 8899, new TConfiguration(), 3000);
                 //此处使用了压缩协议传输，和服务端的一致即可
                 WriteLogService.Client service = new WriteLogService.Client(new TCompactProtocol(transport));
-                transport.OpenAsync().Wait();
                 Dictionary<string, string> logInfo = new Dictionary<string, string>();
                 logInfo.Add("account", account);
                 logInfo.Add("errorLevel", errorLevel + "");
