@@ -264,12 +264,10 @@ namespace DataCache
 
         private static CHATMESSAGE FileMessage(string chatId, ContactInfo sender, string fileName, string postfix, string md5, string downLoadPath, bool isGroup)
         {
-            // Images (ChatType "2") and other files ("3") are told apart by the extension.
-            string[] images = { ".jpg", ".jpeg", ".png", ".bmp", ".gif" };
             return new CHATMESSAGE
             {
                 Id = Guid.NewGuid().ToString(), ChatUserId = chatId, SenderId = sender.Id, SenderName = sender.Name, MessageType = "2",
-                ChatType = images.Contains((postfix ?? "").ToLower()) ? "2" : "3", FileName = fileName, FilePostfix = postfix, FileMd5 = md5,
+                ChatType = Common.FileHelper.CheckImage(postfix ?? "") ? "2" : "3", FileName = fileName, FilePostfix = postfix, FileMd5 = md5,
                 FileDownLoadPath = downLoadPath, FileTransferResult = -1, IsGroup = isGroup, MyContact = sender
             };
         }

@@ -11,10 +11,8 @@ using Common;
 using System.Windows.Input;
 using System.Windows.Media.Imaging;
 using Microsoft.Win32;
-using View.NotifyWindow;
 using View.Pipe;
 using Newtonsoft.Json.Linq;
-using View.Face;
 
 namespace View.AddressBook.Chat
 {   

@@ -1,8 +1,6 @@
 using DataCache;
 using System.Windows;
 using System.Windows.Controls;
-using View.Chat;
-using View.ContactFriend;
 using c = CustomControl;
 
 namespace View.AddressBook.Chat

@@ -114,7 +114,7 @@ namespace View.AddressBook.Chat
         private void MiMultipleCheck_Click(object sender, RoutedEventArgs e)
         {
             //消息打开多选模式
-            (((sender as CCMenuItem).DataContext as CHATMESSAGE).ForwardCheck = true);
+            ((sender as CCMenuItem).DataContext as CHATMESSAGE).ForwardCheck = true;
             // Multi-select is flagged on both the open contact and the login user; delete clears
             // both again.
             ChatDC.Instance.SelectContact.MultipleCheck = true;
