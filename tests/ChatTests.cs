@@ -1,7 +1,4 @@
-using System;
-using System.IO;
 using System.Linq;
-using System.Runtime.CompilerServices;
 using DataBase;
 using DataCache;
 using Entity;
@@ -9,17 +6,6 @@ using Xunit;
 
 namespace Tests
 {
-    public static class ChatTestsAppData
-    {
-        [ModuleInitializer]
-        public static void Init()
-        {
-            string dir = Path.Combine(Path.GetTempPath(), "cb-tests-" + Guid.NewGuid().ToString("N"));
-            Environment.SetEnvironmentVariable("XDG_DATA_HOME", Directory.CreateDirectory(Path.Combine(dir, "local")).FullName);
-            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Directory.CreateDirectory(Path.Combine(dir, "roaming")).FullName);
-        }
-    }
-
     /// <summary>
     /// The chat messages as the pipe hands them to ChatDI, through ChatDC into the chat list and
     /// ChatRecord.
