@@ -36,7 +36,8 @@ namespace View.Pipe
 
     public enum CommandDefine
     {
-        SendDocFileTransfer = 1105, SendGroupDocFileTransfer = 1106, GetDocFileTransfer = 1107, GetGroupDocFileTransfer = 1108
+        SendDocFileTransfer = 1105, SendGroupDocFileTransfer = 1106, GetDocFileTransfer = 1107, GetGroupDocFileTransfer = 1108,
+        SendChatMessage = 1114, SendGroupChatMessage = 1115
     }
 
     public enum FileTransferResult
