@@ -156,12 +156,13 @@ namespace CloudBuildingSOHO
 
                 ConfigHelper.Instance.XmlPath = Path.Combine(AppDataPathHelper.Instance.Config, "CBSConfig.xml");
                 CONFIG config = ConfigHelper.Instance.LoadConfig();
-                // A null result means the main file could not be loaded. It is restored from the
-                // .bak copy and read again. File.Copy here does not overwrite, so it throws if the
-                // main file still exists, and the outer catch then ends startup.
+                // A null result means neither the file nor its .bak copy exists (LoadConfig
+                // restores a missing file from the .bak itself): on a first start the default
+                // shipped beside the program is copied in and read.
                 if (config == null)
                 {
-                    File.Copy(ConfigHelper.Instance.XmlPath + ".bak", ConfigHelper.Instance.XmlPath);
+                    Directory.CreateDirectory(AppDataPathHelper.Instance.Config);
+                    File.Copy(AppDomain.CurrentDomain.BaseDirectory + "CBSConfig.xml", ConfigHelper.Instance.XmlPath);
                     config = ConfigHelper.Instance.LoadConfig();
                 }
                 else

@@ -18,7 +18,7 @@ namespace CloudBuildingMeeting
     /// <summary>
     /// App.xaml 的交互逻辑
     /// </summary>
-    public class App : Application
+    public partial class App : Application
     {
 
         [DllImport("user32.dll ", SetLastError = true)]
@@ -29,6 +29,7 @@ namespace CloudBuildingMeeting
         private static extern int ShowWindowAsync(IntPtr hwnd, int nCmdShow);
         public App()
         {
+            InitializeComponent();
             Startup += this.Application_Startup;
         }
 
@@ -144,12 +145,13 @@ namespace CloudBuildingMeeting
                 Common.ConfigHelper.Instance.XmlPath = System.IO.Path.Combine(Common.AppDataPathHelper.Instance.Config, "CBSConfig.xml");
                 CONFIG CurrentSessionconfig;
                 CONFIG LastSessionconfig = Common.ConfigHelper.Instance.LoadConfig();
-                // A null load is treated as a damaged or missing config. The ".bak" copy restores
-                // it, and File.Copy throws if the backup is absent or the target still exists; the
-                // outer catch then shows the failure message and exits.
+                // A null load means neither the config nor its ".bak" copy exists (LoadConfig
+                // restores a missing file from the ".bak" itself): on a first start the default
+                // shipped beside the program is copied in and read.
                 if (LastSessionconfig is null)
                 {
-                    File.Copy(Common.ConfigHelper.Instance.XmlPath + ".bak", Common.ConfigHelper.Instance.XmlPath);
+                    Directory.CreateDirectory(Common.AppDataPathHelper.Instance.Config);
+                    File.Copy(AppDomain.CurrentDomain.BaseDirectory + "CBSConfig.xml", Common.ConfigHelper.Instance.XmlPath);
                     CurrentSessionconfig = Common.ConfigHelper.Instance.LoadConfig();
                 }
                 else
@@ -198,6 +200,8 @@ namespace CloudBuildingMeeting
                 {
                     Common.LogHelper.WriteErrorLog("替换更新程序时出现异常", ex);
                 }
+                // The updater started on an offered update is this copy, not the SOHO one.
+                Common.AppDataPathHelper.Instance.UpdateApp = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), @"SoldeNix\CloudBuildingMeeting\AutoUpdate\AppUpdate.exe");
                
                 //异步初始化通信管道
                 Task.Run(() =>
