@@ -172,6 +172,9 @@ namespace CloudBuildingSOHO
                     ConfigHelper.Instance.BackUpConfig();
                 }
                 CommonDC.Instance.ClientInfo = config.MyClientInfo;
+                // The toolbar goes back where it was last left (SetWindowSizeAndLoacation saves it).
+                View.MeetingMain.MeetingMainHelper.Instance.LastWindowTop = config.MyMeetingMainLocation.LastWindowTop;
+                View.MeetingMain.MeetingMainHelper.Instance.LastWindowLeft = config.MyMeetingMainLocation.LastWindowLeft;
                 InfoBox.ClientAuthority = CommonDC.Instance.ClientInfo.ClientAuthority;
                 // Reading each Instance creates these caches now, during startup and on this
                 // thread, before the login window uses them.

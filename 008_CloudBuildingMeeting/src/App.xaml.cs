@@ -162,6 +162,9 @@ namespace CloudBuildingMeeting
                     CurrentSessionconfig = LastSessionconfig;
                 }
                 DataCache.CommonDC.Instance.ClientInfo = CurrentSessionconfig.MyClientInfo;
+                // The toolbar goes back where it was last left (SetWindowSizeAndLoacation saves it).
+                View.MeetingMain.MeetingMainHelper.Instance.LastWindowTop = CurrentSessionconfig.MyMeetingMainLocation.LastWindowTop;
+                View.MeetingMain.MeetingMainHelper.Instance.LastWindowLeft = CurrentSessionconfig.MyMeetingMainLocation.LastWindowLeft;
                 InfoBox.ClientAuthority = DataCache.CommonDC.Instance.ClientInfo.ClientAuthority;
                 // Touching each Instance forces the cache singletons to be created now, on the UI
                 // thread, before any window uses them.

@@ -45,13 +45,14 @@ namespace View.Login
             ShowInTaskbar = false;
             Width = Height = 0;
 
-            // The tray icon flashes for unread messages until a window of the program is
-            // activated; a click brings back the toolbar, whose close button only hides it.
+            // The tray icon flashes for unread messages while no window of the program is active,
+            // until one is activated; a click brings back the toolbar, whose close button only
+            // hides it.
             notifyIcon.Icon = appIcon;
             notifyIcon.Visible = true;
             notifyIcon.Click += (s, e) => { if (loggedIn) MeetingMainHelper.Instance.ShowMainWindow(null); };
             flashTimer.Tick += (s, e) => notifyIcon.Icon = notifyIcon.Icon == appIcon ? blankIcon : appIcon;
-            CommonDC.Instance.SetHYUnRead += () => flashTimer.Start();
+            CommonDC.Instance.SetHYUnRead += () => { if (!Application.Current.Windows.OfType<Window>().Any(w => w.IsActive)) flashTimer.Start(); };
 
             CommonDI.Event1 += CommonDI_Event1;
             CommonDI.Event9 += ExitProgram;
