@@ -1,4 +1,5 @@
 using Common;
+using DataBase;
 using DataCache;
 using Entity;
 using System;
@@ -134,10 +135,11 @@ namespace View.Login
 
         /// <summary>
         /// 服务器通讯录版本：AddressBookDC asks for the whole address book when it differs from
-        /// the local one, and stores it as the local version afterwards.
+        /// the stored one, and stores it as the local version afterwards.
         /// </summary>
         private void AddressBookDI_Event3997(string serverContactsVersion)
         {
+            Host.localContactsVersion = new LocalContactsVersion().GetLocalContactsVersion();
             Host.serverContactsVersion = Convert.ToInt32(serverContactsVersion);
             Host.updateLocalContacts = Host.serverContactsVersion != Host.localContactsVersion;
         }
