@@ -42,6 +42,10 @@ namespace View.Login
 
         public LoginWindow()
         {
+            // Nothing else starts the 3D program; the pipe server started by App waits for it. Its
+            // messages reach the handlers below through the dispatcher, after this constructor.
+            Process.Start(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, Host.threeD + ".exe"));
+
             WindowStyle = WindowStyle.None;
             ShowInTaskbar = false;
             Width = Height = 0;
@@ -65,9 +69,6 @@ namespace View.Login
             OfficeAreaAuthorityDI.Event4120 += OfficeAreaAuthorityDI_Event4120;
             OfficeAreaAuthorityDI.Event4121 += OfficeAreaAuthorityDI_Event4121;
             HookCaches();
-
-            // Nothing else starts the 3D program; the pipe server started by App waits for it.
-            Process.Start(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, Host.threeD + ".exe"));
         }
 
         /// <summary>
