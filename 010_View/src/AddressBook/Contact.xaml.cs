@@ -77,6 +77,8 @@ namespace View.AddressBook
         private void ContactItem_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)
         {
             txtTitle.Visibility = Visibility.Collapsed;
+            gridAvatars.Visibility = Visibility.Collapsed;
+            gridDetail.Visibility = Visibility.Visible;
         }
 
         /// <summary>
@@ -87,6 +89,8 @@ namespace View.AddressBook
         private void DepartmentItem_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)
         {
             txtTitle.Visibility = Visibility.Visible;
+            gridDetail.Visibility = Visibility.Collapsed;
+            gridAvatars.Visibility = Visibility.Visible;
         }
 
         #region "滚动事件"
