@@ -1,4 +1,7 @@
+using System;
+using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using DataBase;
 using DataCache;
 using Entity;
@@ -107,6 +110,26 @@ namespace Tests
             new ChatDI().ExecuteEvent4082("{\"sGroupID\":\"g-1\",\"bIsAddOrDel\":false,\"tUserList\":[\"chat-me\"]}");
             Assert.DoesNotContain(group, ChatDC.Instance.Contacts);
             Assert.DoesNotContain(new ChattingContacts().GetChattingContacts(), p => p.Id == "g-1");
+        }
+
+        /// <summary>
+        /// Every template the two selectors look up is in the view that uses them or in a
+        /// dictionary it merges (by Source or as an element of the dictionary's class).
+        /// </summary>
+        [Theory]
+        [InlineData("Chat/ListViewItemDataTemplateSelector.cs", "Chat/Chat.xaml")]
+        [InlineData("Chat/Group/GroupContactsDataTemplateSelector.cs", "Chat/Group/GroupInformation.xaml")]
+        public void TheSelectorsFindEveryTemplate(string selector, string view)
+        {
+            string dir = AppContext.BaseDirectory;
+            while (!File.Exists(Path.Combine(dir, "CloudBuilding.slnx"))) dir = Path.GetDirectoryName(dir);
+            string book = Path.Combine(dir, "010_View", "src", "AddressBook");
+            string xaml = File.ReadAllText(Path.Combine(book, view));
+            var merged = Regex.Matches(xaml, @"Source=""(\w+)\.xaml""|<\w+:(\w+DT)/>").Select(m => m.Groups[1].Success ? m.Groups[1].Value : m.Groups[2].Value);
+            string all = xaml + string.Concat(merged.Select(d => File.ReadAllText(Path.Combine(Path.GetDirectoryName(Path.Combine(book, view)), d + ".xaml"))));
+            var defined = Regex.Matches(all, @"<DataTemplate x:Key=""(\w+)""").Select(m => m.Groups[1].Value);
+            var wanted = Regex.Matches(File.ReadAllText(Path.Combine(book, selector)), @"FindResource\(""(\w+)""\)").Select(m => m.Groups[1].Value);
+            Assert.Empty(wanted.Except(defined));
         }
     }
 }
