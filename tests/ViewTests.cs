@@ -30,6 +30,8 @@ public class ViewTests
         foreach (var name in System.Enum.GetNames(typeof(EnumPipeAction)).Where(n => n.StartsWith("Event")))
             Assert.Equal(int.Parse(name.Substring(5)), (int)System.Enum.Parse<EnumPipeAction>(name));
         Assert.Equal(0, (int)EnumPipeAction.GetHandler);
+        // The 3D window's close is cancelled and left to the 2D program (TDWindow sends 1).
+        Assert.Equal(1, (int)EnumPipeAction.Close);
         // Codes the 3D program handles itself.
         Assert.Equal((int)PipeActionCode.SetClientAuthority, (int)EnumPipeSendAction.GetAuthority);
         Assert.Equal((int)PipeActionCode.HeartBeat, (int)EnumPipeSendAction.Send);
@@ -37,7 +39,7 @@ public class ViewTests
         Assert.Equal((int)PipeActionCode.Language, (int)View.EventClass.ElmentEvents.LanguageNotify);
         // The chosen ones stay clear of them.
         var own = System.Enum.GetValues<PipeActionCode>().Select(c => (int)c);
-        var chosen = new[] { (int)EnumPipeAction.Connected, (int)EnumPipeAction.LoginSuccess, (int)EnumPipeAction.Close,
+        var chosen = new[] { (int)EnumPipeAction.Connected, (int)EnumPipeAction.LoginSuccess,
             (int)SendCommand.OfficeCancelRequest, (int)SendCommand.OfficeConfirmEntering, (int)CommandDefine.SendDocFileTransfer,
             PipeMessageType.SinkMicphoneOpen, CapabilityEnum.Menu_OtherArea, CapabilityEnum.CloseHomePageAllWin,
             (int)PipeHelper.EnumPipeType.PlaySongByCycle, (int)View.EventClass.SystemCommonEvent.Language };

@@ -62,6 +62,8 @@ namespace View.Login
             CommonDI.Event1 += CommonDI_Event1;
             CommonDI.Event9 += ExitProgram;
             LoginDI.Event3999 += LoginDI_Event3999;
+            // The scene's login (beside the logout 4002) shows the toolbar like LoginSuccess.
+            LoginDI.Event4001 += data => CommonDI_Event1();
             LoginDI.Event4002 += LoginDI_Event4002;
             AddressBookDI.Event3997 += AddressBookDI_Event3997;
             OfficeAreaAuthorityDI.Event4110 += OfficeAreaAuthorityDI_Event4110;

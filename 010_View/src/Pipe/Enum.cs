@@ -13,7 +13,7 @@ namespace Common
         /// </summary>
         public enum EnumPipeAction
         {
-            GetHandler = 0, Connected = 10, LoginSuccess = 11, Close = 12, RelativelySitaution = 20,
+            GetHandler = 0, Connected = 10, LoginSuccess = 11, Close = 1, RelativelySitaution = 20,
             Event110 = 110, Event300 = 300, Event301 = 301, Event302 = 302, Event303 = 303, Event304 = 304,
             Event305 = 305, Event3997 = 3997, Event3999 = 3999, Event4000 = 4000, Event4001 = 4001, Event4002 = 4002,
             Event4003 = 4003, Event4004 = 4004, Event4005 = 4005, Event4006 = 4006, Event4007 = 4007, Event4008 = 4008,
