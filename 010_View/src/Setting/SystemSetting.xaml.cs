@@ -18,14 +18,6 @@ namespace View.Setting
     public partial class SystemSetting : UserControl
     {
         /// <summary>
-        /// 系统设置页
-        /// </summary>
-        public SystemSetting()
-        {
-            InitializeComponent();
-        }
-
-        /// <summary>
         /// 回铃声试听
         /// </summary>
         /// <param name="sender"></param>
