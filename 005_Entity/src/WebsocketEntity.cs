@@ -212,7 +212,7 @@ namespace Entity
 
 
     /// <summary>
-    /// Implicit values 0 to 5 in this order, so inserting or reordering a member renumbers the ones
+    /// Implicit values from 0 in this order, so inserting or reordering a member renumbers the ones
     /// after it.
     /// </summary>
     public enum ApplyEnterResult
