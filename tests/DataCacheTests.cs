@@ -126,6 +126,20 @@ namespace Tests
         }
 
         [Fact]
+        public void SceneLoginNamesTheUserThatTheContactSyncThenFinds()
+        {
+            // A new login after a logout: the cache is made again, then 4001 names the user.
+            AddressBookDC.Clearn();
+            var book = AddressBookDC.Instance;
+            new LoginDI().ExecuteEvent4001("me-1");
+            new AddressBookDI().ExecuteEvent4014("[{\"sUserID\":\"other-1\",\"sName\":\"Al\"},{\"sUserID\":\"me-1\",\"sName\":\"Me\"}]");
+
+            Assert.Same(book.Contacts.Single(p => p.Id == "me-1"), book.LoginUser);
+            Assert.Equal("me-1", Host.account);
+            AddressBookDC.Clearn();
+        }
+
+        [Fact]
         public void CreateChatAddsAStoredChatOnceAndSelectsIt()
         {
             var chats = ChatDC.Instance.Contacts;

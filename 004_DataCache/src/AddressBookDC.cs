@@ -34,8 +34,18 @@ namespace DataCache
             AddressBookDI.Event4025 += AddressBookDI_Event4025;
             AddressBookDI.Event4026 += AddressBookDI_Event4026;
             AddressBookDI.Event4066 += AddressBookDI_Event4066;
+            LoginDI.Event4001 += LoginDI_Event4001;
             Departments.CollectionChanged += Departments_CollectionChanged;
             Contacts.CollectionChanged += Contacts_CollectionChanged;
+        }
+
+        /// <summary>
+        /// 登录：the scene's login names the logged-in user's id
+        /// </summary>
+        private void LoginDI_Event4001(string userId)
+        {
+            LoginUser.Id = userId;
+            Host.account = userId;
         }
 
         /// <summary>
@@ -756,6 +766,7 @@ namespace DataCache
             AddressBookDI.Event4025 -= Instance.AddressBookDI_Event4025;
             AddressBookDI.Event4026 -= Instance.AddressBookDI_Event4026;
             AddressBookDI.Event4066 -= Instance.AddressBookDI_Event4066;
+            LoginDI.Event4001 -= Instance.LoginDI_Event4001;
             instance = null;
         }
         #region 成员属性
