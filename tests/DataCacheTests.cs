@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using Common;
 using DataBase;
@@ -29,8 +30,6 @@ namespace Tests
             new CommonDI().ExecuteEvent1();
             new CommonDI().ExecuteEvent4093("1");
             new CommonDI().ExecuteEvent4009("{\"sUserID\":\"u1\",\"nSex\":2,\"tAuthId\":[\"a\",\"b\"]}");
-            // Nothing listens to 4040: raising it is no error.
-            new CommonDI().ExecuteEvent4040();
             Assert.ThrowsAny<JsonException>(() => new CommonDI().ExecuteEvent4009("{bad"));
 
             CommonDI.Event1 -= h1; CommonDI.Event4093 -= h4093; CommonDI.Event4009 -= h4009;
@@ -39,6 +38,29 @@ namespace Tests
             Assert.Equal("u1", r4009.SUserID);
             Assert.Equal(2, r4009.NSex);
             Assert.Equal(new[] { "a", "b" }, r4009.TAuthId);
+        }
+
+        [Fact]
+        public void ClearingTheCachesDeletesTheirFilesOnly()
+        {
+            var path = AppDataPathHelper.Instance;
+            _ = CommonDC.Instance;
+            string Put(string folder) { string f = Path.Combine(folder, "c.bin"); File.WriteAllText(f, "x"); return f; }
+            string sent = Put(path.FileUpLoadDocument), shot = Put(path.TempImage), update = Put(path.AppUpdateImage), avatar = Put(path.Image);
+            new SystemConfiguration().ReplaceSystemConfiguration(new SYSTEMSETTING());
+            var data = Directory.GetFiles(path.Data);
+            // An absent cache folder is no error: the folders after it are still emptied.
+            Directory.Delete(path.TempCaptureImage, true);
+
+            new CommonDI().ExecuteEvent4040();
+            Assert.False(File.Exists(sent));
+            Assert.True(File.Exists(shot));
+            new CommonDI().ExecuteEvent4041();
+            Assert.False(File.Exists(shot) || File.Exists(update));
+            Assert.True(File.Exists(avatar));
+            Assert.NotEmpty(data);
+            Assert.Equal(data, Directory.GetFiles(path.Data));
+            FileHelper.CreatePath(path.TempCaptureImage);
         }
 
         [Fact]

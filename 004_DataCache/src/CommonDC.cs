@@ -1,4 +1,7 @@
 using System;
+using System.IO;
+using System.Linq;
+using Common;
 using Entity;
 
 namespace DataCache
@@ -24,6 +27,43 @@ namespace DataCache
                     }
                 }
                 return instance;
+            }
+        }
+
+        public CommonDC()
+        {
+            CommonDI.Event4040 += CommonDI_Event4040;
+            CommonDI.Event4041 += CommonDI_Event4041;
+        }
+
+        /// <summary>
+        /// 清除文件缓存：the files sent and received
+        /// </summary>
+        private void CommonDI_Event4040()
+        {
+            AppDataPathHelper path = AppDataPathHelper.Instance;
+            DeleteFiles(path.FileUpLoadDocument, path.FileUpLoadImage, path.FileDownLoadDocument, path.FileDownLoadImage);
+        }
+
+        /// <summary>
+        /// 清除全部缓存：the file caches and the other cache folders; the database and the
+        /// settings stay
+        /// </summary>
+        private void CommonDI_Event4041()
+        {
+            CommonDI_Event4040();
+            AppDataPathHelper path = AppDataPathHelper.Instance;
+            DeleteFiles(path.TempImage, path.TempCaptureImage, path.AppUpdateImage);
+        }
+
+        private static void DeleteFiles(params string[] folders)
+        {
+            foreach (string folder in folders.Where(Directory.Exists))
+            {
+                foreach (string file in Directory.GetFiles(folder, "*", SearchOption.AllDirectories))
+                {
+                    File.Delete(file);
+                }
             }
         }
 

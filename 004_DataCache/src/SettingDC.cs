@@ -96,9 +96,8 @@ namespace DataCache
             // run time as RuntimeBinder exceptions rather than at compile time.
             dynamic shell = Activator.CreateInstance(Type.GetTypeFromProgID("WScript.Shell"));
             var shortcut = shell.CreateShortcut(lnkFilePath);
-            // The shortcut targets the entry assembly, so it launches whichever executable started
-            // this process.
-            shortcut.TargetPath = Assembly.GetEntryAssembly().Location;
+            // The shortcut targets the executable that started this process.
+            shortcut.TargetPath = Environment.ProcessPath;
             shortcut.Arguments = args;
             shortcut.WorkingDirectory = AppDomain.CurrentDomain.SetupInformation.ApplicationBase;
             shortcut.Save();

@@ -8,11 +8,6 @@ namespace Common
         private static readonly ILog logError = log4net.LogManager.GetLogger("logError");
         private static readonly ILog logInfo = log4net.LogManager.GetLogger("logInfo");
 
-        /// <summary>
-        /// Caption of the message box that shows an error.
-        /// </summary>
-        public static string ErrorCancelCaption = "Error";
-
         public static void WriteErrorLog(string error,Exception ex)
         {
             logError.Error(error, ex);

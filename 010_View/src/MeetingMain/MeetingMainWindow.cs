@@ -130,6 +130,7 @@ namespace View.MeetingMain
 
         private void OfficeAreaDI_Event4060(RECEIVE4060 r4060)
         {
+            if (OfficeAreaHelper.Instance.GetMainWindow()?.IsVisible == true) return;// the shown office window handles it
             // A 4060 message for a room not in the current list is ignored.
             var selArea = OfficeAreaDC.Instance.MeetingRooms.FirstOrDefault(p => p.AreaId == r4060.SMeetingId);
             if (selArea != null)

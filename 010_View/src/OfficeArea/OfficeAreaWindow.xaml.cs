@@ -50,6 +50,7 @@ namespace View.OfficeArea
         /// <param name="r4060"></param>
         private void OfficeAreaDI_Event4060(RECEIVE4060 r4060)
         {
+            if (!IsVisible) return;// a hidden office window leaves the room state to the toolbar
             // States for rooms not in the cached meeting-room list are ignored.
             var room = DataCache.OfficeAreaDC.Instance.MeetingRooms.FirstOrDefault(p => p.AreaId == r4060.SMeetingId);
             if (room != null)

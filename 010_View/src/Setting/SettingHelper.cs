@@ -2,7 +2,6 @@ namespace View.Setting
 {
     using DataCache;
     using System.Windows;
-    using System.Windows.Controls;
 
     /// <summary>
     /// Single shared navigator for the settings window and its overlay pages.
@@ -68,18 +67,6 @@ namespace View.Setting
                 mainWindow.WindowState = WindowState.Normal;
             }
             mainWindow.Activate();
-        }
-
-        /// <summary>
-        /// Shows an overlay page with its title in the window's title bar.
-        /// </summary>
-        public void ShowMdi(UserControl uc, string title)
-        {
-            ShowMdi(uc);
-            if (mainWindow != null)
-            {
-                mainWindow.txtAreaName.Text = title;
-            }
         }
 
         public SettingHelper() : base()
