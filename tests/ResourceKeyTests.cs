@@ -10,7 +10,7 @@ namespace Tests
     public class ResourceKeyTests
     {
         static readonly string Root = FindRoot();
-        static readonly string[] Parts = { "002_CloudBuildingSOHO", "003_CustomControl", "004_DataCache", "008_CloudBuildingMeeting", "009_Common", "010_View" };
+        static readonly string[] Libraries2D = { "003_CustomControl", "004_DataCache", "009_Common", "010_View" };
 
         static string FindRoot()
         {
@@ -19,33 +19,56 @@ namespace Tests
             return dir.FullName;
         }
 
-        static IEnumerable<(string file, string text)> Sources() =>
-            Parts.SelectMany(p => Directory.EnumerateFiles(Path.Combine(Root, p), "*.*", SearchOption.AllDirectories))
-                 .Where(f => f.EndsWith(".cs") || f.EndsWith(".xaml"))
-                 .Select(f => (f, File.ReadAllText(f)));
+        public static TheoryData<string> Programs => new() { "CloudBuildingSOHO", "CloudBuildingMeeting", "CyroTro", "AppUpdate" };
+
+        /// <summary>
+        /// A program's code (folders or files), its two language dictionaries and the other
+        /// dictionaries it holds for the whole program (images, styles). CyroTro builds 007_DrareRa's
+        /// files that its project file names.
+        /// </summary>
+        static (IEnumerable<string> code, string cn, string en, string[] shared) Program(string name) => name switch
+        {
+            "CloudBuildingSOHO" => (Libraries2D.Append("002_CloudBuildingSOHO"), "CustomResource/Language/cn.xaml", "CustomResource/Language/en.xaml", new[] { "CustomResource/Common.xaml" }),
+            "CloudBuildingMeeting" => (Libraries2D.Append("008_CloudBuildingMeeting"), "CustomResource/Language/cn.xaml", "CustomResource/Language/en.xaml", new[] { "CustomResource/Common.xaml" }),
+            "CyroTro" => (Regex.Matches(File.ReadAllText(Path.Combine(Root, "001_CyroTro", "CyroTro.csproj")), @"Include=""\.\.\\(007_DrareRa\\[^""]+)""")
+                              .Select(m => m.Groups[1].Value.Replace('\\', '/')).Append("001_CyroTro"),
+                          "001_CyroTro/Language/cn.xaml", "001_CyroTro/Language/en.xaml", new[] { "007_DrareRa/src/App.xaml" }),
+            _ => (new[] { "006_AppUpdate" }, "006_AppUpdate/src/cn.xaml", "006_AppUpdate/src/en.xaml", new string[0]),
+        };
+
+        static IEnumerable<string> Files(string path)
+        {
+            string full = Path.Combine(Root, path);
+            return File.Exists(full) ? new[] { full } : Directory.EnumerateFiles(full, "*.*", SearchOption.AllDirectories)
+                .Where(f => !Path.GetRelativePath(full, f).Split(Path.DirectorySeparatorChar).Any(d => d == "bin" || d == "obj"));
+        }
 
         static HashSet<string> Keys(string file) =>
-            XDocument.Load(Path.Combine(Root, "CustomResource", file)).Root.Elements()
-                .Select(e => (string)e.Attribute(XName.Get("Key", "http://schemas.microsoft.com/winfx/2006/xaml"))).ToHashSet();
+            XDocument.Load(Path.Combine(Root, file)).Descendants()
+                .Select(e => (string)e.Attribute(XName.Get("Key", "http://schemas.microsoft.com/winfx/2006/xaml"))).Where(k => k != null).ToHashSet();
 
-        [Fact]
-        public void BothLanguagesDefineEveryKeyTheCodeReads()
+        [Theory]
+        [MemberData(nameof(Programs))]
+        public void BothLanguagesDefineEveryKeyTheCodeReads(string name)
         {
-            // Keys read from the application resources; data templates and the screens' own x:Key
-            // resources are not the CustomResource's.
+            // Keys read from the application resources; data templates and the x:Key resources of
+            // a file or of the XAML beside its code-behind are not the program's dictionaries'.
             var read = new Regex(@"Resources\[\s*""([^""]+)""\s*\]|FindResource\(\s*""([^""]+)""\s*\)(?!\s*as System\.Windows\.DataTemplate)|\{(?:Dynamic|Static)Resource\s+([^}\s]+)\s*\}|Key\s*=\s*""(face_[^""]+)""");
-            var sources = Sources().ToList();
-            var local = sources.SelectMany(s => Regex.Matches(s.text, @"x:Key=""([^""]+)""").Select(m => m.Groups[1].Value)).ToHashSet();
-            var needed = sources.SelectMany(s => read.Matches(s.text))
-                .Select(m => m.Groups.Values.Skip(1).First(g => g.Success).Value)
-                .Where(k => !local.Contains(k)).ToHashSet();
-            var cn = Keys("Language/cn.xaml");
-            var en = Keys("Language/en.xaml");
-            var common = Keys("Common.xaml");
+            var program = Program(name);
+            var needed = program.code.SelectMany(Files).Where(f => f.EndsWith(".cs") || f.EndsWith(".xaml")).SelectMany(f =>
+            {
+                string text = File.ReadAllText(f), xaml = f.EndsWith(".xaml.cs") ? f[..^3] : f;
+                var local = Regex.Matches(text + (File.Exists(xaml) ? File.ReadAllText(xaml) : ""), @"x:Key=""([^""]+)""").Select(m => m.Groups[1].Value).ToHashSet();
+                return read.Matches(text).Select(m => m.Groups.Values.Skip(1).First(g => g.Success).Value).Where(k => !local.Contains(k));
+            }).ToHashSet();
+            var cn = Keys(program.cn);
+            var en = Keys(program.en);
+            var shared = program.shared.SelectMany(Keys);
 
+            Assert.NotEmpty(needed);
             Assert.Equal(cn.OrderBy(k => k), en.OrderBy(k => k));
-            Assert.Empty(needed.Except(cn).Except(common));
-            Assert.Contains("initFail", needed);
+            Assert.Empty(needed.Except(cn).Except(shared));
+            Assert.Empty(needed.Except(en).Except(shared));
         }
 
         [Fact]

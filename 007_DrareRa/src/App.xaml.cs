@@ -64,9 +64,10 @@ namespace CyroTro
                 Shutdown();
                 Environment.Exit(0);
             }
-            // Connected (10): the 2D program answers with the client authority (SetClientAuthority).
-            PipeHelper.SendPipeContent(10);
             TDHelper.Instance.FirstShowMainWindow();
+            // Connected (10), once the window that takes the authority is made: the 2D program
+            // answers once with the client authority (SetClientAuthority).
+            PipeHelper.SendPipeContent(10);
         }
 
         /// <summary>

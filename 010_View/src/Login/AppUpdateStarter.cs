@@ -25,8 +25,6 @@ namespace View.Login
 
         public static void Start(RECEIVE3999 r3999)
         {
-            // AppUpdate lists the update image folder, which nothing else creates.
-            FileHelper.CreatePath(AppDataPathHelper.Instance.AppUpdateImage);
             Process.Start(AppDataPathHelper.Instance.UpdateApp, "\"" + Argument(r3999) + "\"");
         }
     }

@@ -27,5 +27,20 @@ namespace View.MeetingMain
 
         public double LastWindowTop = double.NaN;
         public double LastWindowLeft = double.NaN;
+
+        /// <summary>
+        /// The toolbar is first shown where its constructor placed it (the saved position), not
+        /// centred.
+        /// </summary>
+        public override void ShowMainWindow(System.Windows.Window owner = null)
+        {
+            if (mainWindow == null)
+            {
+                mainWindow = new MeetingMainWindow();
+                mainWindow.Owner = owner;
+                mainWindow.Show();
+            }
+            base.ShowMainWindow(owner);
+        }
     }
 }
