@@ -112,6 +112,55 @@ namespace Tests
             Assert.DoesNotContain(new ChattingContacts().GetChattingContacts(), p => p.Id == "g-1");
         }
 
+        [Fact]
+        public void TheChatWithTheNewestMessageIsStoredFirst()
+        {
+            Contact("order-a", "A");
+            Contact("order-b", "B");
+            foreach (string id in new[] { "order-a", "order-b", "order-a" })
+                new ChatDI().ExecuteEvent4016("{\"sUserID\":\"" + id + "\",\"sMessage\":\"m\"}");
+
+            Assert.Equal(new[] { "order-a", "order-b" }, new ChattingContacts().GetChattingContacts().Select(p => p.Id).Where(id => id.StartsWith("order-")));
+        }
+
+        [Fact]
+        public void AMessageToEveryoneLandsInTheSystemChat()
+        {
+            // The system chat as a restored chat list holds it (making it reads the name from the
+            // WPF dictionaries).
+            ChatDC.Instance.CreateChat(new ContactInfo { Id = "system", AvatarUrl = "system" });
+            ChatDC.Instance.UiVisible = false;
+
+            new ChatDI().ExecuteEvent4027("{\"sMessageType\":\"1\",\"sMessage\":\"All hands at ten\",\"sSendTime\":\"\"}");
+
+            ContactInfo system = ChatDC.Instance.Contacts[0];
+            Assert.Equal("system", system.Id);
+            CHATMESSAGE shown = system.MyChatMessages.Last(), stored = new ChatRecord("system").GetChatRecord(0, 1)[0];
+            Assert.Equal(("3", "All hands at ten"), (shown.MessageType, shown.TxtMessage));
+            Assert.Equal(("3", "All hands at ten"), (stored.MessageType, stored.TxtMessage));
+            Assert.True(system.IsUnread);
+        }
+
+        [Fact]
+        public void AReceivedMessageNotifiesOnceUnlessItsChatIsOnScreen()
+        {
+            ContactInfo eve = Contact("chat-eve", "Eve"), fay = Contact("chat-fay", "Fay");
+            int notices = 0;
+            Action count = () => notices++;
+            CommonDC.Instance.NotifyGlitter += count;
+            ChatDC.Instance.UiVisible = false;
+            new ChatDI().ExecuteEvent4016("{\"sUserID\":\"chat-eve\",\"sMessage\":\"a\"}");
+            ChatDC.Instance.SelectContact = fay;
+            ChatDC.Instance.UiVisible = true;
+            new ChatDI().ExecuteEvent4016("{\"sUserID\":\"chat-fay\",\"sMessage\":\"b\"}");
+            ChatDC.Instance.UiVisible = false;
+            CommonDC.Instance.NotifyGlitter -= count;
+
+            Assert.Equal(1, notices);
+            Assert.True(eve.IsUnread);
+            Assert.False(fay.IsUnread);
+        }
+
         /// <summary>
         /// Every template the two selectors look up is in the view that uses them or in a
         /// dictionary it merges (by Source or as an element of the dictionary's class).

@@ -4,6 +4,7 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
+using System.Windows;
 
 namespace DataCache
 {
@@ -38,6 +39,7 @@ namespace DataCache
         public ChatDC()
         {
             ChatDI.Event4016 += ChatDI_Event4016;
+            ChatDI.Event4027 += ChatDI_Event4027;
             ChatDI.Event4034 += ChatDI_Event4034;
             ChatDI.Event4035 += ChatDI_Event4035;
             ChatDI.Event4036 += ChatDI_Event4036;
@@ -191,8 +193,8 @@ namespace DataCache
                 CHATMESSAGE time = new CHATMESSAGE { Id = Guid.NewGuid().ToString(), ChatUserId = chat.Id, MessageType = "0", ChatType = "0", TxtMessage = now.ToString("yyyy-MM-dd HH:mm:ss"), MyContact = chat };
                 chat.MyChatMessages.Add(time);
                 chatRecord.InsertChatRecord(time);
-                chat.LastChatMessageTime = now;
             }
+            chat.LastChatMessageTime = now;
             chat.MyChatMessages.Add(cm);
             chatRecord.InsertChatRecord(cm);
             if (Contacts.IndexOf(chat) != 0)
@@ -204,18 +206,42 @@ namespace DataCache
         }
 
         /// <summary>
-        /// A received message: the chat is marked unread unless it is the one on screen.
+        /// A received message: unless its chat is the one on screen, the unread notice is raised
+        /// and the chat is marked unread.
         /// </summary>
         private void Receive(ContactInfo chat, CHATMESSAGE cm)
         {
             bool selected = chat == SelectContact;
             AddMessage(chat, cm);
-            if (!(selected && UiVisible) && !chat.IsUnread)
+            if (!(selected && UiVisible))
             {
-                chat.IsUnread = true;
-                new ChattingContacts().UpdateIsUnread(chat.Id, 1);
-                CommonDC.Instance.UnReadContacCount++;
+                CommonDC.Instance.RaiseNotifyGlitter();
+                if (!chat.IsUnread)
+                {
+                    chat.IsUnread = true;
+                    new ChattingContacts().UpdateIsUnread(chat.Id, 1);
+                    CommonDC.Instance.UnReadContacCount++;
+                }
             }
+        }
+
+        //全员消息: a system message (MessageType "3") in the chat whose Id is "system"
+        private void ChatDI_Event4027(RECEIVE4027 r)
+        {
+            ContactInfo chat = Contacts.FirstOrDefault(p => p.Id == "system") ?? NewSystemChat();
+            Receive(chat, new CHATMESSAGE { Id = Guid.NewGuid().ToString(), ChatUserId = chat.Id, MessageType = "3", TxtMessage = r.SMessage, MyContact = chat });
+        }
+
+        /// <summary>
+        /// The chat of the messages to everyone (avatar key "system"), made and stored as CreateChat
+        /// makes chats, without selecting it.
+        /// </summary>
+        private ContactInfo NewSystemChat()
+        {
+            ContactInfo chat = new ContactInfo { Id = "system", AvatarUrl = "system", Name = Application.Current.Resources["systemMessage"].ToString() };
+            Contacts.Insert(0, chat);
+            new ChattingContacts().ReplaceChattingContact(chat);
+            return chat;
         }
 
         //单聊消息

@@ -78,6 +78,10 @@ namespace DataCache
         public event Action SetHYRead;
         public event Action SetHYUnRead;
 
+        //未读信息提示（闪烁、提示音）: once for each received message that is not for the chat on screen
+        public event Action NotifyGlitter;
+        public void RaiseNotifyGlitter() => NotifyGlitter?.Invoke();
+
         private CLIENTINFO clientInfo = new CLIENTINFO();
         public CLIENTINFO ClientInfo
         {

@@ -146,7 +146,7 @@ namespace Entity
             get { return groupCheck; }
             set { groupCheck = value; RaisePropertyChanged(() => GroupCheck); }
         }
-        private bool groupEnabled;
+        private bool groupEnabled = true;
         public bool GroupEnabled
         {
             get { return groupEnabled; }

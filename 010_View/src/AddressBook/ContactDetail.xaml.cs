@@ -69,6 +69,7 @@ namespace View.AddressBook
             ContactInfo mContactInfo = DataContext as ContactInfo;
             AddressBookHelper.Instance.CloseMdi(this);
             DataCache.ChatDC.Instance.CreateChat(mContactInfo);
+            AddressBookHelper.Instance.OpenChatUC();
             mContactInfo.ShowDetailClose = false;
         }
 

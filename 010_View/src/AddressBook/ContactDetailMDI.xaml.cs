@@ -56,6 +56,7 @@ namespace View.AddressBook
             AddressBookHelper.Instance.CloseMdi(this);
             //通知MainContent新建联系人对话框
             ChatDC.Instance.CreateChat(contact);
+            AddressBookHelper.Instance.OpenChatUC();
         }
 
         private void BtnNavigation_CCClick(object sender, RoutedEventArgs e)

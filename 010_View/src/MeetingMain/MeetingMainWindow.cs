@@ -115,6 +115,7 @@ namespace View.MeetingMain
 
             CommonDC.Instance.SetHYUnRead += Instance_SetHYUnRead;
             CommonDC.Instance.SetHYRead += Instance_SetHYRead;
+            CommonDC.Instance.NotifyGlitter += Instance_NotifyGlitter;
             // Assigns the current value to itself so any logic in the property setter runs again
             // now that the two handlers above are attached.
             CommonDC.Instance.UnReadContacCount = CommonDC.Instance.UnReadContacCount;
@@ -207,7 +208,7 @@ namespace View.MeetingMain
             // A new player is created on every call and replaces the previous reference in
             // msgPlayer.
             msgPlayer = new SoundPlayer();
-            msgPlayer.SoundLocation = @"Resources\msg.wav";
+            msgPlayer.SoundLocation = System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, @"Resources\msg.wav");
             msgPlayer.LoadAsync();
             msgPlayer.Play();
         }
@@ -222,6 +223,7 @@ namespace View.MeetingMain
             OfficeAreaDI.Event4060 -= OfficeAreaDI_Event4060;
             CommonDC.Instance.SetHYUnRead -= Instance_SetHYUnRead;
             CommonDC.Instance.SetHYRead -= Instance_SetHYRead;
+            CommonDC.Instance.NotifyGlitter -= Instance_NotifyGlitter;
         }
 
         private void RefreshMettingRoom()

@@ -177,7 +177,7 @@ namespace View.AddressBook.Chat
             {
                 if (File.Exists(chatmessages.FileLocalPath))
                 {
-                    System.Diagnostics.Process.Start(chatmessages.FileLocalPath);
+                    System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo(chatmessages.FileLocalPath) { UseShellExecute = true });
                 }
                 else
                 {

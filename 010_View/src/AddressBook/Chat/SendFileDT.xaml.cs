@@ -146,7 +146,7 @@ namespace View.AddressBook.Chat {
             CHATMESSAGE cHATMESSAGE = (sender as Border).DataContext as CHATMESSAGE;
             if(File.Exists(cHATMESSAGE.FileLocalPath)) {
                 // Opens the file with the application associated with its extension.
-                System.Diagnostics.Process.Start(cHATMESSAGE.FileLocalPath);
+                System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo(cHATMESSAGE.FileLocalPath) { UseShellExecute = true });
             } else {
                 InfoBox.Show(Application.Current.Resources["cannotFindFileTip"].ToString(), "", MessageBoxButton.OK);
             }

@@ -192,7 +192,7 @@ namespace View.AddressBook.Chat
             CHATMESSAGE chatMessage = border.DataContext as CHATMESSAGE;
             if (File.Exists(chatMessage.FileLocalPath))
             {
-                Process.Start(chatMessage.FileLocalPath);
+                Process.Start(new ProcessStartInfo(chatMessage.FileLocalPath) { UseShellExecute = true });
             }
             else
             {

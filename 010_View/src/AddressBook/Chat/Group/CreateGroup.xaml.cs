@@ -123,6 +123,7 @@ namespace View.AddressBook.Chat.Group
             {
                 AddressBookHelper.Instance.CloseMdi(this);
                 DataCache.ChatDC.Instance.CreateChat(DataCache.AddressBookDC.Instance.Contacts.First(p=>p.Id== DataCache.AddressBookDC.Instance.GroupEditContacts[0].Id));
+                AddressBookHelper.Instance.OpenChatUC();
                 return;
             }
             else
