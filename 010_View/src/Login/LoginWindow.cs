@@ -10,12 +10,9 @@ using System.Linq;
 using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Threading;
-using Newtonsoft.Json;
-using Newtonsoft.Json.Linq;
 using View.AddressBook;
 using View.MeetingMain;
 using View.OfficeArea;
-using View.Pipe;
 using View.Setting;
 
 namespace View.Login
@@ -86,21 +83,9 @@ namespace View.Login
             OfficeAreaDC.Instance.LoadAreaImage += ai => LoadImage(ai.ImgUrl, ai.ImgMD5, AppDataPathHelper.Instance.AreaImage);
             OfficeAreaDC.Instance.OpenOfficeAreaUI += () => OfficeAreaHelper.Instance.ShowMainWindow(null);
             OfficeAreaDC.Instance.OpenApplyEnterUI += () => ApplyEnterContainerHelper.Instance.ShowMainWindow(null);
-            OfficeAreaDC.Instance.ApplyEnterOffice += EnterAgreedOffice;
+            // 同意状态直接进入：the agreed office is entered as OfficeItem enters one of the user's own.
+            OfficeAreaDC.Instance.ApplyEnterOffice += r4011 => OfficeAreaHelper.Instance.EnterOffice(r4011.SMeetingId);
             OfficeAreaDC.Instance.CloseApplyEnterUI += ApplyEnterContainerHelper.Instance.CloseMainWindow;
-        }
-
-        /// <summary>
-        /// 同意状态直接进入：the agreed office is entered as OfficeItem enters one of the user's own.
-        /// </summary>
-        private void EnterAgreedOffice(RECEIVE4011 r4011)
-        {
-            OfficeAreaHelper.Instance.HideMainWindow();
-            PipeHelper.Instance.SendPipeContent((int)PipeCommand.RestoreMainWindow, "");
-            JObject js = new JObject();
-            js.Add("id", r4011.SMeetingId);
-            js.Add("flag", "free");
-            PipeHelper.Instance.SendPipeContent((int)PipeCommand.SetOfficeAreaLock, JsonConvert.SerializeObject(js));
         }
 
         /// <summary>

@@ -1,4 +1,7 @@
 using System.Windows;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+using View.Pipe;
 
 namespace View.OfficeArea
 {
@@ -25,6 +28,27 @@ namespace View.OfficeArea
                 }
                 return instance;
             }
+        }
+
+        /// <summary>
+        /// Enters an office: the picker is hidden before the other process is asked to restore the
+        /// main window and release the area.
+        /// </summary>
+        public void EnterOffice(string areaId)
+        {
+            HideMainWindow();
+
+            #region 发送Pipe
+
+            PipeHelper.Instance.SendPipeContent((int)PipeCommand.RestoreMainWindow, "");
+
+
+            JObject js2 = new JObject();
+            js2.Add("id", areaId);
+            js2.Add("flag", "free");
+            string data2 = JsonConvert.SerializeObject(js2);
+            PipeHelper.Instance.SendPipeContent((int)PipeCommand.SetOfficeAreaLock, data2);
+            #endregion
         }
 
         public override void ShowMainWindow(Window owner = null)

@@ -111,22 +111,7 @@ namespace View.OfficeArea
 
             gridGotoMask.Visibility = Visibility.Collapsed;
 
-            // The picker is hidden before the other process is asked to restore the main window
-            // and release the area.
-            OfficeAreaHelper.Instance.HideMainWindow();
-
-            #region 发送Pipe
-
-            PipeHelper.Instance.SendPipeContent((int)PipeCommand.RestoreMainWindow, "");
-
-
-            JObject js2 = new JObject();
-            js2.Add("id", area.AreaId);
-            js2.Add("flag", "free");
-            string data2 = JsonConvert.SerializeObject(js2);
-            PipeHelper.Instance.SendPipeContent((int)PipeCommand.SetOfficeAreaLock, data2);
-            #endregion
-
+            OfficeAreaHelper.Instance.EnterOffice(area.AreaId);
         }
     }
 }
