@@ -45,8 +45,19 @@ namespace Tests
 
             string file = Path.GetTempFileName();
             File.WriteAllText(file, "abc");
+            File.SetAttributes(file, FileAttributes.ReadOnly);
             Assert.Equal("900150983cd24fb0d6963f7d28e17f72", FileHelper.GetMD5HashFromFile(file));
+            File.SetAttributes(file, FileAttributes.Normal);
             File.Delete(file);
+        }
+
+        [Fact]
+        public void EncryptionTakesAFreshIvEachTimeAndDecryptsBack()
+        {
+            string first = StringHelper.Encrypt("meeting"), second = StringHelper.Encrypt("meeting");
+            Assert.NotEqual(first, second);
+            Assert.Equal("meeting", StringHelper.Decrypt(first));
+            Assert.Equal("meeting", StringHelper.Decrypt(second));
         }
 
         [Fact]

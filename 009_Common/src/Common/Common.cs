@@ -314,7 +314,7 @@ namespace Common
         /// <returns>返回截取的字符串</returns>
         public string GetSubStringValue(string sourceString, string beginMark, string endmark)
         {
-            return sourceString.Substring(sourceString.IndexOf(beginMark) + beginMark.Length, sourceString.IndexOf(endmark) - sourceString.IndexOf(beginMark) - beginMark.Length);
+            return sourceString.Substring(sourceString.IndexOf(beginMark) + beginMark.Length, sourceString.IndexOf(endmark, sourceString.IndexOf(beginMark) + beginMark.Length) - sourceString.IndexOf(beginMark) - beginMark.Length);
         }
         /// <summary>
         /// md5加密
@@ -361,14 +361,15 @@ namespace Common
                 if (string.IsNullOrEmpty(str))
                     return "";
 
-                DESCryptoServiceProvider descsp = new DESCryptoServiceProvider();     //实例化加/解密类对象
+                Aes aes = Aes.Create();     //实例化加/解密类对象（AES，每次新的随机IV）
 
-                byte[] key = Encoding.Unicode.GetBytes(EncryptKey);      //定义字节数组，用来存储密钥
+                byte[] key = SHA256.HashData(Encoding.Unicode.GetBytes(EncryptKey));      //定义字节数组，用来存储密钥（256位）
                 byte[] data = Encoding.Unicode.GetBytes(str);            //定义字节数组，用来存储要加密的字符串
                 MemoryStream MStream = new MemoryStream();                           //实例化内存流对象
+                MStream.Write(aes.IV, 0, aes.IV.Length);                 //IV写在密文前，解密时取回
 
                 //使用内存流实例化加密流对象
-                CryptoStream CStream = new CryptoStream(MStream, descsp.CreateEncryptor(key, key), CryptoStreamMode.Write);
+                CryptoStream CStream = new CryptoStream(MStream, aes.CreateEncryptor(key, aes.IV), CryptoStreamMode.Write);
 
                 CStream.Write(data, 0, data.Length);      //向加密流中写入数据
                 CStream.FlushFinalBlock();              //释放加密流
@@ -394,15 +395,15 @@ namespace Common
                 if (string.IsNullOrEmpty(str))
                     return "";
                 //实例化加/解密类对象
-                DESCryptoServiceProvider descsp = new DESCryptoServiceProvider();
+                Aes aes = Aes.Create();
 
-                byte[] key = Encoding.Unicode.GetBytes(EncryptKey);        //定义字节数组，用来存储密钥
-                byte[] data = Convert.FromBase64String(str);             //定义字节数组，用来存储要解密的字符串    
+                byte[] key = SHA256.HashData(Encoding.Unicode.GetBytes(EncryptKey));        //定义字节数组，用来存储密钥（256位）
+                byte[] data = Convert.FromBase64String(str);             //定义字节数组，用来存储要解密的字符串（IV在前）
                 MemoryStream MStream = new MemoryStream();                             //实例化内存流对象
                 //使用内存流实例化解密流对象       
-                CryptoStream CStream = new CryptoStream(MStream, descsp.CreateDecryptor(key, key), CryptoStreamMode.Write);
+                CryptoStream CStream = new CryptoStream(MStream, aes.CreateDecryptor(key, data[..16]), CryptoStreamMode.Write);
                 //向解密流中写入数据
-                CStream.Write(data, 0, data.Length);
+                CStream.Write(data, 16, data.Length - 16);
                 CStream.FlushFinalBlock();                  //释放解密流     
 
                 return Encoding.Unicode.GetString(MStream.ToArray());       //返回解密后的字符串

@@ -49,9 +49,9 @@ namespace Common
                 string strCPU = string.Empty;
                 string cpuname = WindowsAPIType.WIN32_Processor.ToString();
 
-                ManagementClass mc = new ManagementClass(cpuname);
+                using ManagementClass mc = new ManagementClass(cpuname);
 
-                ManagementObjectCollection mo = mc.GetInstances();
+                using ManagementObjectCollection mo = mc.GetInstances();
 
                 foreach (ManagementObject mbo in mo)
                 {
@@ -78,13 +78,14 @@ namespace Common
             try
             {
                 int count = 0;
-                ManagementObjectSearcher searcher =
+                using ManagementObjectSearcher searcher =
                     new ManagementObjectSearcher("Select * from " + WindowsAPIType.WIN32_Processor.ToString());
+                using ManagementObjectCollection workers = searcher.Get();
                 // Cores are summed over all processor instances, so two sockets of 4 cores give
                 // "8H". No instances give "0H".
-                foreach (ManagementObject worker in searcher.Get())
+                foreach (ManagementObject worker in workers)
                 {
-                    count += int.Parse(worker[WindowsAPIKeys.NumberOfCores.ToString()].ToString());
+                    using (worker) count += int.Parse(worker[WindowsAPIKeys.NumberOfCores.ToString()].ToString());
                 }
                 // Exactly two cores returns "SH" instead of "2H".
                 if (count == 2) return "SH";
@@ -101,10 +102,10 @@ namespace Common
         {
             try
             {
-                ManagementObjectSearcher searcher = new ManagementObjectSearcher();
+                using ManagementObjectSearcher searcher = new ManagementObjectSearcher();
                 searcher.Query = new SelectQuery("Win32_PhysicalMemory", "", new string[] { "Capacity" });
-                ManagementObjectCollection collection = searcher.Get();
-                ManagementObjectCollection.ManagementObjectEnumerator em = collection.GetEnumerator();
+                using ManagementObjectCollection collection = searcher.Get();
+                using ManagementObjectCollection.ManagementObjectEnumerator em = collection.GetEnumerator();
 
                 long capacity = 0;
 
@@ -148,18 +149,17 @@ namespace Common
             {
                 string strCombination = string.Empty;
                 string diskType = WindowsAPIType.Win32_DiskDrive.ToString();
-                ManagementClass mc = new ManagementClass(diskType);
-                ManagementObjectCollection moc = mc.GetInstances();
+                using ManagementClass mc = new ManagementClass(diskType);
+                using ManagementObjectCollection moc = mc.GetInstances();
                 foreach (ManagementObject mo in moc)
                 {
-                    
-                    // A drive with a null Size throws here. Everything already appended is then
-                    // lost and "" is returned.
+                    // A drive with no Size (an empty card reader) is skipped.
+                    if (mo[WindowsAPIKeys.Size.ToString()] == null) continue;
                     long diskByteSize = Convert.ToInt64(mo[WindowsAPIKeys.Size.ToString()].ToString());
                     sb.Append(StringHelper.ToGB(diskByteSize, 1000f) + "+");
                 }
-                // There is one entry per drive, joined by '+', so two drives give "A+B". The trim
-                // removes the trailing '+'.
+                // There is one entry per drive with a Size, joined by '+', so two drives give
+                // "A+B". The trim removes the trailing '+'.
                 diskSize = sb.ToString().TrimEnd('+');
             }
             catch
@@ -177,8 +177,8 @@ namespace Common
             try
             {
                 string strCombination = string.Empty;
-                ManagementClass mc = new ManagementClass("Win32_ComputerSystem");
-                ManagementObjectCollection moc = mc.GetInstances();
+                using ManagementClass mc = new ManagementClass("Win32_ComputerSystem");
+                using ManagementObjectCollection moc = mc.GetInstances();
                 foreach (ManagementObject mo in moc)
                 {
                     // Every instance is appended with no separator between them.
@@ -204,8 +204,8 @@ namespace Common
             {
                 string strCombination = string.Empty;
                 string m = WindowsAPIType.Win32_DisplayConfiguration.ToString();
-                ManagementClass mc = new ManagementClass(m);
-                ManagementObjectCollection moc = mc.GetInstances();
+                using ManagementClass mc = new ManagementClass(m);
+                using ManagementObjectCollection moc = mc.GetInstances();
                 foreach (ManagementObject mo in moc)
                 {
                     con = mo[WindowsAPIKeys.PelsWidth.ToString()].ToString() + "*" + mo[WindowsAPIKeys.PelsHeight.ToString()].ToString();
@@ -230,8 +230,8 @@ namespace Common
             {
                 string name = "";
                 string rl = "";
-                ManagementClass mc = new ManagementClass("Win32_VideoController");
-                ManagementObjectCollection moc = mc.GetInstances();
+                using ManagementClass mc = new ManagementClass("Win32_VideoController");
+                using ManagementObjectCollection moc = mc.GetInstances();
                 foreach (ManagementObject mo in moc)
                 {
                     name = mo["Name"]?.ToString();
@@ -258,8 +258,8 @@ namespace Common
             try
             {
                 string strCombination = string.Empty;
-                ManagementClass mc = new ManagementClass("Win32_OperatingSystem");
-                ManagementObjectCollection moc = mc.GetInstances();
+                using ManagementClass mc = new ManagementClass("Win32_OperatingSystem");
+                using ManagementObjectCollection moc = mc.GetInstances();
                 foreach (ManagementObject mo in moc)
                 {
                     // Only the first OS instance is read. Caption and OSArchitecture are joined
@@ -286,9 +286,10 @@ namespace Common
             {
                 string name = "";
 
-                ManagementClass mc = new ManagementClass("Win32_SoundDevice");
+                using ManagementClass mc = new ManagementClass("Win32_SoundDevice");
 
-                foreach (ManagementObject mo in mc.GetInstances())
+                using ManagementObjectCollection moc = mc.GetInstances();
+                foreach (ManagementObject mo in moc)
                 {
                     name = mo["Name"]?.ToString();
                     // Devices without a name are skipped.
@@ -320,9 +321,10 @@ namespace Common
                 string driverVersion = "";
 
 
-                ManagementClass mc = new ManagementClass("Win32_PnPSignedDriver");
+                using ManagementClass mc = new ManagementClass("Win32_PnPSignedDriver");
 
-                foreach (ManagementObject mo in mc.GetInstances())
+                using ManagementObjectCollection moc = mc.GetInstances();
+                foreach (ManagementObject mo in moc)
                 {
                     deviceName = mo["DeviceName"]?.ToString();
                     driverProviderName = mo["DriverProviderName"]?.ToString();

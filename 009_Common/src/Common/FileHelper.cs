@@ -175,12 +175,14 @@ namespace Common
         {
             try
             {
-                // FileMode.Open requires the file to exist. Any failure is rethrown as Exception
-                // with the method name prefixed to the message.
-                FileStream file = new FileStream(filePath, FileMode.Open);
-                MD5CryptoServiceProvider md5 = new MD5CryptoServiceProvider();
-                byte[] retVal = md5.ComputeHash(file);
-                file.Close();
+                // FileMode.Open requires the file to exist; read access alone opens read-only files.
+                // Any failure is rethrown as Exception with the method name prefixed to the message.
+                byte[] retVal;
+                using (FileStream file = new FileStream(filePath, FileMode.Open, FileAccess.Read))
+                {
+                    MD5CryptoServiceProvider md5 = new MD5CryptoServiceProvider();
+                    retVal = md5.ComputeHash(file);
+                }
 
                 StringBuilder sb = new StringBuilder();
                 for (int i = 0; i < retVal.Length; i++)

@@ -34,7 +34,7 @@ namespace Common
 			catch (Exception ex)
 			{
 				LogHelper.WriteErrorLog("HttpHelper.GetStream",ex);
-				return null;
+				return Task.FromException<Stream>(ex);
 			}
 		}
 	}
