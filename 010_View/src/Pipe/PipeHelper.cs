@@ -89,6 +89,10 @@ namespace View.Pipe
             // This must come before the loops start, because the reader and writer wrap pipeServer
             // directly and need a connected stream.
             pipeServer.WaitForConnection();
+            // The flag is reset before the loops start, so the dispatcher loop does not end at
+            // once on an instance that StopPipe stopped before. A failure that happens before this
+            // line still sees the value left by an earlier StopPipe.
+            isClosePipeIng = false;
             Task.Run(() =>
             {
                 InitReceiver();
@@ -101,10 +105,6 @@ namespace View.Pipe
             {
                 InitSender();
             });
-
-            // The flag is reset only after the loops have been started. A failure that happens
-            // before this line still sees the value left by an earlier StopPipe.
-            isClosePipeIng = false;
         }
 
         /// <summary>
@@ -163,581 +163,589 @@ namespace View.Pipe
         /// </summary>
         private void InitReceiveContent()
         {
-            // This loop never exits. An exception here, such as a malformed JSON line or a handler
-            // throwing inside Invoke, escapes the Task.Run delegate and is not caught in this
-            // method.
-            while (true)
+            // The loop ends once StopPipe has run, so a stopped instance keeps no pool thread. An
+            // exception for one message, such as a malformed JSON line or a handler throwing inside
+            // Invoke, is logged and the loop goes on.
+            while (!this.isClosePipeIng)
             {
                 string strData = "";
                 if (this.receiveContent.TryDequeue(out strData))
                 {
-                    // Each queued line must be one complete JSON object, because the receiver
-                    // splits on line breaks. If Data contains a raw newline it is split across two
-                    // entries.
-                    var pd = JsonConvert.DeserializeObject<PIPEDATA>(strData);
-
-                    switch (pd.Code)
+                    try
                     {
-                        // Connected is answered from this background thread without the
-                        // dispatcher. The reply is only enqueued, and the sender loop writes it.
-                        case (int)EnumPipeAction.Connected:
-                            var code = (int)DataCache.CommonDC.Instance.ClientInfo.ClientAuthority;
-                            SendPipeContent((int)EnumPipeSendAction.GetAuthority, code.ToString());
-                            break;
-                        case (int)EnumPipeAction.GetHandler:
-                            // Data is stored as it arrives, with no parsing here.
-                            var handler = pd.Data;
-                            Host.tdMainWindowHandler = handler;
-                            break;
-                        case (int)EnumPipeAction.LoginSuccess:
-                            Application.Current.Dispatcher.Invoke(() =>
-                            {
-                                new CommonDI().ExecuteEvent1();
-                            }, DispatcherPriority.Normal);
-                            break;
-                        case (int)EnumPipeAction.Close:
-                            Application.Current.Dispatcher.Invoke(() =>
-                            {
-                                new CommonDI().ExecuteEvent9();
-                            }, DispatcherPriority.Normal);
-                            break;
-                        case (int)EnumPipeAction.RelativelySitaution:
-                            Application.Current.Dispatcher.Invoke(() =>
-                            {
-                                new CommonDI().ExecuteEvent20();
-                            }, DispatcherPriority.Normal);
-                            break;
-                        case (int)EnumPipeAction.Event110:
-                            Application.Current.Dispatcher.Invoke(() =>
-                            {
-                                new CommonDI().ExecuteEvent110(pd.Data);
-                            }, DispatcherPriority.Normal);
-                            break;
-                        case (int)EnumPipeAction.Event300:
-                            Application.Current.Dispatcher.Invoke(() =>
-                            {
-                                new CommonDI().ExecuteEvent300(pd.Data);
-                            }, DispatcherPriority.Normal);
-                            break;
-                        case (int)EnumPipeAction.Event301:
-                            Application.Current.Dispatcher.Invoke(() =>
-                            {
-                                new CommonDI().ExecuteEvent301(pd.Data);
-                            }, DispatcherPriority.Normal);
-                            break;
-                        case (int)EnumPipeAction.Event302:
-                            Application.Current.Dispatcher.Invoke(() =>
-                            {
-                                new CommonDI().ExecuteEvent302();
-                            }, DispatcherPriority.Normal);
-                            break;
-                        case (int)EnumPipeAction.Event303:
-                            Application.Current.Dispatcher.Invoke(() =>
-                            {
-                                new CommonDI().ExecuteEvent303();
-                            }, DispatcherPriority.Normal);
-                            break;
-                        case (int)EnumPipeAction.Event304:
-                            Application.Current.Dispatcher.Invoke(() =>
-                            {
-                                new CommonDI().ExecuteEvent304(pd.Data);
-                            }, DispatcherPriority.Normal);
-                            break;
-                        case (int)EnumPipeAction.Event305:
-                            Application.Current.Dispatcher.Invoke(() =>
-                            {
-                                new CommonDI().ExecuteEvent305();
-                            }, DispatcherPriority.Normal);
-                            break;
-                        case (int)EnumPipeAction.Event3999:
-                            Application.Current.Dispatcher.Invoke(() =>
-                            {
-                                new LoginDI().ExecuteEvent3999(pd.Data);
-                            }, DispatcherPriority.Normal);
-                            break;
-                        case (int)EnumPipeAction.Event4000:
-                            Application.Current.Dispatcher.Invoke(() =>
-                            {
-                                new CommonDI().ExecuteEvent4000();
-                            }, DispatcherPriority.Normal);
-                            break;
-                        case (int)EnumPipeAction.Event4001:
-                            Application.Current.Dispatcher.Invoke(() =>
-                            {
-                                new LoginDI().ExecuteEvent4001(pd.Data);
-                            }, DispatcherPriority.Normal);
-                            break;
-                        case (int)EnumPipeAction.Event4002:
-                            Application.Current.Dispatcher.Invoke(() =>
-                            {
-                                new LoginDI().ExecuteEvent4002();
-                            }, DispatcherPriority.Normal);
-                            break;
-                        case (int)EnumPipeAction.Event4003:
-                            Application.Current.Dispatcher.Invoke(() =>
-                            {
-                                new CommonDI().ExecuteEvent4003();
-                            }, DispatcherPriority.Normal);
-                            break;
-                        case (int)EnumPipeAction.Event4004:
-                            Application.Current.Dispatcher.Invoke(() =>
-                            {
-                                new VoiceDI().ExecuteEvent4004(pd.Data);
-                            }, DispatcherPriority.Normal);
-                            break;
-                        case (int)EnumPipeAction.Event4005:
-                            Application.Current.Dispatcher.Invoke(() =>
-                            {
-                                new VoiceDI().ExecuteEvent4005(pd.Data);
-                            }, DispatcherPriority.Normal);
-                            break;
-                        case (int)EnumPipeAction.Event4006:
-                            Application.Current.Dispatcher.Invoke(() =>
-                            {
-                                new OfficeAreaDI().ExecuteEvent4006(pd.Data);
-                            });
-                            break;
-                        case (int)EnumPipeAction.Event4007:
-                            Application.Current.Dispatcher.Invoke(() =>
-                            {
-                                new OfficeAreaDI().ExecuteEvent4007(pd.Data);
-                            }, DispatcherPriority.Normal);
-                            break;
-                        case (int)EnumPipeAction.Event4008:
-                            Application.Current.Dispatcher.Invoke(() =>
-                            {
-                                new OfficeAreaDI().ExecuteEvent4008(pd.Data);
-                            }, DispatcherPriority.Normal);
-                            break;
-                        case (int)EnumPipeAction.Event4009:
-                            Application.Current.Dispatcher.Invoke(() =>
-                            {
-                                new CommonDI().ExecuteEvent4009(pd.Data);
-                            }, DispatcherPriority.Normal);
-                            break;
-                        case (int)EnumPipeAction.Event4010:
-                            Application.Current.Dispatcher.Invoke(() =>
-                            {
-                                new OfficeAreaDI().ExecuteEvent4010(pd.Data);
-                            }, DispatcherPriority.Normal);
-                            break;
-                        case (int)EnumPipeAction.Event4011:
-                            Application.Current.Dispatcher.Invoke(() =>
-                            {
-                                new OfficeAreaDI().ExecuteEvent4011(pd.Data);
-                            }, DispatcherPriority.Normal);
-                            break;
-                        case (int)EnumPipeAction.Event4012:
-                            Application.Current.Dispatcher.Invoke(() =>
-                            {
-                                new CommonDI().ExecuteEvent4012();
-                            });
-                            break;
-                        case (int)EnumPipeAction.Event4013:
-                            Application.Current.Dispatcher.Invoke(() =>
-                            {
-                                new AddressBookDI().ExecuteEvent4013(pd.Data);
-                            }, DispatcherPriority.Normal);
-                            break;
-                        case (int)EnumPipeAction.Event4014:
-                            Application.Current.Dispatcher.Invoke(() =>
-                            {
-                                new AddressBookDI().ExecuteEvent4014(pd.Data);
-                            }, DispatcherPriority.Normal);
-                            break;
-                        case (int)EnumPipeAction.Event4015:
-                            Application.Current.Dispatcher.Invoke(() =>
-                            {
-                                new AddressBookDI().ExecuteEvent4015(pd.Data);
-                            }, DispatcherPriority.Normal);
-                            break;
-                        case (int)EnumPipeAction.Event4016:
-                            Application.Current.Dispatcher.Invoke(() =>
-                            {
-                                new ChatDI().ExecuteEvent4016(pd.Data);
-                            }, DispatcherPriority.Normal);
-                            break;
-                        case (int)EnumPipeAction.Event4017:
-                            Application.Current.Dispatcher.Invoke(() =>
-                            {
-                                new AddressBookDI().ExecuteEvent4017(pd.Data);
-                            }, DispatcherPriority.Normal);
-                            break;
-                        case (int)EnumPipeAction.Event4018:
-                            Application.Current.Dispatcher.Invoke(() =>
-                            {
-                                new CommonDI().ExecuteEvent4018(pd.Data);
-                            }, DispatcherPriority.Normal);
-                            break;
-                        case (int)EnumPipeAction.Event4019:
-                            Application.Current.Dispatcher.Invoke(() =>
-                            {
-                                new OfficeAreaDI().ExecuteEvent4019(pd.Data);
-                            }, DispatcherPriority.Normal);
-                            break;
-                        case (int)EnumPipeAction.Event4020:
-                            Application.Current.Dispatcher.Invoke(() =>
-                            {
-                                new AddressBookDI().ExecuteEvent4020(pd.Data);
-                            }, DispatcherPriority.Normal);
-                            break;
-                        case (int)EnumPipeAction.Event4021:
-                            Application.Current.Dispatcher.Invoke(() =>
-                            {
-                                new AddressBookDI().ExecuteEvent4021(pd.Data);
-                            }, DispatcherPriority.Normal);
-                            break;
-                        case (int)EnumPipeAction.Event4022:
-                            Application.Current.Dispatcher.Invoke(() =>
-                            {
-                                new AddressBookDI().ExecuteEvent4022(pd.Data);
-                            }, DispatcherPriority.Normal);
-                            break;
-                        case (int)EnumPipeAction.Event4023:
-                            Application.Current.Dispatcher.Invoke(() =>
-                            {
-                                new AddressBookDI().ExecuteEvent4023(pd.Data);
-                            }, DispatcherPriority.Normal);
-                            break;
-                        case (int)EnumPipeAction.Event4024:
-                            Application.Current.Dispatcher.Invoke(() =>
-                            {
-                                new AddressBookDI().ExecuteEvent4024(pd.Data);
-                            }, DispatcherPriority.Normal);
-                            break;
-                        case (int)EnumPipeAction.Event4025:
-                            Application.Current.Dispatcher.Invoke(() =>
-                            {
-                                new AddressBookDI().ExecuteEvent4025(pd.Data);
-                            }, DispatcherPriority.Normal);
-                            break;
-                        case (int)EnumPipeAction.Event4026:
-                            Application.Current.Dispatcher.Invoke(() =>
-                            {
-                                new AddressBookDI().ExecuteEvent4026(pd.Data);
-                            }, DispatcherPriority.Normal);
-                            break;
-                        case (int)EnumPipeAction.Event4027:
-                            Application.Current.Dispatcher.Invoke(() =>
-                            {
-                                new ChatDI().ExecuteEvent4027(pd.Data);
-                            }, DispatcherPriority.Normal);
-                            break;
-                        case (int)EnumPipeAction.Event4028:
-                            Application.Current.Dispatcher.Invoke(() =>
-                            {
-                                new ChatDI().ExecuteEvent4028(pd.Data);
-                            }, DispatcherPriority.Normal);
-                            break;
-                        case (int)EnumPipeAction.Event4030:
-                            Application.Current.Dispatcher.Invoke(() =>
-                            {
-                                new CommonDI().ExecuteEvent4030();
-                            }, DispatcherPriority.Normal);
-                            break;
-                        case (int)EnumPipeAction.Event4031:
-                            Application.Current.Dispatcher.Invoke(() =>
-                            {
-                                new CommonDI().ExecuteEvent4031(pd.Data);
-                            }, DispatcherPriority.Normal);
-                            break;
-                        case (int)EnumPipeAction.Event4032:
-                            // This is the only case posted asynchronously at Background priority.
-                            // The loop does not wait for it, so later messages may be handled
-                            // before this one runs.
-                            Application.Current.Dispatcher.BeginInvoke(DispatcherPriority.Background, new Action(() =>
-                            {
-                                new CommonDI().ExecuteEvent4032(pd.Data);
-                            }));
-                            break;
-                        case (int)EnumPipeAction.Event4033:
-                            Application.Current.Dispatcher.Invoke(() =>
-                            {
-                                new CommonDI().ExecuteEvent4033(pd.Data);
-                            }, DispatcherPriority.Normal);
-                            break;
-                        case (int)EnumPipeAction.Event4034:
-                            Application.Current.Dispatcher.Invoke(() =>
-                            {
-                                new ChatDI().ExecuteEvent4034(pd.Data);
-                            }, DispatcherPriority.Normal);
-                            break;
-                        case (int)EnumPipeAction.Event4035:
-                            Application.Current.Dispatcher.Invoke(() =>
-                            {
-                                new ChatDI().ExecuteEvent4035(pd.Data);
-                            }, DispatcherPriority.Normal);
-                            break;
-                        case (int)EnumPipeAction.Event4036:
-                            Application.Current.Dispatcher.Invoke(() =>
-                            {
-                                new ChatDI().ExecuteEvent4036(pd.Data);
-                            }, DispatcherPriority.Normal);
-                            break;
-                        case (int)EnumPipeAction.Event4037:
-                            Application.Current.Dispatcher.Invoke(() =>
-                            {
-                                new ChatDI().ExecuteEvent4037(pd.Data);
-                            }, DispatcherPriority.Normal);
-                            break;
-                        case (int)EnumPipeAction.Event4040:
-                            Application.Current.Dispatcher.Invoke(() =>
-                            {
-                                new CommonDI().ExecuteEvent4040();
-                            }, DispatcherPriority.Normal);
-                            break;
-                        case (int)EnumPipeAction.Event4041:
-                            Application.Current.Dispatcher.Invoke(() =>
-                            {
-                                new CommonDI().ExecuteEvent4041();
-                            }, DispatcherPriority.Normal);
-                            break;
-                        case (int)EnumPipeAction.Event4042:
-                            Application.Current.Dispatcher.Invoke(() =>
-                            {
-                                new SettingDI().ExecuteEvent4042(pd.Data);
-                            }, DispatcherPriority.Normal);
-                            break;
-                        case (int)EnumPipeAction.Event4043:
-                            Application.Current.Dispatcher.Invoke(() =>
-                            {
-                                new SettingDI().ExecuteEvent4043(pd.Data);
-                            }, DispatcherPriority.Normal);
-                            break;
-                        case (int)EnumPipeAction.Event4045:
-                            Application.Current.Dispatcher.Invoke(() =>
-                            {
-                                new OfficeAreaDI().ExecuteEvent4045(pd.Data);
-                            }, DispatcherPriority.Normal);
-                            break;
-                        case (int)EnumPipeAction.Event4060:
-                            Application.Current.Dispatcher.Invoke(() =>
-                            {
-                                new OfficeAreaDI().ExecuteEvent4060(pd.Data);
-                            }, DispatcherPriority.Normal);
-                            break;
-                        case (int)EnumPipeAction.Event4061:
-                            Application.Current.Dispatcher.Invoke(() =>
-                            {
-                                new OfficeAreaDI().ExecuteEvent4061(pd.Data);
-                            }, DispatcherPriority.Normal);
-                            break;
-                        case (int)EnumPipeAction.Event4066:
-                            Application.Current.Dispatcher.Invoke(() =>
-                            {
-                                new AddressBookDI().ExecuteEvent4066(pd.Data);
-                            }, DispatcherPriority.Normal);
-                            break;
-                        case (int)EnumPipeAction.Event4080:
-                            Application.Current.Dispatcher.Invoke(() =>
-                            {
-                                new ChatDI().ExecuteEvent4080(pd.Data);
-                            }, DispatcherPriority.Normal);
-                            break;
-                        case (int)EnumPipeAction.Event4081:
-                            Application.Current.Dispatcher.Invoke(() =>
-                            {
-                                new ChatDI().ExecuteEvent4081(pd.Data);
-                            }, DispatcherPriority.Normal);
-                            break;
-                        case (int)EnumPipeAction.Event4082:
-                            Application.Current.Dispatcher.Invoke(() =>
-                            {
-                                new ChatDI().ExecuteEvent4082(pd.Data);
-                            }, DispatcherPriority.Normal);
-                            break;
-                        case (int)EnumPipeAction.Event4083:
-                            Application.Current.Dispatcher.Invoke(() =>
-                            {
-                                new ChatDI().ExecuteEvent4083(pd.Data);
-                            }, DispatcherPriority.Normal);
-                            break;
-                        case (int)EnumPipeAction.Event4084:
-                            Application.Current.Dispatcher.Invoke(() =>
-                            {
-                                new ChatDI().ExecuteEvent4084(pd.Data);
-                            }, DispatcherPriority.Normal);
-                            break;
-                        case (int)EnumPipeAction.Event4085:
-                            Application.Current.Dispatcher.Invoke(() =>
-                            {
-                                new ChatDI().ExecuteEvent4085(pd.Data);
-                            }, DispatcherPriority.Normal);
-                            break;
-                        case (int)EnumPipeAction.Event4086:
-                            Application.Current.Dispatcher.Invoke(() =>
-                            {
-                                new ChatDI().ExecuteEvent4086(pd.Data);
-                            }, DispatcherPriority.Normal);
-                            break;
-                        case (int)EnumPipeAction.Event4087:
-                            Application.Current.Dispatcher.Invoke(() =>
-                            {
-                                new ChatDI().ExecuteEvent4087(pd.Data);
-                            }, DispatcherPriority.Normal);
-                            break;
-                        case (int)EnumPipeAction.Event4088:
-                            Application.Current.Dispatcher.Invoke(() =>
-                            {
-                                new ChatDI().ExecuteEvent4088(pd.Data);
-                            }, DispatcherPriority.Normal);
-                            break;
-                        case (int)EnumPipeAction.Event4089:
-                            Application.Current.Dispatcher.Invoke(() =>
-                            {
-                                new ChatDI().ExecuteEvent4089(pd.Data);
-                            }, DispatcherPriority.Normal);
-                            break;
-                        case (int)EnumPipeAction.Event4090:
-                            Application.Current.Dispatcher.Invoke(() =>
-                            {
-                                new ChatDI().ExecuteEvent4090(pd.Data);
-                            }, DispatcherPriority.Normal);
-                            break;
-                        case (int)EnumPipeAction.Event4101:
-                            Application.Current.Dispatcher.Invoke(() =>
-                            {
-                                new OfficeAreaAuthorityDI().ExecuteEvent4101(pd.Data);
-                            }, DispatcherPriority.Normal);
-                            break;
-                        case (int)EnumPipeAction.Event4108:
-                            Application.Current.Dispatcher.Invoke(() =>
-                            {
-                                new OfficeAreaAuthorityDI().ExecuteEvent4108(pd.Data);
-                            }, DispatcherPriority.Normal);
-                            break;
-                        case (int)EnumPipeAction.Event4109:
-                            Application.Current.Dispatcher.Invoke(() =>
-                            {
-                                new OfficeAreaAuthorityDI().ExecuteEvent4109(pd.Data);
-                            }, DispatcherPriority.Normal);
-                            break;
-                        case (int)EnumPipeAction.Event4110:
-                            Application.Current.Dispatcher.Invoke(() =>
-                            {
-                                new OfficeAreaAuthorityDI().ExecuteEvent4110(pd.Data);
-                            }, DispatcherPriority.Normal);
-                            break;
-                        case (int)EnumPipeAction.Event4111:
-                            Application.Current.Dispatcher.Invoke(() =>
-                            {
-                                new OfficeAreaAuthorityDI().ExecuteEvent4111(pd.Data);
-                            }, DispatcherPriority.Normal);
-                            break;
-                        case (int)EnumPipeAction.Event4112:
-                            Application.Current.Dispatcher.Invoke(() =>
-                            {
-                                new OfficeAreaAuthorityDI().ExecuteEvent4112(pd.Data);
-                            }, DispatcherPriority.Normal);
-                            break;
-                        case (int)EnumPipeAction.Event4100:
-                            Application.Current.Dispatcher.Invoke(() =>
-                            {
-                                new CommonDI().ExecuteEvent4100(pd.Data);
-                            }, DispatcherPriority.Normal);
-                            break;
-                        case (int)EnumPipeAction.Event4105:
-                            Application.Current.Dispatcher.Invoke(() =>
-                            {
-                                new OfficeAreaAuthorityDI().ExecuteEvent4105(pd.Data);
-                            }, DispatcherPriority.Normal);
-                            break;
-                        case (int)EnumPipeAction.Event4107:
-                            Application.Current.Dispatcher.Invoke(() =>
-                            {
-                                new OfficeAreaAuthorityDI().ExecuteEvent4107(pd.Data);
-                            }, DispatcherPriority.Normal);
-                            break;
-                        case (int)EnumPipeAction.Event4113:
-                            Application.Current.Dispatcher.Invoke(() =>
-                            {
-                                new OfficeAreaAuthorityDI().ExecuteEvent4113(pd.Data);
-                            }, DispatcherPriority.Normal);
-                            break;
-                        case (int)EnumPipeAction.Event4102:
-                            Application.Current.Dispatcher.Invoke(() =>
-                            {
-                                new CommonDI().ExecuteEvent4102();
-                            }, DispatcherPriority.Normal);
-                            break;
-                        case (int)EnumPipeAction.Event4103:
-                            Application.Current.Dispatcher.Invoke(() =>
-                            {
-                                new OfficeAreaAuthorityDI().ExecuteEvent4103(pd.Data);
-                            }, DispatcherPriority.Normal);
-                            break;
-                        case (int)EnumPipeAction.Event4104:
-                            Application.Current.Dispatcher.Invoke(() =>
-                            {
-                                new OfficeAreaAuthorityDI().ExecuteEvent4104(pd.Data);
-                            }, DispatcherPriority.Normal);
-                            break;
-                        case (int)EnumPipeAction.Event4106:
-                            Application.Current.Dispatcher.Invoke(() =>
-                            {
-                                new OfficeAreaAuthorityDI().ExecuteEvent4106();
-                            }, DispatcherPriority.Normal);
-                            break;
-                        case (int)EnumPipeAction.Event4116:
-                            Application.Current.Dispatcher.Invoke(() =>
-                            {
-                                new CommonDI().ExecuteEvent4116(pd.Data);
-                            }, DispatcherPriority.Normal);
-                            break;
-                        case (int)EnumPipeAction.Event4115:
-                            Application.Current.Dispatcher.Invoke(() =>
-                            {
-                                new OfficeAreaAuthorityDI().ExecuteEvent4115(pd.Data);
-                            }, DispatcherPriority.Normal);
-                            break;
-                        case (int)EnumPipeAction.Event4091:
-                            Application.Current.Dispatcher.Invoke(() =>
-                            {
-                                new SettingDI().ExecuteEvent4091(pd.Data);
-                            }, DispatcherPriority.Normal);
-                            break;
-                        case (int)EnumPipeAction.Event4092:
-                            Application.Current.Dispatcher.Invoke(() =>
-                            {
-                                new SettingDI().ExecuteEvent4092(pd.Data);
-                            }, DispatcherPriority.Normal);
-                            break;
-                        case (int)EnumPipeAction.Event4118:
-                            Application.Current.Dispatcher.Invoke(() =>
-                            {
-                                new LoginDI().ExecuteEvent4118(pd.Data);
-                            }, DispatcherPriority.Normal);
-                            break;
-                        case (int)EnumPipeAction.Event3997:
-                            Application.Current.Dispatcher.Invoke(() =>
-                            {
-                                new AddressBookDI().ExecuteEvent3997(pd.Data);
-                            }, DispatcherPriority.Normal);
-                            break;
-                        case (int)EnumPipeAction.Event4119:
-                            Application.Current.Dispatcher.Invoke(() =>
-                            {
-                                new ChatDI().ExecuteEvent4119(pd.Data);
-                            }, DispatcherPriority.Normal);
-                            break;
-                        case (int)EnumPipeAction.Event4093:
-                            Application.Current.Dispatcher.Invoke(() =>
-                            {
-                                new CommonDI().ExecuteEvent4093(pd.Data);
-                            }, DispatcherPriority.Normal);
-                            break;
-                        case (int)EnumPipeAction.Event4120:
-                            Application.Current.Dispatcher.Invoke(() =>
-                            {
-                                new OfficeAreaAuthorityDI().ExecuteEvent4120(pd.Data);
-                            }, DispatcherPriority.Normal);
-                            break;
-                        case (int)EnumPipeAction.Event4121:
-                            Application.Current.Dispatcher.Invoke(() =>
-                            {
-                                new OfficeAreaAuthorityDI().ExecuteEvent4121(pd.Data);
-                            }, DispatcherPriority.Normal);
-                            break;
+                        // Each queued line must be one complete JSON object, because the receiver
+                        // splits on line breaks. If Data contains a raw newline it is split across two
+                        // entries.
+                        var pd = JsonConvert.DeserializeObject<PIPEDATA>(strData);
+
+                        switch (pd.Code)
+                        {
+                            // Connected is answered from this background thread without the
+                            // dispatcher. The reply is only enqueued, and the sender loop writes it.
+                            case (int)EnumPipeAction.Connected:
+                                var code = (int)DataCache.CommonDC.Instance.ClientInfo.ClientAuthority;
+                                SendPipeContent((int)EnumPipeSendAction.GetAuthority, code.ToString());
+                                break;
+                            case (int)EnumPipeAction.GetHandler:
+                                // Data is stored as it arrives, with no parsing here.
+                                var handler = pd.Data;
+                                Host.tdMainWindowHandler = handler;
+                                break;
+                            case (int)EnumPipeAction.LoginSuccess:
+                                Application.Current.Dispatcher.Invoke(() =>
+                                {
+                                    new CommonDI().ExecuteEvent1();
+                                }, DispatcherPriority.Normal);
+                                break;
+                            case (int)EnumPipeAction.Close:
+                                Application.Current.Dispatcher.Invoke(() =>
+                                {
+                                    new CommonDI().ExecuteEvent9();
+                                }, DispatcherPriority.Normal);
+                                break;
+                            case (int)EnumPipeAction.RelativelySitaution:
+                                Application.Current.Dispatcher.Invoke(() =>
+                                {
+                                    new CommonDI().ExecuteEvent20();
+                                }, DispatcherPriority.Normal);
+                                break;
+                            case (int)EnumPipeAction.Event110:
+                                Application.Current.Dispatcher.Invoke(() =>
+                                {
+                                    new CommonDI().ExecuteEvent110(pd.Data);
+                                }, DispatcherPriority.Normal);
+                                break;
+                            case (int)EnumPipeAction.Event300:
+                                Application.Current.Dispatcher.Invoke(() =>
+                                {
+                                    new CommonDI().ExecuteEvent300(pd.Data);
+                                }, DispatcherPriority.Normal);
+                                break;
+                            case (int)EnumPipeAction.Event301:
+                                Application.Current.Dispatcher.Invoke(() =>
+                                {
+                                    new CommonDI().ExecuteEvent301(pd.Data);
+                                }, DispatcherPriority.Normal);
+                                break;
+                            case (int)EnumPipeAction.Event302:
+                                Application.Current.Dispatcher.Invoke(() =>
+                                {
+                                    new CommonDI().ExecuteEvent302();
+                                }, DispatcherPriority.Normal);
+                                break;
+                            case (int)EnumPipeAction.Event303:
+                                Application.Current.Dispatcher.Invoke(() =>
+                                {
+                                    new CommonDI().ExecuteEvent303();
+                                }, DispatcherPriority.Normal);
+                                break;
+                            case (int)EnumPipeAction.Event304:
+                                Application.Current.Dispatcher.Invoke(() =>
+                                {
+                                    new CommonDI().ExecuteEvent304(pd.Data);
+                                }, DispatcherPriority.Normal);
+                                break;
+                            case (int)EnumPipeAction.Event305:
+                                Application.Current.Dispatcher.Invoke(() =>
+                                {
+                                    new CommonDI().ExecuteEvent305();
+                                }, DispatcherPriority.Normal);
+                                break;
+                            case (int)EnumPipeAction.Event3999:
+                                Application.Current.Dispatcher.Invoke(() =>
+                                {
+                                    new LoginDI().ExecuteEvent3999(pd.Data);
+                                }, DispatcherPriority.Normal);
+                                break;
+                            case (int)EnumPipeAction.Event4000:
+                                Application.Current.Dispatcher.Invoke(() =>
+                                {
+                                    new CommonDI().ExecuteEvent4000();
+                                }, DispatcherPriority.Normal);
+                                break;
+                            case (int)EnumPipeAction.Event4001:
+                                Application.Current.Dispatcher.Invoke(() =>
+                                {
+                                    new LoginDI().ExecuteEvent4001(pd.Data);
+                                }, DispatcherPriority.Normal);
+                                break;
+                            case (int)EnumPipeAction.Event4002:
+                                Application.Current.Dispatcher.Invoke(() =>
+                                {
+                                    new LoginDI().ExecuteEvent4002();
+                                }, DispatcherPriority.Normal);
+                                break;
+                            case (int)EnumPipeAction.Event4003:
+                                Application.Current.Dispatcher.Invoke(() =>
+                                {
+                                    new CommonDI().ExecuteEvent4003();
+                                }, DispatcherPriority.Normal);
+                                break;
+                            case (int)EnumPipeAction.Event4004:
+                                Application.Current.Dispatcher.Invoke(() =>
+                                {
+                                    new VoiceDI().ExecuteEvent4004(pd.Data);
+                                }, DispatcherPriority.Normal);
+                                break;
+                            case (int)EnumPipeAction.Event4005:
+                                Application.Current.Dispatcher.Invoke(() =>
+                                {
+                                    new VoiceDI().ExecuteEvent4005(pd.Data);
+                                }, DispatcherPriority.Normal);
+                                break;
+                            case (int)EnumPipeAction.Event4006:
+                                Application.Current.Dispatcher.Invoke(() =>
+                                {
+                                    new OfficeAreaDI().ExecuteEvent4006(pd.Data);
+                                });
+                                break;
+                            case (int)EnumPipeAction.Event4007:
+                                Application.Current.Dispatcher.Invoke(() =>
+                                {
+                                    new OfficeAreaDI().ExecuteEvent4007(pd.Data);
+                                }, DispatcherPriority.Normal);
+                                break;
+                            case (int)EnumPipeAction.Event4008:
+                                Application.Current.Dispatcher.Invoke(() =>
+                                {
+                                    new OfficeAreaDI().ExecuteEvent4008(pd.Data);
+                                }, DispatcherPriority.Normal);
+                                break;
+                            case (int)EnumPipeAction.Event4009:
+                                Application.Current.Dispatcher.Invoke(() =>
+                                {
+                                    new CommonDI().ExecuteEvent4009(pd.Data);
+                                }, DispatcherPriority.Normal);
+                                break;
+                            case (int)EnumPipeAction.Event4010:
+                                Application.Current.Dispatcher.Invoke(() =>
+                                {
+                                    new OfficeAreaDI().ExecuteEvent4010(pd.Data);
+                                }, DispatcherPriority.Normal);
+                                break;
+                            case (int)EnumPipeAction.Event4011:
+                                Application.Current.Dispatcher.Invoke(() =>
+                                {
+                                    new OfficeAreaDI().ExecuteEvent4011(pd.Data);
+                                }, DispatcherPriority.Normal);
+                                break;
+                            case (int)EnumPipeAction.Event4012:
+                                Application.Current.Dispatcher.Invoke(() =>
+                                {
+                                    new CommonDI().ExecuteEvent4012();
+                                });
+                                break;
+                            case (int)EnumPipeAction.Event4013:
+                                Application.Current.Dispatcher.Invoke(() =>
+                                {
+                                    new AddressBookDI().ExecuteEvent4013(pd.Data);
+                                }, DispatcherPriority.Normal);
+                                break;
+                            case (int)EnumPipeAction.Event4014:
+                                Application.Current.Dispatcher.Invoke(() =>
+                                {
+                                    new AddressBookDI().ExecuteEvent4014(pd.Data);
+                                }, DispatcherPriority.Normal);
+                                break;
+                            case (int)EnumPipeAction.Event4015:
+                                Application.Current.Dispatcher.Invoke(() =>
+                                {
+                                    new AddressBookDI().ExecuteEvent4015(pd.Data);
+                                }, DispatcherPriority.Normal);
+                                break;
+                            case (int)EnumPipeAction.Event4016:
+                                Application.Current.Dispatcher.Invoke(() =>
+                                {
+                                    new ChatDI().ExecuteEvent4016(pd.Data);
+                                }, DispatcherPriority.Normal);
+                                break;
+                            case (int)EnumPipeAction.Event4017:
+                                Application.Current.Dispatcher.Invoke(() =>
+                                {
+                                    new AddressBookDI().ExecuteEvent4017(pd.Data);
+                                }, DispatcherPriority.Normal);
+                                break;
+                            case (int)EnumPipeAction.Event4018:
+                                Application.Current.Dispatcher.Invoke(() =>
+                                {
+                                    new CommonDI().ExecuteEvent4018(pd.Data);
+                                }, DispatcherPriority.Normal);
+                                break;
+                            case (int)EnumPipeAction.Event4019:
+                                Application.Current.Dispatcher.Invoke(() =>
+                                {
+                                    new OfficeAreaDI().ExecuteEvent4019(pd.Data);
+                                }, DispatcherPriority.Normal);
+                                break;
+                            case (int)EnumPipeAction.Event4020:
+                                Application.Current.Dispatcher.Invoke(() =>
+                                {
+                                    new AddressBookDI().ExecuteEvent4020(pd.Data);
+                                }, DispatcherPriority.Normal);
+                                break;
+                            case (int)EnumPipeAction.Event4021:
+                                Application.Current.Dispatcher.Invoke(() =>
+                                {
+                                    new AddressBookDI().ExecuteEvent4021(pd.Data);
+                                }, DispatcherPriority.Normal);
+                                break;
+                            case (int)EnumPipeAction.Event4022:
+                                Application.Current.Dispatcher.Invoke(() =>
+                                {
+                                    new AddressBookDI().ExecuteEvent4022(pd.Data);
+                                }, DispatcherPriority.Normal);
+                                break;
+                            case (int)EnumPipeAction.Event4023:
+                                Application.Current.Dispatcher.Invoke(() =>
+                                {
+                                    new AddressBookDI().ExecuteEvent4023(pd.Data);
+                                }, DispatcherPriority.Normal);
+                                break;
+                            case (int)EnumPipeAction.Event4024:
+                                Application.Current.Dispatcher.Invoke(() =>
+                                {
+                                    new AddressBookDI().ExecuteEvent4024(pd.Data);
+                                }, DispatcherPriority.Normal);
+                                break;
+                            case (int)EnumPipeAction.Event4025:
+                                Application.Current.Dispatcher.Invoke(() =>
+                                {
+                                    new AddressBookDI().ExecuteEvent4025(pd.Data);
+                                }, DispatcherPriority.Normal);
+                                break;
+                            case (int)EnumPipeAction.Event4026:
+                                Application.Current.Dispatcher.Invoke(() =>
+                                {
+                                    new AddressBookDI().ExecuteEvent4026(pd.Data);
+                                }, DispatcherPriority.Normal);
+                                break;
+                            case (int)EnumPipeAction.Event4027:
+                                Application.Current.Dispatcher.Invoke(() =>
+                                {
+                                    new ChatDI().ExecuteEvent4027(pd.Data);
+                                }, DispatcherPriority.Normal);
+                                break;
+                            case (int)EnumPipeAction.Event4028:
+                                Application.Current.Dispatcher.Invoke(() =>
+                                {
+                                    new ChatDI().ExecuteEvent4028(pd.Data);
+                                }, DispatcherPriority.Normal);
+                                break;
+                            case (int)EnumPipeAction.Event4030:
+                                Application.Current.Dispatcher.Invoke(() =>
+                                {
+                                    new CommonDI().ExecuteEvent4030();
+                                }, DispatcherPriority.Normal);
+                                break;
+                            case (int)EnumPipeAction.Event4031:
+                                Application.Current.Dispatcher.Invoke(() =>
+                                {
+                                    new CommonDI().ExecuteEvent4031(pd.Data);
+                                }, DispatcherPriority.Normal);
+                                break;
+                            case (int)EnumPipeAction.Event4032:
+                                // This is the only case posted asynchronously at Background priority.
+                                // The loop does not wait for it, so later messages may be handled
+                                // before this one runs.
+                                Application.Current.Dispatcher.BeginInvoke(DispatcherPriority.Background, new Action(() =>
+                                {
+                                    new CommonDI().ExecuteEvent4032(pd.Data);
+                                }));
+                                break;
+                            case (int)EnumPipeAction.Event4033:
+                                Application.Current.Dispatcher.Invoke(() =>
+                                {
+                                    new CommonDI().ExecuteEvent4033(pd.Data);
+                                }, DispatcherPriority.Normal);
+                                break;
+                            case (int)EnumPipeAction.Event4034:
+                                Application.Current.Dispatcher.Invoke(() =>
+                                {
+                                    new ChatDI().ExecuteEvent4034(pd.Data);
+                                }, DispatcherPriority.Normal);
+                                break;
+                            case (int)EnumPipeAction.Event4035:
+                                Application.Current.Dispatcher.Invoke(() =>
+                                {
+                                    new ChatDI().ExecuteEvent4035(pd.Data);
+                                }, DispatcherPriority.Normal);
+                                break;
+                            case (int)EnumPipeAction.Event4036:
+                                Application.Current.Dispatcher.Invoke(() =>
+                                {
+                                    new ChatDI().ExecuteEvent4036(pd.Data);
+                                }, DispatcherPriority.Normal);
+                                break;
+                            case (int)EnumPipeAction.Event4037:
+                                Application.Current.Dispatcher.Invoke(() =>
+                                {
+                                    new ChatDI().ExecuteEvent4037(pd.Data);
+                                }, DispatcherPriority.Normal);
+                                break;
+                            case (int)EnumPipeAction.Event4040:
+                                Application.Current.Dispatcher.Invoke(() =>
+                                {
+                                    new CommonDI().ExecuteEvent4040();
+                                }, DispatcherPriority.Normal);
+                                break;
+                            case (int)EnumPipeAction.Event4041:
+                                Application.Current.Dispatcher.Invoke(() =>
+                                {
+                                    new CommonDI().ExecuteEvent4041();
+                                }, DispatcherPriority.Normal);
+                                break;
+                            case (int)EnumPipeAction.Event4042:
+                                Application.Current.Dispatcher.Invoke(() =>
+                                {
+                                    new SettingDI().ExecuteEvent4042(pd.Data);
+                                }, DispatcherPriority.Normal);
+                                break;
+                            case (int)EnumPipeAction.Event4043:
+                                Application.Current.Dispatcher.Invoke(() =>
+                                {
+                                    new SettingDI().ExecuteEvent4043(pd.Data);
+                                }, DispatcherPriority.Normal);
+                                break;
+                            case (int)EnumPipeAction.Event4045:
+                                Application.Current.Dispatcher.Invoke(() =>
+                                {
+                                    new OfficeAreaDI().ExecuteEvent4045(pd.Data);
+                                }, DispatcherPriority.Normal);
+                                break;
+                            case (int)EnumPipeAction.Event4060:
+                                Application.Current.Dispatcher.Invoke(() =>
+                                {
+                                    new OfficeAreaDI().ExecuteEvent4060(pd.Data);
+                                }, DispatcherPriority.Normal);
+                                break;
+                            case (int)EnumPipeAction.Event4061:
+                                Application.Current.Dispatcher.Invoke(() =>
+                                {
+                                    new OfficeAreaDI().ExecuteEvent4061(pd.Data);
+                                }, DispatcherPriority.Normal);
+                                break;
+                            case (int)EnumPipeAction.Event4066:
+                                Application.Current.Dispatcher.Invoke(() =>
+                                {
+                                    new AddressBookDI().ExecuteEvent4066(pd.Data);
+                                }, DispatcherPriority.Normal);
+                                break;
+                            case (int)EnumPipeAction.Event4080:
+                                Application.Current.Dispatcher.Invoke(() =>
+                                {
+                                    new ChatDI().ExecuteEvent4080(pd.Data);
+                                }, DispatcherPriority.Normal);
+                                break;
+                            case (int)EnumPipeAction.Event4081:
+                                Application.Current.Dispatcher.Invoke(() =>
+                                {
+                                    new ChatDI().ExecuteEvent4081(pd.Data);
+                                }, DispatcherPriority.Normal);
+                                break;
+                            case (int)EnumPipeAction.Event4082:
+                                Application.Current.Dispatcher.Invoke(() =>
+                                {
+                                    new ChatDI().ExecuteEvent4082(pd.Data);
+                                }, DispatcherPriority.Normal);
+                                break;
+                            case (int)EnumPipeAction.Event4083:
+                                Application.Current.Dispatcher.Invoke(() =>
+                                {
+                                    new ChatDI().ExecuteEvent4083(pd.Data);
+                                }, DispatcherPriority.Normal);
+                                break;
+                            case (int)EnumPipeAction.Event4084:
+                                Application.Current.Dispatcher.Invoke(() =>
+                                {
+                                    new ChatDI().ExecuteEvent4084(pd.Data);
+                                }, DispatcherPriority.Normal);
+                                break;
+                            case (int)EnumPipeAction.Event4085:
+                                Application.Current.Dispatcher.Invoke(() =>
+                                {
+                                    new ChatDI().ExecuteEvent4085(pd.Data);
+                                }, DispatcherPriority.Normal);
+                                break;
+                            case (int)EnumPipeAction.Event4086:
+                                Application.Current.Dispatcher.Invoke(() =>
+                                {
+                                    new ChatDI().ExecuteEvent4086(pd.Data);
+                                }, DispatcherPriority.Normal);
+                                break;
+                            case (int)EnumPipeAction.Event4087:
+                                Application.Current.Dispatcher.Invoke(() =>
+                                {
+                                    new ChatDI().ExecuteEvent4087(pd.Data);
+                                }, DispatcherPriority.Normal);
+                                break;
+                            case (int)EnumPipeAction.Event4088:
+                                Application.Current.Dispatcher.Invoke(() =>
+                                {
+                                    new ChatDI().ExecuteEvent4088(pd.Data);
+                                }, DispatcherPriority.Normal);
+                                break;
+                            case (int)EnumPipeAction.Event4089:
+                                Application.Current.Dispatcher.Invoke(() =>
+                                {
+                                    new ChatDI().ExecuteEvent4089(pd.Data);
+                                }, DispatcherPriority.Normal);
+                                break;
+                            case (int)EnumPipeAction.Event4090:
+                                Application.Current.Dispatcher.Invoke(() =>
+                                {
+                                    new ChatDI().ExecuteEvent4090(pd.Data);
+                                }, DispatcherPriority.Normal);
+                                break;
+                            case (int)EnumPipeAction.Event4101:
+                                Application.Current.Dispatcher.Invoke(() =>
+                                {
+                                    new OfficeAreaAuthorityDI().ExecuteEvent4101(pd.Data);
+                                }, DispatcherPriority.Normal);
+                                break;
+                            case (int)EnumPipeAction.Event4108:
+                                Application.Current.Dispatcher.Invoke(() =>
+                                {
+                                    new OfficeAreaAuthorityDI().ExecuteEvent4108(pd.Data);
+                                }, DispatcherPriority.Normal);
+                                break;
+                            case (int)EnumPipeAction.Event4109:
+                                Application.Current.Dispatcher.Invoke(() =>
+                                {
+                                    new OfficeAreaAuthorityDI().ExecuteEvent4109(pd.Data);
+                                }, DispatcherPriority.Normal);
+                                break;
+                            case (int)EnumPipeAction.Event4110:
+                                Application.Current.Dispatcher.Invoke(() =>
+                                {
+                                    new OfficeAreaAuthorityDI().ExecuteEvent4110(pd.Data);
+                                }, DispatcherPriority.Normal);
+                                break;
+                            case (int)EnumPipeAction.Event4111:
+                                Application.Current.Dispatcher.Invoke(() =>
+                                {
+                                    new OfficeAreaAuthorityDI().ExecuteEvent4111(pd.Data);
+                                }, DispatcherPriority.Normal);
+                                break;
+                            case (int)EnumPipeAction.Event4112:
+                                Application.Current.Dispatcher.Invoke(() =>
+                                {
+                                    new OfficeAreaAuthorityDI().ExecuteEvent4112(pd.Data);
+                                }, DispatcherPriority.Normal);
+                                break;
+                            case (int)EnumPipeAction.Event4100:
+                                Application.Current.Dispatcher.Invoke(() =>
+                                {
+                                    new CommonDI().ExecuteEvent4100(pd.Data);
+                                }, DispatcherPriority.Normal);
+                                break;
+                            case (int)EnumPipeAction.Event4105:
+                                Application.Current.Dispatcher.Invoke(() =>
+                                {
+                                    new OfficeAreaAuthorityDI().ExecuteEvent4105(pd.Data);
+                                }, DispatcherPriority.Normal);
+                                break;
+                            case (int)EnumPipeAction.Event4107:
+                                Application.Current.Dispatcher.Invoke(() =>
+                                {
+                                    new OfficeAreaAuthorityDI().ExecuteEvent4107(pd.Data);
+                                }, DispatcherPriority.Normal);
+                                break;
+                            case (int)EnumPipeAction.Event4113:
+                                Application.Current.Dispatcher.Invoke(() =>
+                                {
+                                    new OfficeAreaAuthorityDI().ExecuteEvent4113(pd.Data);
+                                }, DispatcherPriority.Normal);
+                                break;
+                            case (int)EnumPipeAction.Event4102:
+                                Application.Current.Dispatcher.Invoke(() =>
+                                {
+                                    new CommonDI().ExecuteEvent4102();
+                                }, DispatcherPriority.Normal);
+                                break;
+                            case (int)EnumPipeAction.Event4103:
+                                Application.Current.Dispatcher.Invoke(() =>
+                                {
+                                    new OfficeAreaAuthorityDI().ExecuteEvent4103(pd.Data);
+                                }, DispatcherPriority.Normal);
+                                break;
+                            case (int)EnumPipeAction.Event4104:
+                                Application.Current.Dispatcher.Invoke(() =>
+                                {
+                                    new OfficeAreaAuthorityDI().ExecuteEvent4104(pd.Data);
+                                }, DispatcherPriority.Normal);
+                                break;
+                            case (int)EnumPipeAction.Event4106:
+                                Application.Current.Dispatcher.Invoke(() =>
+                                {
+                                    new OfficeAreaAuthorityDI().ExecuteEvent4106();
+                                }, DispatcherPriority.Normal);
+                                break;
+                            case (int)EnumPipeAction.Event4116:
+                                Application.Current.Dispatcher.Invoke(() =>
+                                {
+                                    new CommonDI().ExecuteEvent4116(pd.Data);
+                                }, DispatcherPriority.Normal);
+                                break;
+                            case (int)EnumPipeAction.Event4115:
+                                Application.Current.Dispatcher.Invoke(() =>
+                                {
+                                    new OfficeAreaAuthorityDI().ExecuteEvent4115(pd.Data);
+                                }, DispatcherPriority.Normal);
+                                break;
+                            case (int)EnumPipeAction.Event4091:
+                                Application.Current.Dispatcher.Invoke(() =>
+                                {
+                                    new SettingDI().ExecuteEvent4091(pd.Data);
+                                }, DispatcherPriority.Normal);
+                                break;
+                            case (int)EnumPipeAction.Event4092:
+                                Application.Current.Dispatcher.Invoke(() =>
+                                {
+                                    new SettingDI().ExecuteEvent4092(pd.Data);
+                                }, DispatcherPriority.Normal);
+                                break;
+                            case (int)EnumPipeAction.Event4118:
+                                Application.Current.Dispatcher.Invoke(() =>
+                                {
+                                    new LoginDI().ExecuteEvent4118(pd.Data);
+                                }, DispatcherPriority.Normal);
+                                break;
+                            case (int)EnumPipeAction.Event3997:
+                                Application.Current.Dispatcher.Invoke(() =>
+                                {
+                                    new AddressBookDI().ExecuteEvent3997(pd.Data);
+                                }, DispatcherPriority.Normal);
+                                break;
+                            case (int)EnumPipeAction.Event4119:
+                                Application.Current.Dispatcher.Invoke(() =>
+                                {
+                                    new ChatDI().ExecuteEvent4119(pd.Data);
+                                }, DispatcherPriority.Normal);
+                                break;
+                            case (int)EnumPipeAction.Event4093:
+                                Application.Current.Dispatcher.Invoke(() =>
+                                {
+                                    new CommonDI().ExecuteEvent4093(pd.Data);
+                                }, DispatcherPriority.Normal);
+                                break;
+                            case (int)EnumPipeAction.Event4120:
+                                Application.Current.Dispatcher.Invoke(() =>
+                                {
+                                    new OfficeAreaAuthorityDI().ExecuteEvent4120(pd.Data);
+                                }, DispatcherPriority.Normal);
+                                break;
+                            case (int)EnumPipeAction.Event4121:
+                                Application.Current.Dispatcher.Invoke(() =>
+                                {
+                                    new OfficeAreaAuthorityDI().ExecuteEvent4121(pd.Data);
+                                }, DispatcherPriority.Normal);
+                                break;
+                        }
+                    }
+                    catch (Exception e)
+                    {
+                        // One bad line or one failing handler is logged and the next message is handled.
+                        LogHelper.WriteErrorLog("InitReceiveContent", e);
                     }
                 }
 
