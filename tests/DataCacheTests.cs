@@ -162,6 +162,26 @@ namespace Tests
         }
 
         [Fact]
+        public void MemberInfoPushMovesTheContactToItsNewDepartmentAndStoresIt()
+        {
+            var book = AddressBookDC.Instance;
+            new AddressBookDI().ExecuteEvent4021("{\"sDeptId\":\"d1\",\"sDeptName\":\"One\"}");
+            new AddressBookDI().ExecuteEvent4021("{\"sDeptId\":\"d2\",\"sDeptName\":\"Two\"}");
+            new AddressBookDI().ExecuteEvent4025("{\"sUserID\":\"u4\",\"sName\":\"Di\",\"sDeptId\":\"d1\"}");
+            new AddressBookDI().ExecuteEvent4017("{\"sUserID\":\"u4\",\"sName\":\"Di\",\"sDeptId\":\"d2\"}");
+
+            var ci = book.Contacts.Single(p => p.Id == "u4");
+            Assert.Equal("d2", ci.DepartmentId);
+            Assert.Same(ci, Assert.Single(book.Departments.Single(p => p.ID == "d2").MyContacts));
+            Assert.Empty(book.Departments.Single(p => p.ID == "d1").MyContacts);
+            Assert.Equal("d2", new LocalContacts().GetLocalContacts().Single(p => p.Id == "u4").DepartmentId);
+
+            new AddressBookDI().ExecuteEvent4026("u4");
+            new AddressBookDI().ExecuteEvent4024("d1");
+            new AddressBookDI().ExecuteEvent4024("d2");
+        }
+
+        [Fact]
         public void CreateChatAddsAStoredChatOnceAndSelectsIt()
         {
             var chats = ChatDC.Instance.Contacts;
@@ -211,6 +231,9 @@ namespace Tests
             Assert.Equal((int)AreaTypes.Office, dc.Offices[0].AreaType);
             Assert.True(dc.Offices[0].IsHere);
             Assert.Same(dc.Offices[0], AddressBookDC.Instance.LoginUser.MyAreaInfo);
+            // A repeated location for the area the user is in keeps it marked.
+            new OfficeAreaDI().ExecuteEvent4010("o2");
+            Assert.True(dc.Offices[0].IsHere);
             Assert.Equal(new[] { "i1", "i2", "i3" }, images);
 
             // 4019: the owner handled the application, only "confirm" stays.

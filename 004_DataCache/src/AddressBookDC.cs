@@ -1101,6 +1101,11 @@ namespace DataCache
                         ContactInfo ci = Contacts.FirstOrDefault(p => p.Id == userId);
                         if (ci != null)
                         {
+                            // A member of another department leaves that department's list.
+                            if (ci.MyDepartmentInfo != null)
+                            {
+                                ci.MyDepartmentInfo.MyContacts.Remove(ci);
+                            }
                             ci.DepartmentId = r4023.SDeptId;
                             ci.MyDepartmentInfo = di;
                             di.MyContacts.Add(ci);
@@ -1298,6 +1303,7 @@ namespace DataCache
                 }
                 ci.GroupTag = StringHelper.GetFirstLetter(r4017.SName);
                 ci.SortTag = StringHelper.GetSortTag(r4017.SName);
+                ci.DepartmentId = r4017.SDeptId;
                 // The contact leaves its old department before the new one is looked up. The
                 // Contains check stops a double entry when the department is unchanged.
                 if (ci.MyDepartmentInfo != null)

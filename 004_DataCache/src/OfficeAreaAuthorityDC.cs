@@ -23,6 +23,11 @@ namespace DataCache
         private static OfficeAreaAuthorityDC instance;
 
         /// <summary>
+        /// Set once instance has its groups and handlers; the unlocked check reads this flag.
+        /// </summary>
+        private static volatile bool built;
+
+        /// <summary>
         /// 获取单例语法糖
         /// </summary>
         public static OfficeAreaAuthorityDC Instance
@@ -31,7 +36,7 @@ namespace DataCache
             // callers still get a single instance.
             get
             {
-                if (instance == null)
+                if (!built)
                 {
                     lock (_lock)
                     {
@@ -171,6 +176,7 @@ namespace DataCache
                             InitScreenControlNameGroup();
                             instance.ScreenControlContactData.CollectionChanged += ScreenControlContactData_CollectionChanged;
                         }
+                        built = true;
                     }
                 }
 
@@ -398,9 +404,10 @@ namespace DataCache
             if (r4104.BIsHand)
             {
                 // The shared AddressBookDC contact object is added, so state set here is visible
-                // wherever that contact is shown. Ids not in the address book are ignored.
+                // wherever that contact is shown. Ids not in the address book are ignored, and a
+                // contact already listed is not added twice.
                 ContactInfo ci = AddressBookDC.Instance.Contacts.FirstOrDefault(p => p.Id == r4104.SUserID);
-                if (ci != null)
+                if (ci != null && !RaisehandsContacts.Contains(ci))
                     RaisehandsContacts.Add(ci);
 
             }
@@ -416,7 +423,7 @@ namespace DataCache
         private void OfficeAreaAuthorityDI_Event4103(List<RECEIVE4103> r4103s)
         {
             // A null list is ignored. Each known user gets its voice state and is appended to the
-            // raised-hands list.
+            // raised-hands list unless already there.
             if (r4103s != null)
             {
                 ContactInfo ci = null;
@@ -426,7 +433,8 @@ namespace DataCache
                     if (ci != null)
                     {
                         ci.MicrophoneState = item.BIsVoice;
-                        RaisehandsContacts.Add(ci);
+                        if (!RaisehandsContacts.Contains(ci))
+                            RaisehandsContacts.Add(ci);
                     }
                 }
             }
@@ -444,24 +452,26 @@ namespace DataCache
                     if (ci != null)
                     {
                         ci.MicrophoneState = r4113.BIsVoice;
-                        // An existing entry is removed before the add, so an Id never appears
-                        // twice. The add then fires again and restores the group flag, even if the
-                        // removal had just cleared it.
+                        // An older entry for the Id is replaced by the current object, so an Id
+                        // never appears twice. The same object stays as it is, so its group keeps
+                        // its flags and selection.
                         ContactInfo ci1 = MicrophoneContacts.FirstOrDefault(p => p.Id == r4113.SUserID);
-                        if (ci1 != null)
+                        if (ci1 != null && ci1 != ci)
                             MicrophoneContacts.Remove(ci1);
-                        MicrophoneContacts.Add(ci);
+                        if (ci1 != ci)
+                            MicrophoneContacts.Add(ci);
                     }
                 }
                 ContactInfo ci2 = AddressBookDC.Instance.Contacts.FirstOrDefault(p => p.Id == r4113.SUserID);
                 if (ci2 != null)
                 {
-                    // Same remove-then-add step for the screen-share list, so the entry is the
-                    // current AddressBookDC object.
+                    // Same step for the screen-share list, so the entry is the current
+                    // AddressBookDC object.
                     ContactInfo ci3 = ScreenControlContactData.FirstOrDefault(p => p.Id == r4113.SUserID);
-                    if (ci3 != null)
+                    if (ci3 != null && ci3 != ci2)
                         ScreenControlContactData.Remove(ci3);
-                    ScreenControlContactData.Add(ci2);
+                    if (ci3 != ci2)
+                        ScreenControlContactData.Add(ci2);
                 }
                 // Returns so an add message never reaches the removal branch.
                 return;
@@ -545,6 +555,7 @@ namespace DataCache
             OfficeAreaAuthorityDI.Event4115 -= Instance.OfficeAreaAuthorityDI_Event4115;
             Instance.MicrophoneContacts.CollectionChanged -= MicrophoneContacts_CollectionChanged;
             // The next Instance access builds a fresh cache with new groups and subscriptions.
+            built = false;
             instance = null;
         }
 

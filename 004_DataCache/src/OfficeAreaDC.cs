@@ -334,9 +334,8 @@ namespace DataCache
 
                 //弹出面板
                 ApplyEnterInfo a = new ApplyEnterInfo();
-                // The area is looked up only among Offices, so a meeting-room id gives a null
-                // MyArea here.
-                a.MyArea = Offices.FirstOrDefault(p => p.AreaId == r4011.SMeetingId);
+                // The area is an office or a meeting room.
+                a.MyArea = Offices.FirstOrDefault(p => p.AreaId == r4011.SMeetingId) ?? MeetingRooms.FirstOrDefault(p => p.AreaId == r4011.SMeetingId);
                 a.MyContact = AddressBookDC.Instance.Contacts.FirstOrDefault(p => p.Id == r4011.SUserID);
                 a.Role = 0;
                 a.Result = aer;
@@ -387,7 +386,7 @@ namespace DataCache
                 //弹出面板
                 ai = new ApplyEnterInfo();
                 // A null area or contact is stored as it is when the id is not found in the cache.
-                ai.MyArea = Offices.FirstOrDefault(p => p.AreaId == r4011.SMeetingId);
+                ai.MyArea = Offices.FirstOrDefault(p => p.AreaId == r4011.SMeetingId) ?? MeetingRooms.FirstOrDefault(p => p.AreaId == r4011.SMeetingId);
                 ai.MyContact = AddressBookDC.Instance.Contacts.FirstOrDefault(p => p.Id == r4011.SUserID);
                 ai.Role = 1;
                 ai.AgreeVisible = true;
@@ -420,13 +419,13 @@ namespace DataCache
             AreaInfo mir = Offices.FirstOrDefault(p => p.AreaId == areaId);
             if (mir != null)
             {
-                mir.IsHere = true;
                 if (AddressBookDC.Instance.LoginUser.MyAreaInfo != null)
                 {
                     // Clears the flag on the previous area first, so at most one area carries
-                    // IsHere through this path.
+                    // IsHere through this path, and a repeated area keeps it.
                     AddressBookDC.Instance.LoginUser.MyAreaInfo.IsHere = false;
                 }
+                mir.IsHere = true;
                 AddressBookDC.Instance.LoginUser.MyAreaInfo = mir;
                 return;
             }
@@ -434,11 +433,11 @@ namespace DataCache
             mir = MeetingRooms.FirstOrDefault(p => p.AreaId == areaId);
             if (mir != null)
             {
-                mir.IsHere = true;
                 if (AddressBookDC.Instance.LoginUser.MyAreaInfo != null)
                 {
                     AddressBookDC.Instance.LoginUser.MyAreaInfo.IsHere = false;
                 }
+                mir.IsHere = true;
                 AddressBookDC.Instance.LoginUser.MyAreaInfo = mir;
                 return;
             }
