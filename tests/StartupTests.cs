@@ -31,5 +31,18 @@ namespace Tests
             Assert.True(double.IsNaN(config.MyMeetingMainLocation.LastWindowTop));
             Assert.True(double.IsNaN(config.MyMeetingMainLocation.LastWindowLeft));
         }
+
+        [Fact]
+        public void DamagedConfigIsRestoredFromTheBackupOrLoadsAsNone()
+        {
+            string dir = Directory.CreateTempSubdirectory().FullName;
+            var config = new ConfigHelper() { XmlPath = Path.Combine(dir, "CBSConfig.xml") };
+            File.WriteAllText(config.XmlPath, "<Config><ClientInfo>");
+            Assert.Null(config.LoadConfig());
+            File.WriteAllText(config.XmlPath + ".bak", "<Config><ClientInfo><ClientAuthority>3</ClientAuthority></ClientInfo><MeetingMainLocation/></Config>");
+            Assert.Equal(3, config.LoadConfig().MyClientInfo.ClientAuthority);
+            Assert.Equal(File.ReadAllText(config.XmlPath + ".bak"), File.ReadAllText(config.XmlPath));
+            Directory.Delete(dir, true);
+        }
     }
 }

@@ -156,13 +156,13 @@ namespace CloudBuildingSOHO
 
                 ConfigHelper.Instance.XmlPath = Path.Combine(AppDataPathHelper.Instance.Config, "CBSConfig.xml");
                 CONFIG config = ConfigHelper.Instance.LoadConfig();
-                // A null result means neither the file nor its .bak copy exists (LoadConfig
-                // restores a missing file from the .bak itself): on a first start the default
-                // shipped beside the program is copied in and read.
+                // A null result means the file is missing or damaged and there is no .bak copy
+                // (LoadConfig restores from the .bak itself): the default shipped beside the
+                // program is copied in, over a damaged file, and read.
                 if (config == null)
                 {
                     Directory.CreateDirectory(AppDataPathHelper.Instance.Config);
-                    File.Copy(AppDomain.CurrentDomain.BaseDirectory + "CBSConfig.xml", ConfigHelper.Instance.XmlPath);
+                    File.Copy(AppDomain.CurrentDomain.BaseDirectory + "CBSConfig.xml", ConfigHelper.Instance.XmlPath, true);
                     config = ConfigHelper.Instance.LoadConfig();
                 }
                 else

@@ -46,8 +46,8 @@ namespace Common
         /// <returns></returns>
         public Entity.CONFIG LoadConfig()
         {
-            // A missing file is restored from the ".bak" copy written by BackUpConfig. Null is
-            // returned when neither file exists.
+            // A missing or damaged file is restored from the ".bak" copy written by BackUpConfig.
+            // Null is returned when there is no ".bak" to restore it from.
             if (!File.Exists(XmlPath))
             {
                 if (File.Exists(XmlPath + ".bak"))
@@ -61,8 +61,16 @@ namespace Common
             }
             Entity.CONFIG config = new Entity.CONFIG();
             XmlDocument doc = new XmlDocument();
-            // Nothing here catches errors, so malformed XML throws to the caller.
-            doc.Load(XmlPath);
+            try
+            {
+                doc.Load(XmlPath);
+            }
+            catch (XmlException)
+            {
+                if (!File.Exists(XmlPath + ".bak")) return null;
+                File.Copy(XmlPath + ".bak", XmlPath, true);
+                doc.Load(XmlPath);
+            }
             Entity.CLIENTINFO ci = new Entity.CLIENTINFO();
             config.MyClientInfo = ci;
 
