@@ -112,7 +112,14 @@ namespace View.Other
                         imgPreview.Visibility = Visibility.Visible;
                     }
                 }
-                catch (Exception ex) { }
+                catch (Exception ex)
+                {
+                    // A failed capture leaves no temp file, so Confirm asks for a photo first.
+                    if (File.Exists(originImage))
+                    {
+                        File.Delete(originImage);
+                    }
+                }
             }
         }
 
@@ -163,8 +170,8 @@ namespace View.Other
                     // given.
                     System.Drawing.Bitmap aa = BytesToBitmap(oringeByte);
                     System.Drawing.Bitmap bb = BytesToBitmap(oringeByte);
-                    System.Drawing.Bitmap cc = Compress(aa, originSize, originSize);
-                    System.Drawing.Bitmap cd = Compress(bb, originQuality, originQuality);
+                    using System.Drawing.Bitmap cc = Compress(aa, originSize, originSize);
+                    using System.Drawing.Bitmap cd = Compress(bb, originQuality, originQuality);
 
                     // If Compress failed it returned null, and this Save throws, so the failure
                     // message below is shown and nothing is sent.
@@ -272,7 +279,12 @@ namespace View.Other
             try
             {
                 System.IO.MemoryStream memoryStream = new System.IO.MemoryStream(Bytes);
-                bitmap = (System.Drawing.Bitmap)System.Drawing.Image.FromStream(memoryStream);
+                // GDI+ reads an image made from a stream from that stream for the image's whole
+                // life, so a copy that holds its own pixels is kept before the stream closes.
+                using (System.Drawing.Image image = System.Drawing.Image.FromStream(memoryStream))
+                {
+                    bitmap = new System.Drawing.Bitmap(image);
+                }
                 memoryStream.Close();
                 return bitmap;
             }

@@ -43,14 +43,14 @@ namespace View.AddressBook.Chat.Capture
 
             int W_Width = Convert.ToInt32(width);
             int W_Height = Convert.ToInt32(height);
-            Bitmap b = new Bitmap(W_Width, W_Height);
+            using (Bitmap b = new Bitmap(W_Width, W_Height))
             using (Graphics g1 = Graphics.FromImage(b))
             {
                 // Copies the screen rectangle starting at (StartX, StartY) to the bitmap's origin,
                 // so the bitmap holds exactly the selected area.
                 g1.CopyFromScreen(StartX, StartY, 0, 0, new System.Drawing.Size(W_Width, W_Height));
-                // The conversion runs inside the using block, so g1 is disposed only after the
-                // pixels have been read.
+                // The conversion runs inside the using block, so g1 and b are disposed only after
+                // the pixels have been read.
                 return BitmapToBitmapSource (b);
             }
         }
@@ -63,9 +63,15 @@ namespace View.AddressBook.Chat.Capture
         public static BitmapSource BitmapToBitmapSource(Bitmap bmp)
         {
             // Int32Rect.Empty takes the whole HBITMAP, and the empty size options keep its pixel
-            // size.
-            return Imaging.CreateBitmapSourceFromHBitmap(bmp.GetHbitmap(), IntPtr.Zero, Int32Rect.Empty, BitmapSizeOptions.FromEmptyOptions());
+            // size. The BitmapSource copies the pixels, so the HBITMAP is deleted afterwards.
+            IntPtr hBitmap = bmp.GetHbitmap();
+            BitmapSource source = Imaging.CreateBitmapSourceFromHBitmap(hBitmap, IntPtr.Zero, Int32Rect.Empty, BitmapSizeOptions.FromEmptyOptions());
+            DeleteObject(hBitmap);
+            return source;
         }
+
+        [System.Runtime.InteropServices.DllImport("gdi32.dll")]
+        private static extern bool DeleteObject(IntPtr hObject);
 
         /// <summary>
         /// 截图-》BitmapSource
@@ -117,13 +123,13 @@ namespace View.AddressBook.Chat.Capture
                         iHeight = (int)(bitmap.Height - StartY - 1);
                     }
                     Int32Rect cropFromRect = new Int32Rect(StartX, StartY, iWidth, iHeight);
-                    // Bytes per row come from the source format. At 32 bpp, a width of 9 gives a
-                    // stride of 36.
+                    // Bytes per row come from the source format, which the cut keeps. At 32 bpp, a
+                    // width of 9 gives a stride of 36.
                     int stride = bitmap.Format.BitsPerPixel * cropFromRect.Width / 8;  // for 32bpp images, iWidth*4. This pattern works for almost any pixel format 
                     byte[] cropengImageData = new byte[cropFromRect.Height * stride];  // create an array to hold image data 
                     //Now, we copy the pixels to the byte array: 
                     bitmap.CopyPixels(cropFromRect, cropengImageData, stride, 0);
-                    var img = BitmapSource.Create(iWidth, iHeight, 0, 0, PixelFormats.Bgr32, null, cropengImageData, stride);
+                    var img = BitmapSource.Create(iWidth, iHeight, 0, 0, bitmap.Format, bitmap.Palette, cropengImageData, stride);
                     return img;
                 }
                 catch
@@ -201,9 +207,14 @@ namespace View.AddressBook.Chat.Capture
                 BitmapEncoder enc = new BmpBitmapEncoder();
                 enc.Frames.Add(BitmapFrame.Create(bitmapSource));
                 enc.Save(outStream);
-                System.Drawing.Bitmap bitmap = new System.Drawing.Bitmap(outStream);
-                outStream.Close();
-                return bitmap;
+                // GDI+ reads a bitmap made from a stream from that stream for the bitmap's whole
+                // life, so a copy that holds its own pixels is returned before the stream closes.
+                using (System.Drawing.Bitmap decoded = new System.Drawing.Bitmap(outStream))
+                {
+                    System.Drawing.Bitmap bitmap = new System.Drawing.Bitmap(decoded);
+                    outStream.Close();
+                    return bitmap;
+                }
             }
         }
 
