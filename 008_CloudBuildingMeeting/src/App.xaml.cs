@@ -145,13 +145,13 @@ namespace CloudBuildingMeeting
                 Common.ConfigHelper.Instance.XmlPath = System.IO.Path.Combine(Common.AppDataPathHelper.Instance.Config, "CBSConfig.xml");
                 CONFIG CurrentSessionconfig;
                 CONFIG LastSessionconfig = Common.ConfigHelper.Instance.LoadConfig();
-                // A null load means neither the config nor its ".bak" copy exists (LoadConfig
-                // restores a missing file from the ".bak" itself): on a first start the default
-                // shipped beside the program is copied in and read.
+                // A null load means the config is missing or damaged and there is no ".bak" copy
+                // (LoadConfig restores from the ".bak" itself): the default shipped beside the
+                // program is copied in, over a damaged file, and read.
                 if (LastSessionconfig is null)
                 {
                     Directory.CreateDirectory(Common.AppDataPathHelper.Instance.Config);
-                    File.Copy(AppDomain.CurrentDomain.BaseDirectory + "CBSConfig.xml", Common.ConfigHelper.Instance.XmlPath);
+                    File.Copy(AppDomain.CurrentDomain.BaseDirectory + "CBSConfig.xml", Common.ConfigHelper.Instance.XmlPath, true);
                     CurrentSessionconfig = Common.ConfigHelper.Instance.LoadConfig();
                 }
                 else
