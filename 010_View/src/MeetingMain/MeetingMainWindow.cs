@@ -44,8 +44,7 @@ namespace View.MeetingMain
         SoundPlayer msgPlayer;
 
         /// <summary>
-        /// Hold the saved position as it was before the latest SetWindowSizeAndLoacation call;
-        /// Window_StateChanged writes these back instead of the current position.
+        /// Hold the saved position as it was before the latest SetWindowSizeAndLoacation call.
         /// </summary>
         double lastTop;
         double lastLeft;
@@ -361,8 +360,7 @@ namespace View.MeetingMain
         /// </summary>
         private void SetWindowSizeAndLoacation()
         {
-            // The previously saved values are kept before they are overwritten, so
-            // Window_StateChanged can return to the position saved before this one.
+            // The previously saved values are kept before they are overwritten.
             lastTop = MeetingMainHelper.Instance.LastWindowTop;
             lastLeft = MeetingMainHelper.Instance.LastWindowLeft;
 
@@ -381,13 +379,13 @@ namespace View.MeetingMain
         /// <param name="e"></param>
         private void Window_StateChanged(object sender, EventArgs e)
         {
-            // Saves lastTop/lastLeft, not the current position. Before any drag has saved a
-            // position, both are still 0.
+            // Saves the position last saved by a drop or the constructor, which is where the
+            // window stands when not docked at an edge.
             if (loaded)
             {
                 MEETINGMAINLOCATION meetingMainLocation = new MEETINGMAINLOCATION();
-                meetingMainLocation.LastWindowTop = lastTop;
-                meetingMainLocation.LastWindowLeft = lastLeft;
+                meetingMainLocation.LastWindowTop = MeetingMainHelper.Instance.LastWindowTop;
+                meetingMainLocation.LastWindowLeft = MeetingMainHelper.Instance.LastWindowLeft;
                 ConfigHelper.Instance.SetMeetingMainLocation(meetingMainLocation);
                 MeetingMainHelper.Instance.LastWindowTop = meetingMainLocation.LastWindowTop;
                 MeetingMainHelper.Instance.LastWindowLeft = meetingMainLocation.LastWindowLeft;

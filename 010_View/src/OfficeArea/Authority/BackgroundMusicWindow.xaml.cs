@@ -190,7 +190,19 @@ namespace View.OfficeArea.Authority
                         
                         // The stored name is the MD5 of the content, so uploading the same audio
                         // twice overwrites one file instead of adding another.
-                        File.Copy(transCodePath, Path.Combine(AppDataPathHelper.Instance.Media, "Music", MD5 + ".ogg"), true);
+                        try
+                        {
+                            File.Copy(transCodePath, Path.Combine(AppDataPathHelper.Instance.Media, "Music", MD5 + ".ogg"), true);
+                        }
+                        catch(Exception ex)
+                        {
+                            LogHelper.WriteErrorLog("CopyMusic", ex);
+                            this.Dispatcher.Invoke(new Action(() => {
+                                InfoBox.Show(Application.Current.Resources["failAndReupload"].ToString(), "", MessageBoxButton.OK);
+                                gUploadJump.Visibility = Visibility.Hidden;
+                            }));
+                            return;
+                        }
 
                         JObject jo = new JObject();
                         jo.Add("sMusicName", musicName);
@@ -222,7 +234,19 @@ namespace View.OfficeArea.Authority
 
                         // The stored name ends in ".ogg"; this branch is reached only when ffprobe
                         // reported the format as ogg, whatever the original extension was.
-                        File.Copy(filePath, Path.Combine(AppDataPathHelper.Instance.Media, "Music", MD5 + ".ogg"), true);
+                        try
+                        {
+                            File.Copy(filePath, Path.Combine(AppDataPathHelper.Instance.Media, "Music", MD5 + ".ogg"), true);
+                        }
+                        catch(Exception ex)
+                        {
+                            LogHelper.WriteErrorLog("CopyMusic", ex);
+                            this.Dispatcher.Invoke(new Action(() => {
+                                InfoBox.Show(Application.Current.Resources["failAndReupload"].ToString(), "", MessageBoxButton.OK);
+                                gUploadJump.Visibility = Visibility.Hidden;
+                            }));
+                            return;
+                        }
 
                         JObject jo = new JObject();
                         jo.Add("sMusicName", musicName);

@@ -151,7 +151,8 @@ namespace View.OfficeArea.Authority
 
         bool IsUserVisible(FrameworkElement element, FrameworkElement container)
         {
-            if (!element.IsVisible)
+            // Containers not generated yet come back null and count as not shown.
+            if (element == null || !element.IsVisible)
                 return false;
 
             // Maps the element's own box into the list's coordinates so the two rectangles can be
