@@ -21,6 +21,8 @@ namespace CustomControl
         public static readonly DependencyProperty CCButtonNormalBackgroundProperty = DependencyProperty.Register("CCButtonNormalBackground", typeof(Brush), typeof(CCButton));
         public static readonly DependencyProperty CCButtonDownBackgroundProperty = DependencyProperty.Register("CCButtonDownBackground", typeof(Brush), typeof(CCButton));
         public static readonly DependencyProperty CCButtonFocusBackgroundProperty = DependencyProperty.Register("CCButtonFocusBackground", typeof(Brush), typeof(CCButton));
+        // 在本按钮上按下且未离开
+        private bool isPressed;
         #endregion // 字段
 
         #region 属性
@@ -68,19 +70,23 @@ namespace CustomControl
 
         protected override void OnMouseLeave(MouseEventArgs e)
         {
+            this.isPressed = false;
             this.CCButtonContentBackground = this.CCButtonNormalBackground;
         }
 
         protected override void OnMouseDown(MouseButtonEventArgs e)
         {
             this.CCButtonContentBackground = this.CCButtonDownBackground;
+            this.isPressed = true;
             e.Handled = true;
         }
 
         protected override void OnMouseUp(MouseButtonEventArgs e)
         {
             this.CCButtonContentBackground = this.CCButtonFocusBackground;
-            this.OnCCButtonClick();
+            if (this.isPressed)
+                this.OnCCButtonClick();
+            this.isPressed = false;
             e.Handled = true;
         }
         #endregion // 方法

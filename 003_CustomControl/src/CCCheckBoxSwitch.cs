@@ -23,14 +23,25 @@ namespace CustomControl
             set { SetValue(CCCheckBoxSwitchStateProperty, value); }
         }
 
+        // 在本控件上按下且未离开
+        private bool isPressed;
+
+        protected override void OnMouseLeave(MouseEventArgs e)
+        {
+            this.isPressed = false;
+        }
+
         protected override void OnMouseDown(MouseButtonEventArgs e)
         {
+            this.isPressed = true;
             e.Handled = true;
         }
 
         protected override void OnMouseUp(MouseButtonEventArgs e)
         {
-            this.RaiseEvent(new RoutedEventArgs(CCCheckBoxSwitch.CCCheckBoxSwitchClickEvent));
+            if (this.isPressed)
+                this.RaiseEvent(new RoutedEventArgs(CCCheckBoxSwitch.CCCheckBoxSwitchClickEvent));
+            this.isPressed = false;
             e.Handled = true;
         }
 

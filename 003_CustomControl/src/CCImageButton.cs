@@ -24,6 +24,8 @@ namespace CustomControl
         public static readonly DependencyProperty CCImageButtonDownBackgroundProperty = DependencyProperty.Register("CCImageButtonDownBackground", typeof(Brush), typeof(CCImageButton));
         public static readonly DependencyProperty CCImageButtonFocusBackgroundProperty = DependencyProperty.Register("CCImageButtonFocusBackground", typeof(Brush), typeof(CCImageButton));
         public static readonly DependencyProperty IsCheckedThisProperty = DependencyProperty.Register("IsCheckedThis", typeof(bool), typeof(CCImageButton), new PropertyMetadata(false, IsCheckedThisPropertyChanged));
+        // 在本按钮上按下且未离开
+        private bool isPressed;
         #endregion // 字段
 
         #region 属性
@@ -107,6 +109,7 @@ namespace CustomControl
 
         protected override void OnMouseLeave(MouseEventArgs e)
         {
+            this.isPressed = false;
             // 选中的按钮保持焦点样式
             ShowFocus(this.IsCheckedThis);
         }
@@ -114,13 +117,16 @@ namespace CustomControl
         protected override void OnMouseDown(MouseButtonEventArgs e)
         {
             this.CCImageButtonContentBackground = this.CCImageButtonDownBackground;
+            this.isPressed = true;
             e.Handled = true;
         }
 
         protected override void OnMouseUp(MouseButtonEventArgs e)
         {
             this.CCImageButtonContentBackground = this.CCImageButtonFocusBackground;
-            this.OnCCImageButtonClick();
+            if (this.isPressed)
+                this.OnCCImageButtonClick();
+            this.isPressed = false;
             e.Handled = true;
         }
         #endregion // 方法

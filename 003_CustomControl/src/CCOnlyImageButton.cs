@@ -14,14 +14,25 @@ namespace CustomControl
             DefaultStyleKeyProperty.OverrideMetadata(typeof(CCOnlyImageButton), new FrameworkPropertyMetadata(typeof(CCOnlyImageButton)));
         }
 
+        // 在本控件上按下且未离开
+        private bool isPressed;
+
+        protected override void OnMouseLeave(MouseEventArgs e)
+        {
+            this.isPressed = false;
+        }
+
         protected override void OnMouseDown(MouseButtonEventArgs e)
         {
+            this.isPressed = true;
             e.Handled = true;
         }
 
         protected override void OnMouseUp(MouseButtonEventArgs e)
         {
-            this.RaiseEvent(new RoutedEventArgs(CCOnlyImageButton.CCOnlyImageButtonClickEvent));
+            if (this.isPressed)
+                this.RaiseEvent(new RoutedEventArgs(CCOnlyImageButton.CCOnlyImageButtonClickEvent));
+            this.isPressed = false;
             e.Handled = true;
         }
 

@@ -193,8 +193,9 @@ namespace CustomControl
         /// </summary>
         protected virtual void OnCCFocusChanged(bool? oldValue, bool? newValue)
         {
-            // A disabled button keeps its current scale and raises no CCFocusChanged event.
-            if (!IsEnabled)
+            // A disabled button is not enlarged and raises no CCFocusChanged event on gaining
+            // focus; losing focus always restores the scale.
+            if (!IsEnabled && newValue.HasValue && newValue.Value)
             {
                 return;
             }
@@ -221,10 +222,8 @@ namespace CustomControl
         /// </summary>
         protected override void OnMouseDown(MouseButtonEventArgs e)
         {
-            // The toggle is chosen by comparing image references, not by IsPlaintext. If both
-            // images are null or the same object, every press takes this branch and IsPlaintext
-            // stays false.
-            if (ContentImage == PlaintextImage)
+            // Each press toggles IsPlaintext.
+            if (IsPlaintext)
             {
                 // Setting IsPlaintext first runs IsPlaintextPropertyChanged, which already swaps
                 // ContentImage and raises IsPlaintextChanged. The next line assigns the same image

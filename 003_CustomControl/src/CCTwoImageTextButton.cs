@@ -32,6 +32,8 @@ namespace CustomControl
         public static readonly DependencyProperty CCTITBFontSizeProperty = DependencyProperty.Register("CCTITBFontSize", typeof(double), typeof(CCTwoImageTextButton), new PropertyMetadata(14.0));
         public static readonly DependencyProperty CCTITBFontOpacityProperty = DependencyProperty.Register("CCTITBFontOpacity", typeof(double), typeof(CCTwoImageTextButton), new PropertyMetadata(1.0));
         public static readonly DependencyProperty CCTITBMarginProperty = DependencyProperty.Register("CCTITBMargin", typeof(Thickness), typeof(CCTwoImageTextButton), new PropertyMetadata(new Thickness(0)));
+        // 在本按钮上按下且未离开
+        private bool isPressed;
         #endregion // 字段
 
         #region 属性
@@ -182,6 +184,7 @@ namespace CustomControl
         /// <param name="e">鼠标参数。</param>
         protected override void OnMouseLeave(MouseEventArgs e)
         {
+            this.isPressed = false;
             this.CCTITBForeground = this.CCTITBNormalForeground;
             this.CCTITBNormalVisibility = Visibility.Visible;
             this.CCTITBFocusVisibility = Visibility.Collapsed;
@@ -193,6 +196,7 @@ namespace CustomControl
         /// <param name="e">鼠标参数。</param>
         protected override void OnMouseDown(MouseButtonEventArgs e)
         {
+            this.isPressed = true;
             e.Handled = true;
         }
 
@@ -202,7 +206,10 @@ namespace CustomControl
         /// <param name="e">鼠标参数。</param>
         protected override void OnMouseUp(MouseButtonEventArgs e)
         {
-            this.OnCCTITBClick();
+            // Only a press that began on this button clicks.
+            if (this.isPressed)
+                this.OnCCTITBClick();
+            this.isPressed = false;
             e.Handled = true;
         }
         #endregion // 方法
