@@ -41,8 +41,8 @@ namespace CloudBuildingSOHO
             StopMultiRun();
             #region Error 日志
             log4net.Layout.PatternLayout patternLayoutError = new log4net.Layout.PatternLayout();
-            // The Error and Info appenders share one file path. The exact-level filters keep each
-            // appender to its own level, so Warn and Debug are written nowhere.
+            // The Error and Info appenders write and roll their own files. The exact-level filters
+            // keep each appender to its own level, so Warn and Debug are written nowhere.
             patternLayoutError.ConversionPattern = "%newline%date [%thread]%newline%message%newline";
             patternLayoutError.ActivateOptions();
             log4net.Appender.RollingFileAppender rollingFileAppenderError = new log4net.Appender.RollingFileAppender();
@@ -53,9 +53,9 @@ namespace CloudBuildingSOHO
             levelRangeFilterError.LevelMax = log4net.Core.Level.Error;
             rollingFileAppenderError.AddFilter(levelRangeFilterError);
             rollingFileAppenderError.DatePattern = "yyyy-MM-dd";
-            // The file name is just ".log". With PreserveLogFileNameExtension, the roll numbers go
-            // before the extension.
-            rollingFileAppenderError.File = AppDataPathHelper.Instance.Log +"\\.log";
+            // The file name is "error.log" (Info's is just ".log"). With
+            // PreserveLogFileNameExtension, the roll numbers go before the extension.
+            rollingFileAppenderError.File = AppDataPathHelper.Instance.Log +"\\error.log";
             rollingFileAppenderError.PreserveLogFileNameExtension = true;
             rollingFileAppenderError.AppendToFile = true;
             rollingFileAppenderError.MaxSizeRollBackups = 100;
@@ -64,8 +64,7 @@ namespace CloudBuildingSOHO
             rollingFileAppenderError.MaxFileSize = 1024 * 10;
 
             rollingFileAppenderError.RollingStyle = log4net.Appender.RollingFileAppender.RollingMode.Size;
-            // MinimalLock opens and closes the file on each write. This lets both appenders write
-            // to the same file.
+            // MinimalLock opens and closes the file on each write.
             rollingFileAppenderError.LockingModel = new log4net.Appender.FileAppender.MinimalLock();
             rollingFileAppenderError.StaticLogFileName = false;
             rollingFileAppenderError.Layout = patternLayoutError;

@@ -30,8 +30,9 @@ namespace AppUpdate
             #region 全局异常设置
             //错误日志
             PatternLayout layout1 = new PatternLayout();
-            // Both appenders go to the root logger and write the same file. Each LevelRangeFilter
-            // passes exactly one level, so Error and Info entries get different layouts.
+            // Both appenders go to the root logger, each with its own file that it rolls. Each
+            // LevelRangeFilter passes exactly one level, so Error and Info entries get different
+            // layouts.
             layout1.ConversionPattern = @"%newline%date [%thread]%newline%message%newline";
             layout1.ActivateOptions();
             RollingFileAppender roller1 = new RollingFileAppender();
@@ -41,15 +42,14 @@ namespace AppUpdate
             filter1.LevelMax = log4net.Core.Level.Error;
             roller1.AddFilter(filter1);
             roller1.DatePattern = "yyyy-MM-dd";
-            roller1.File = AppDomain.CurrentDomain.BaseDirectory + "Log\\.log";
+            roller1.File = AppDomain.CurrentDomain.BaseDirectory + "Log\\error.log";
             roller1.PreserveLogFileNameExtension = true;
             roller1.AppendToFile = true;
             roller1.MaxSizeRollBackups = 100;
             // Each file rolls at 10 KB, and at most 100 backups are kept, about 1 MB in all.
             roller1.MaxFileSize = 1024 * 10; //10KB
             roller1.RollingStyle = RollingFileAppender.RollingMode.Size;
-            // MinimalLock opens the file only for each write, so the two appenders can share one
-            // file.
+            // MinimalLock opens the file only for each write.
             roller1.LockingModel = new FileAppender.MinimalLock();
             roller1.StaticLogFileName = false;
             roller1.Layout = layout1;
@@ -111,8 +111,12 @@ namespace AppUpdate
             }
 
             var findDictionary = Current.Resources.MergedDictionaries.FirstOrDefault(d => d.Source.OriginalString.Equals(currentPakage));
-            Current.Resources.MergedDictionaries.Remove(findDictionary);
-            Current.Resources.MergedDictionaries.Add(findDictionary);
+            // Any other Language value keeps the dictionaries as App.xaml merges them.
+            if (findDictionary != null)
+            {
+                Current.Resources.MergedDictionaries.Remove(findDictionary);
+                Current.Resources.MergedDictionaries.Add(findDictionary);
+            }
 
             // Recreated empty so no image from an earlier run survives, and so CopyTo, which does
             // not overwrite, cannot fail on an existing name.
@@ -158,9 +162,11 @@ namespace AppUpdate
         {
             LogHelper.WriteErrorLog("Update Error：", e.Exception);
             ThriftHelper.WriteLog("AppUpdate", 2, "Update ErrorInfo：" + e.Exception.Message + "StackInfo：" + e.Exception.StackTrace);
-            // Marking UI-thread exceptions handled keeps the updater running. The AppDomain
-            // handler only logs and cannot stop termination.
+            // Marking UI-thread exceptions handled keeps the updater running. Before its window
+            // is shown (a missing or malformed argument) nothing would ever end the process, so
+            // it shuts down. The AppDomain handler only logs and cannot stop termination.
             e.Handled = true;
+            if (Current.MainWindow == null || !Current.MainWindow.IsVisible) Current.Shutdown();
         }
     }
 }
