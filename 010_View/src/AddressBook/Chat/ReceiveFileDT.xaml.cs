@@ -210,20 +210,21 @@ namespace View.AddressBook.Chat
                 // message is at index 0.
                 List<CHATMESSAGE> list = new ChatRecord(ChatDC.Instance.SelectContact.Id).GetChatRecord(ChatDC.Instance.SelectContact.MyChatMessages.Count, 1);
                 int index = ChatDC.Instance.SelectContact.MyChatMessages.IndexOf(sendContent);
-                // Branch order matters here. The first-item case must be tested before the others,
-                // because they index index-1, which would be -1 at position 0. The middle case
-                // also reads index+1, so it relies on the last-item branch having run before it.
-                if (index == 0 && list[0].ChatType == "0" && ChatDC.Instance.SelectContact.MyChatMessages[1].ChatType == "0")
+                // At index 0 the marker above is that stored record (if any), and the message is
+                // alone under it when nothing or a marker follows. The other branches index
+                // index-1, so they start at 1. The middle case also reads index+1, so it relies
+                // on the last-item branch having run before it.
+                if (index == 0 && list.Count > 0 && list[0].ChatType == "0" && (ChatDC.Instance.SelectContact.MyChatMessages.Count == 1 || ChatDC.Instance.SelectContact.MyChatMessages[1].ChatType == "0"))
                 {
                     deleteContentList.Add(sendContent);
                     deleteContentList.Add(list[0]);                 //把本地消息的时间也删除
                 }
-                else if (index == ChatDC.Instance.SelectContact.MyChatMessages.Count - 1 && ChatDC.Instance.SelectContact.MyChatMessages[index - 1].ChatType == "0")
+                else if (index > 0 && index == ChatDC.Instance.SelectContact.MyChatMessages.Count - 1 && ChatDC.Instance.SelectContact.MyChatMessages[index - 1].ChatType == "0")
                 {
                     deleteContentList.Add(sendContent);
                     deleteContentList.Add(ChatDC.Instance.SelectContact.MyChatMessages[index - 1]); //把本地消息的时间也删除
                 }
-                else if (ChatDC.Instance.SelectContact.MyChatMessages[index - 1].ChatType == "0" && ChatDC.Instance.SelectContact.MyChatMessages[index + 1].ChatType == "0")
+                else if (index > 0 && ChatDC.Instance.SelectContact.MyChatMessages[index - 1].ChatType == "0" && ChatDC.Instance.SelectContact.MyChatMessages[index + 1].ChatType == "0")
                 {
                     deleteContentList.Add(sendContent);
                     deleteContentList.Add(ChatDC.Instance.SelectContact.MyChatMessages[index - 1]); //把本地消息的时间也删除

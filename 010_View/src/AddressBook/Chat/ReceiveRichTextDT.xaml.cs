@@ -150,20 +150,20 @@ namespace View.AddressBook.Chat
                 List<CHATMESSAGE> cMessage = new ChatRecord(ChatDC.Instance.SelectContact.Id).GetChatRecord(ChatDC.Instance.SelectContact.MyChatMessages.Count, 1);
                 int index = ChatDC.Instance.SelectContact.MyChatMessages.IndexOf(cDT);
                 // Decides whether the date separator must go too. At the top of the loaded page,
-                // cMessage holds the one record just before it. A separator there and a separator
-                // right after mean this message is alone under the earlier date, so that earlier
-                // separator is deleted with it.
-                if (index == 0 && cMessage[0].ChatType == "0" && ChatDC.Instance.SelectContact.MyChatMessages[1].ChatType == "0")
+                // cMessage holds the one record just before it, if any. A separator there and a
+                // separator or nothing right after mean this message is alone under the earlier
+                // date, so that earlier separator is deleted with it.
+                if (index == 0 && cMessage.Count > 0 && cMessage[0].ChatType == "0" && (ChatDC.Instance.SelectContact.MyChatMessages.Count == 1 || ChatDC.Instance.SelectContact.MyChatMessages[1].ChatType == "0"))
                 {
                     cList.Add(cDT);
                     cList.Add(cMessage[0]);
                 }
-                else if (index == ChatDC.Instance.SelectContact.MyChatMessages.Count - 1 && ChatDC.Instance.SelectContact.MyChatMessages[index - 1].ChatType == "0")
+                else if (index > 0 && index == ChatDC.Instance.SelectContact.MyChatMessages.Count - 1 && ChatDC.Instance.SelectContact.MyChatMessages[index - 1].ChatType == "0")
                 {
                     cList.Add(cDT);
                     cList.Add(ChatDC.Instance.SelectContact.MyChatMessages[index - 1]);
                 }
-                else if (ChatDC.Instance.SelectContact.MyChatMessages[index - 1].ChatType == "0" && ChatDC.Instance.SelectContact.MyChatMessages[index + 1].ChatType == "0")
+                else if (index > 0 && ChatDC.Instance.SelectContact.MyChatMessages[index - 1].ChatType == "0" && ChatDC.Instance.SelectContact.MyChatMessages[index + 1].ChatType == "0")
                 {
                     cList.Add(cDT);
                     cList.Add(ChatDC.Instance.SelectContact.MyChatMessages[index - 1]);

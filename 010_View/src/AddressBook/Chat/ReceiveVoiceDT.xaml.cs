@@ -109,17 +109,17 @@ namespace View.AddressBook.Chat
                 // the top of the page, cMessage is the record just before it. At the end, the
                 // separator above would be left empty. In the middle, separators on both sides
                 // mean the same.
-                if (index == 0 && cMessage[0].ChatType == "0" && ChatDC.Instance.SelectContact.MyChatMessages[1].ChatType == "0")
+                if (index == 0 && cMessage.Count > 0 && cMessage[0].ChatType == "0" && (ChatDC.Instance.SelectContact.MyChatMessages.Count == 1 || ChatDC.Instance.SelectContact.MyChatMessages[1].ChatType == "0"))
                 {
                     cList.Add(cDT);
                     cList.Add(cMessage[0]);
                 }
-                else if (index == ChatDC.Instance.SelectContact.MyChatMessages.Count - 1 && ChatDC.Instance.SelectContact.MyChatMessages[index - 1].ChatType == "0")
+                else if (index > 0 && index == ChatDC.Instance.SelectContact.MyChatMessages.Count - 1 && ChatDC.Instance.SelectContact.MyChatMessages[index - 1].ChatType == "0")
                 {
                     cList.Add(cDT);
                     cList.Add(ChatDC.Instance.SelectContact.MyChatMessages[index - 1]);
                 }
-                else if (ChatDC.Instance.SelectContact.MyChatMessages[index - 1].ChatType == "0" && ChatDC.Instance.SelectContact.MyChatMessages[index + 1].ChatType == "0")
+                else if (index > 0 && ChatDC.Instance.SelectContact.MyChatMessages[index - 1].ChatType == "0" && ChatDC.Instance.SelectContact.MyChatMessages[index + 1].ChatType == "0")
                 {
                     cList.Add(cDT);
                     cList.Add(ChatDC.Instance.SelectContact.MyChatMessages[index - 1]);

@@ -164,13 +164,13 @@ namespace View.AddressBook.Chat {
                 // ChatType "0" marks a time separator. When the deleted message is the only one
                 // between two separators, or the last one after a separator, that separator would
                 // be orphaned, so it is deleted too.
-                if(delindex == 0 && lastmsgList[0].ChatType == "0" && ChatDC.Instance.SelectContact.MyChatMessages[1].ChatType == "0") {
+                if(delindex == 0 && lastmsgList.Count > 0 && lastmsgList[0].ChatType == "0" && (ChatDC.Instance.SelectContact.MyChatMessages.Count == 1 || ChatDC.Instance.SelectContact.MyChatMessages[1].ChatType == "0")) {
                     delmsgList.Add(cHATMESSAGE);
                     delmsgList.Add(lastmsgList[0]);
-                } else if(delindex == ChatDC.Instance.SelectContact.MyChatMessages.Count - 1 && ChatDC.Instance.SelectContact.MyChatMessages[delindex - 1].ChatType == "0") {
+                } else if(delindex > 0 && delindex == ChatDC.Instance.SelectContact.MyChatMessages.Count - 1 && ChatDC.Instance.SelectContact.MyChatMessages[delindex - 1].ChatType == "0") {
                     delmsgList.Add(cHATMESSAGE);
                     delmsgList.Add(ChatDC.Instance.SelectContact.MyChatMessages[delindex - 1]);
-                } else if(ChatDC.Instance.SelectContact.MyChatMessages[delindex - 1].ChatType == "0" && ChatDC.Instance.SelectContact.MyChatMessages[delindex + 1].ChatType == "0") {
+                } else if(delindex > 0 && ChatDC.Instance.SelectContact.MyChatMessages[delindex - 1].ChatType == "0" && ChatDC.Instance.SelectContact.MyChatMessages[delindex + 1].ChatType == "0") {
                     delmsgList.Add(cHATMESSAGE);
                     delmsgList.Add(ChatDC.Instance.SelectContact.MyChatMessages[delindex - 1]);
                 } else {

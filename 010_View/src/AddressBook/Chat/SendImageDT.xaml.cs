@@ -220,10 +220,10 @@ namespace View.AddressBook.Chat
                 List<CHATMESSAGE> lastChatMessage = chatRecord.GetChatRecord(ChatDC.Instance.SelectContact.MyChatMessages.Count, 1);
                 int index = ChatDC.Instance.SelectContact.MyChatMessages.IndexOf(chatMessage);
                 // The deleted message is the first one loaded, the record before it is a
-                // separator, and the next loaded item is also a separator. The earlier separator
-                // would be orphaned, so it is deleted too.
-                if (index == 0 && lastChatMessage.Count > 0 && ChatDC.Instance.SelectContact.MyChatMessages.Count > 1 &&
-                    lastChatMessage[0].ChatType == "0" && ChatDC.Instance.SelectContact.MyChatMessages[1].ChatType == "0")//第一条是最后一天的，第二条是日志
+                // separator, and the next loaded item is also a separator or there is none. The
+                // earlier separator would be orphaned, so it is deleted too.
+                if (index == 0 && lastChatMessage.Count > 0 &&
+                    lastChatMessage[0].ChatType == "0" && (ChatDC.Instance.SelectContact.MyChatMessages.Count == 1 || ChatDC.Instance.SelectContact.MyChatMessages[1].ChatType == "0"))//第一条是最后一天的，第二条是日志
                 {
                     list.Add(chatMessage);
                     list.Add(lastChatMessage[0]);

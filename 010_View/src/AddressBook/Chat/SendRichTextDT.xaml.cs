@@ -215,8 +215,8 @@ namespace View.AddressBook.Chat
                 // This record is the one stored just before the oldest loaded message.
                 List<CHATMESSAGE> lastChatMessage = chatRecord.GetChatRecord(ChatDC.Instance.SelectContact.MyChatMessages.Count, 1);
                 int index = ChatDC.Instance.SelectContact.MyChatMessages.IndexOf(chatMessage);
-                if (index == 0 && lastChatMessage.Count > 0 && ChatDC.Instance.SelectContact.MyChatMessages.Count > 1 &&
-                    lastChatMessage[0].ChatType == "0" && ChatDC.Instance.SelectContact.MyChatMessages[1].ChatType == "0")//第一条是最后一天的，第二条是日志
+                if (index == 0 && lastChatMessage.Count > 0 &&
+                    lastChatMessage[0].ChatType == "0" && (ChatDC.Instance.SelectContact.MyChatMessages.Count == 1 || ChatDC.Instance.SelectContact.MyChatMessages[1].ChatType == "0"))//第一条是最后一天的，第二条是日志
                 {
                     list.Add(chatMessage);
                     list.Add(lastChatMessage[0]);

@@ -106,20 +106,20 @@ namespace View.AddressBook.Chat
 
                 int idx = DataCache.ChatDC.Instance.SelectContact.MyChatMessages.IndexOf(chatMessage);
                 // Rows with ChatType "0" are date separators; a separator is deleted with the
-                // message only when no other messages remain under it. Index 0 also reads index 1,
-                // and other branches read idx - 1 and idx + 1, so the list must hold neighbours on
-                // both sides.
-                if (idx == 0 && oldMsgList[0].ChatType == "0" && DataCache.ChatDC.Instance.SelectContact.MyChatMessages[1].ChatType == "0")     //如果是第一条，且其之前有日期联系人存在，同时删除
+                // message only when no other messages remain under it. At index 0 the separator is
+                // the stored record before the list (if any), and nothing or a separator at index 1
+                // means it is alone; the other branches read idx - 1 and idx + 1, so they start at 1.
+                if (idx == 0 && oldMsgList.Count > 0 && oldMsgList[0].ChatType == "0" && (DataCache.ChatDC.Instance.SelectContact.MyChatMessages.Count == 1 || DataCache.ChatDC.Instance.SelectContact.MyChatMessages[1].ChatType == "0"))     //如果是第一条，且其之前有日期联系人存在，同时删除
                 {
                     delList.Add(chatMessage);
                     delList.Add(oldMsgList[0]);
                 }
-                else if (idx == DataCache.ChatDC.Instance.SelectContact.MyChatMessages.Count - 1 && DataCache.ChatDC.Instance.SelectContact.MyChatMessages[idx - 1].ChatType == "0")    //如果是最后一条
+                else if (idx > 0 && idx == DataCache.ChatDC.Instance.SelectContact.MyChatMessages.Count - 1 && DataCache.ChatDC.Instance.SelectContact.MyChatMessages[idx - 1].ChatType == "0")    //如果是最后一条
                 {
                     delList.Add(chatMessage);
                     delList.Add(DataCache.ChatDC.Instance.SelectContact.MyChatMessages[idx - 1]);
                 }
-                else if (DataCache.ChatDC.Instance.SelectContact.MyChatMessages[idx - 1].ChatType == "0" && DataCache.ChatDC.Instance.SelectContact.MyChatMessages[idx + 1].ChatType == "0")  //如果其前其后有两条日期联系人，同时删除一条日期联系人
+                else if (idx > 0 && DataCache.ChatDC.Instance.SelectContact.MyChatMessages[idx - 1].ChatType == "0" && DataCache.ChatDC.Instance.SelectContact.MyChatMessages[idx + 1].ChatType == "0")  //如果其前其后有两条日期联系人，同时删除一条日期联系人
                 {
                     delList.Add(chatMessage);
                     delList.Add(DataCache.ChatDC.Instance.SelectContact.MyChatMessages[idx - 1]);

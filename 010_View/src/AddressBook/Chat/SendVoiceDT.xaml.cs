@@ -154,22 +154,22 @@ namespace View.AddressBook.Chat
                 int currentIndex = ChatDC.Instance.SelectContact.MyChatMessages.IndexOf(message);
                 //要删除的消息是第一条并且大于2条记录
                 //选中第一条,并且第二、三条也是时间，表示前两条是时间，这时连第一条时间一起删掉
-                if (currentIndex == 0 && chatMsg[0].ChatType == "0" && ChatDC.Instance.SelectContact.MyChatMessages[1].ChatType == "0")
+                if (currentIndex == 0 && chatMsg.Count > 0 && chatMsg[0].ChatType == "0" && (ChatDC.Instance.SelectContact.MyChatMessages.Count == 1 || ChatDC.Instance.SelectContact.MyChatMessages[1].ChatType == "0"))
                 {
-                    // Index 0 whose neighbour at index 1 is a time row (ChatType "0"): the message
-                    // and the record fetched from the database are both removed.
+                    // Index 0 with a stored time row before it, and nothing or a time row (ChatType
+                    // "0") at index 1: the message and that stored time row are both removed.
                     list.Add(message);
                     list.Add(chatMsg[0]);
                 }
                 //选中消息的上一条是时间，并且是最后一条的情况
-                else if (currentIndex == ChatDC.Instance.SelectContact.MyChatMessages.Count - 1 && ChatDC.Instance.SelectContact.MyChatMessages[currentIndex - 1].ChatType == "0")
+                else if (currentIndex > 0 && currentIndex == ChatDC.Instance.SelectContact.MyChatMessages.Count - 1 && ChatDC.Instance.SelectContact.MyChatMessages[currentIndex - 1].ChatType == "0")
                 {
                     //将选中时间删除
                     list.Add(message);
                     //如果是最后一条 那么将选中的时间的前一条时间删除
                     list.Add(ChatDC.Instance.SelectContact.MyChatMessages[currentIndex - 1]);
                 }
-                else if (ChatDC.Instance.SelectContact.MyChatMessages[currentIndex - 1].ChatType == "0" && ChatDC.Instance.SelectContact.MyChatMessages[currentIndex + 1].ChatType == "0")
+                else if (currentIndex > 0 && ChatDC.Instance.SelectContact.MyChatMessages[currentIndex - 1].ChatType == "0" && ChatDC.Instance.SelectContact.MyChatMessages[currentIndex + 1].ChatType == "0")
                 {
                     //将选中时间删除
                     list.Add(message);
