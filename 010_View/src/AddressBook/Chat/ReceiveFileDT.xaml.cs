@@ -264,8 +264,8 @@ namespace View.AddressBook.Chat
 
         /// <summary>
         /// Keeps MultiCount equal to the number of checked messages. Checking a 51st message shows
-        /// the limit warning and unchecks it. Unchecking then runs this handler again and
-        /// decrements the count, which brings it back to 50.
+        /// the limit warning and unchecks it. Unchecking from code raises no SourceUpdated, so
+        /// the count is brought back to 50 here.
         /// </summary>
         private void CheckBox_SourceUpdated(object sender, DataTransferEventArgs e)
         {
@@ -277,6 +277,7 @@ namespace View.AddressBook.Chat
                 {
                     InfoBox.Show(Application.Current.Resources["max50msg"].ToString(), "", MessageBoxButton.OK);
                     chatmessages.ForwardCheck = false;
+                    ChatDC.Instance.MultiCount--;
                     return;
                 }
             }

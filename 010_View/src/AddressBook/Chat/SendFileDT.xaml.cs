@@ -205,10 +205,11 @@ namespace View.AddressBook.Chat {
             if(cHATMESSAGE.ForwardCheck) {
                 ChatDC.Instance.MultiCount++;
                 // The limit is 50 selected messages. The 51st tick is rejected by unticking it
-                // from code, which raises no SourceUpdated and so no decrement.
+                // from code, which raises no SourceUpdated, so its count is taken back here.
                 if(ChatDC.Instance.MultiCount > 50) {
                     InfoBox.Show(Application.Current.Resources["max50msg"].ToString(), "", MessageBoxButton.OK);
                     cHATMESSAGE.ForwardCheck = false;
+                    ChatDC.Instance.MultiCount--;
                     return;
                 }
             } else {

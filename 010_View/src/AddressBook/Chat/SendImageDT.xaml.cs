@@ -275,8 +275,8 @@ namespace View.AddressBook.Chat
 
         /// <summary>
         /// Keeps MultiCount in step with checkbox ticks and caps it at 50. The 51st tick is
-        /// reverted after showing the limit tip. The revert goes through the binding, not this
-        /// handler, so the count decrement happens on that later update.
+        /// reverted after showing the limit tip. The revert from code raises no SourceUpdated, so
+        /// its count is taken back here.
         /// </summary>
         private void CheckBox_SourceUpdated(object sender, DataTransferEventArgs e)
         {
@@ -288,6 +288,7 @@ namespace View.AddressBook.Chat
                 {
                     InfoBox.Show(Application.Current.Resources["max50msg"].ToString(), "", MessageBoxButton.OK);
                     chatMessage.ForwardCheck = false;
+                    ChatDC.Instance.MultiCount--;
                     return;
                 }
             }

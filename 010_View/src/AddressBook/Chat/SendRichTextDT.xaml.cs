@@ -262,8 +262,8 @@ namespace View.AddressBook.Chat
         }
 
         /// <summary>
-        /// Caps the ticked messages at 50. The reverted 51st tick is counted back down by the next
-        /// source update.
+        /// Caps the ticked messages at 50. The 51st tick is reverted from code, which raises no
+        /// source update, so it is counted back down here.
         /// </summary>
         private void CheckBox_SourceUpdated(object sender, DataTransferEventArgs e)
         {
@@ -275,6 +275,7 @@ namespace View.AddressBook.Chat
                 {
                     InfoBox.Show(Application.Current.Resources["max50msg"].ToString(), "", MessageBoxButton.OK);
                     chatMessage.ForwardCheck = false;
+                    ChatDC.Instance.MultiCount--;
                     return;
                 }
             }

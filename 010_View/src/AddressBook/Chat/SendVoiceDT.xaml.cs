@@ -233,15 +233,16 @@ namespace View.AddressBook.Chat
             {
                 ChatDC.Instance.MultiCount++;
                 // The 51st check is refused: the box is cleared again and an alert is shown.
+                // Clearing it from code raises no SourceUpdated, so the count is taken back here.
                 if (ChatDC.Instance.MultiCount > 50)
                 {
                     CustomControl.InfoBox.Show(Application.Current.Resources["max50msg"].ToString(), "", MessageBoxButton.OK);
                     message.ForwardCheck = false;
+                    ChatDC.Instance.MultiCount--;
                 }
             }
             else
             {
-                // Also runs when the 51st check is undone above, bringing the count back to 50.
                 ChatDC.Instance.MultiCount--;
             }
         }
