@@ -161,8 +161,8 @@ namespace View.AddressBook
         private async void DownLoadAvatar(ContactInfo contactInfo, string avatar)
         {
             // The count is checked before it is increased, so values 0 to 3 each allow an attempt:
-            // four tries, then the default image. It is reset so a later update can try again. The
-            // count is per instance and is kept between calls.
+            // four tries, then the default image. It is reset then and after a good download, so a
+            // later update gets its four tries again. The count is per instance.
             if (downLoadCount > 3)
             {
                 downLoadCount = 0;
@@ -211,6 +211,7 @@ namespace View.AddressBook
                             imgAvatar.Source = bi;
                             gJump.Visibility = Visibility.Collapsed;
                         });
+                        downLoadCount = 0;
                         return;
                     }
                 }

@@ -148,7 +148,8 @@ namespace View.AddressBook
         private async void DownLoadAvatar(ContactInfo contactInfo, string avatar)
         {
             // Counts 0 to 3 each allow an attempt, so four downloads are made before the default
-            // image is shown. The reset lets a later update retry.
+            // image is shown. The reset then and after a good download gives a later update its
+            // four tries again.
             if (downLoadCount > 3)
             {
                 downLoadCount = 0;
@@ -199,6 +200,7 @@ namespace View.AddressBook
                             imgAvatar.Source = bi;
                             gJump.Visibility = Visibility.Collapsed;
                         });
+                        downLoadCount = 0;
                         return;
                     }
                 }

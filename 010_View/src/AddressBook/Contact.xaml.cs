@@ -51,14 +51,10 @@ namespace View.AddressBook
                     e.Accepted = true;
                 else
                 {
-                    if (contactInfo.Name != null)
-                    {
-                        // A contact matches if its GroupTag equals the upper-cased search text
-                        // exactly, or if its name contains the text (case-sensitive). Contacts
-                        // with a null Name are never set here, so they keep the default Accepted
-                        // of true.
-                        e.Accepted = contactInfo.GroupTag == searchText.ToUpper() || contactInfo.Name.Contains(searchText);
-                    }
+                    // A contact matches if its GroupTag equals the upper-cased search text
+                    // exactly, or if its name contains the text (case-sensitive); a contact with
+                    // a null Name matches only on its GroupTag.
+                    e.Accepted = contactInfo.GroupTag == searchText.ToUpper() || (contactInfo.Name != null && contactInfo.Name.Contains(searchText));
                 }
             }
         }

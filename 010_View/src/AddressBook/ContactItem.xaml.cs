@@ -32,10 +32,15 @@ namespace View.AddressBook
         /// <summary>
         /// The select states are 0 idle, 1 hovered, 2 selected and 3 selected while hovered. An
         /// item that matches SelectContact counts as selected even when its stored state is not 2.
+        /// A container without a contact DataContext is skipped, as on leave.
         /// </summary>
         private void BorderMain_MouseEnter(object sender, MouseEventArgs e)
         {
             ContactInfo mContactInfo = DataContext as ContactInfo;
+            if (mContactInfo == null)
+            {
+                return;
+            }
             if (mContactInfo.ContactItemSelectState == 2 || mContactInfo == DataCache.AddressBookDC.Instance.SelectContact)
             {
                 mContactInfo.ContactItemSelectState = 3;

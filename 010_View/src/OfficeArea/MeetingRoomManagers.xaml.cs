@@ -70,8 +70,8 @@ namespace View.OfficeArea
 
         /// <summary>
         /// A contact matches when the upper-cased search text equals its GroupTag, or when its Name
-        /// contains the text (case-sensitive). Items that are not ContactInfo, or that have a null
-        /// Name, keep WPF's default Accepted = true and are always shown.
+        /// contains the text (case-sensitive); one with a null Name matches only on its GroupTag.
+        /// Items that are not ContactInfo keep WPF's default Accepted = true and are always shown.
         /// </summary>
         private void ContactData_Filter(object sender, FilterEventArgs e)
         {
@@ -85,16 +85,13 @@ namespace View.OfficeArea
                     return;
                 }
                 //过滤条件
-                if (contact.Name != null)
+                if (contact.GroupTag == searchText.ToUpper() || (contact.Name != null && contact.Name.Contains(searchText)))
                 {
-                    if (contact.GroupTag == searchText.ToUpper() || contact.Name.Contains(searchText))
-                    {
-                        e.Accepted = true;
-                    }
-                    else
-                    {
-                        e.Accepted = false;
-                    }
+                    e.Accepted = true;
+                }
+                else
+                {
+                    e.Accepted = false;
                 }
             }
         }

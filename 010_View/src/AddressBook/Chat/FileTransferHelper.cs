@@ -92,13 +92,20 @@ namespace View.AddressBook.Chat
                         PipeHelper.Instance.SendPipeUtf8Content((int)CommandDefine.SendDocFileTransfer, JsonConvert.SerializeObject(jo));                      
                     }
                     // Set only after the copy and the pipe write both succeed. If anything throws,
-                    // the error is logged, the status is left unchanged, and the message stays in
-                    // SendingFiles.
+                    // the error is logged and the message is marked failed (2, re-upload offered,
+                    // also stored) and no longer waits in SendingFiles.
                     chatMessage.FileTransferResult = (int)FileTransferResult.Complete;
                 }
                 catch (System.Exception ex)
                 {
                     Common.LogHelper.WriteErrorLog("SendFile", ex);
+                    chatMessage.FileTransferResult = 2;
+                    new DataBase.ChatRecord(chatMessage.ChatUserId).UpdateFileSendResult(chatMessage.Id, 2, "");
+                    List<CHATMESSAGE> waiting;
+                    if (ChatDC.Instance.SendingFiles.TryGetValue(chatMessage.FileMd5, out waiting))
+                    {
+                        waiting.Remove(chatMessage);
+                    }
                 }
                 finally
                 {              

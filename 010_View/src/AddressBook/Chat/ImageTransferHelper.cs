@@ -82,12 +82,20 @@ namespace View.AddressBook.Chat
                         PipeHelper.Instance.SendPipeUtf8Content((int)CommandDefine.SendDocFileTransfer, JsonConvert.SerializeObject(jo));                      
                     }
                     // Reached only after both the copy and the pipe write succeed. On failure the
-                    // error is only logged.
+                    // error is logged and the message is marked failed (2, re-upload offered, also
+                    // stored) and no longer waits in SendingFiles.
                     chatMessage.FileTransferResult = (int)FileTransferResult.Complete;
                 }
                 catch (System.Exception ex)
                 {
                     Common.LogHelper.WriteErrorLog("SendFile", ex);
+                    chatMessage.FileTransferResult = 2;
+                    new DataBase.ChatRecord(chatMessage.ChatUserId).UpdateFileSendResult(chatMessage.Id, 2, "");
+                    List<CHATMESSAGE> waiting;
+                    if (ChatDC.Instance.SendingFiles.TryGetValue(chatMessage.FileMd5, out waiting))
+                    {
+                        waiting.Remove(chatMessage);
+                    }
                 }
                 finally
                 {              

@@ -49,9 +49,9 @@ namespace View.AddressBook.Chat.Group
                     {
                         e.Accepted = true;
                     }
-                    else if (contact.Name != null)
+                    else
                     {
-                        e.Accepted = (contact.GroupTag == strKeyWord.ToUpper()) || contact.Name.Contains(strKeyWord);
+                        e.Accepted = (contact.GroupTag == strKeyWord.ToUpper()) || (contact.Name != null && contact.Name.Contains(strKeyWord));
                     }
                 }
                 else

@@ -24,15 +24,10 @@ namespace View.AddressBook.Chat.Group
                         e.Accepted = true;
                         return;
                     }
-                    // If a contact has a null Name and the search box is not empty, e.Accepted is
-                    // left at its default.
-                    if (c.Name != null)
-                    {
-                        // Matches when the group tag equals the search text in upper case, or when
-                        // the name contains it case-sensitively. For example, "a" matches a
-                        // contact whose tag is "A".
-                        e.Accepted = c.GroupTag == tag.ToUpper() || c.Name.Contains(tag);
-                    }
+                    // Matches when the group tag equals the search text in upper case, or when
+                    // the name (if any) contains it case-sensitively. For example, "a" matches a
+                    // contact whose tag is "A".
+                    e.Accepted = c.GroupTag == tag.ToUpper() || (c.Name != null && c.Name.Contains(tag));
                 }
                 else
                 {
@@ -61,8 +56,9 @@ namespace View.AddressBook.Chat.Group
                 ids.Add(c.Id);
                 DataCache.ChatDC.Instance.SelectContact.GroupContacts.Add(c);
             }        
-            // The count is written as "(n)". For example, 3 members after adding gives "(3)".
-            DataCache.ChatDC.Instance.SelectContact.GroupContactsCount = "(" + DataCache.ChatDC.Instance.SelectContact.GroupContacts.Count.ToString() + ")";
+            // The count is written as "(n)". For example, 3 members after adding gives "(3)"; the
+            // add and remove items, which have no id, are not counted.
+            DataCache.ChatDC.Instance.SelectContact.GroupContactsCount = "(" + System.Linq.Enumerable.Count(DataCache.ChatDC.Instance.SelectContact.GroupContacts, p => p.Id != null).ToString() + ")";
             // The message is sent only when at least one contact was picked. With an empty
             // selection the dialog just closes.
             if (ids.Count > 0)

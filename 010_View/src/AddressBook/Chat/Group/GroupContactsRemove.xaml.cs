@@ -25,12 +25,8 @@ namespace View.AddressBook.Chat.Group
                         e.Accepted = true;
                         return;
                     }
-                    // If a contact has a null Name and there is search text, e.Accepted is left
-                    // unchanged.
-                    if (c.Name != null)
-                    {
-                        e.Accepted = c.GroupTag == tag.ToUpper() || c.Name.Contains(tag);
-                    }
+                    // A contact with a null Name can match only on its group tag.
+                    e.Accepted = c.GroupTag == tag.ToUpper() || (c.Name != null && c.Name.Contains(tag));
                 }
                 else
                 {
@@ -59,6 +55,8 @@ namespace View.AddressBook.Chat.Group
                 ids.Add(c.Id);
                 DataCache.ChatDC.Instance.SelectContact.GroupContacts.Remove(c);
             }
+            // The count "(n)" leaves out the add and remove items, which have no id.
+            DataCache.ChatDC.Instance.SelectContact.GroupContactsCount = "(" + System.Linq.Enumerable.Count(DataCache.ChatDC.Instance.SelectContact.GroupContacts, p => p.Id != null) + ")";
             // An empty selection sends nothing.
             if (ids.Count > 0)
             {
