@@ -61,6 +61,55 @@ namespace Tests
             }
         }
 
+        /// <summary>Raises a payload the way the engine's UTF-8 events are read.</summary>
+        class Utf8Events : DataInterfaceBase
+        {
+            public void Raise<T>(twMeeting3DEvent e, Action<T> handler) => ExecuteEvent<T>(e, handler, true);
+        }
+
+        [Fact]
+        public unsafe void Utf8EventTextIsReadUpToItsNul()
+        {
+            byte[] text = System.Text.Encoding.UTF8.GetBytes("{\"sLocalFileDir\": \"PhotosTmp/صور\"}");
+            // One NUL ends the text; the bytes after it are not part of it.
+            byte[] buffer = new byte[text.Length + 5];
+            text.CopyTo(buffer, 0);
+            buffer[text.Length + 1] = (byte)'x';
+            IntPtr native = Marshal.AllocHGlobal(buffer.Length);
+            RECEIVE116 r116 = null;
+            try
+            {
+                Marshal.Copy(buffer, 0, native, buffer.Length);
+                new Utf8Events().Raise<RECEIVE116>(new twMeeting3DEvent(116, (sbyte*)native), r => r116 = r);
+            }
+            finally
+            {
+                Marshal.FreeHGlobal(native);
+            }
+            Assert.Equal("PhotosTmp/صور", r116.SLocalFileDir);
+        }
+
+        [Fact]
+        public void Md5OfFilesThatCannotBeOpenedForWriting()
+        {
+            string file = Path.GetTempFileName();
+            File.WriteAllText(file, "a");
+            File.SetAttributes(file, FileAttributes.ReadOnly);
+            try
+            {
+                Assert.Equal("0cc175b9c0f1b6a831c399e269772661", FileHelper.GetMD5HashFromFile(file));
+                // A running program cannot be opened for writing, not even by an administrator.
+                string program = Environment.ProcessPath;
+                Assert.Equal(Convert.ToHexStringLower(System.Security.Cryptography.MD5.HashData(File.ReadAllBytes(program))),
+                    FileHelper.GetMD5HashFromFile(program));
+            }
+            finally
+            {
+                File.SetAttributes(file, FileAttributes.Normal);
+                File.Delete(file);
+            }
+        }
+
         [Fact]
         public void WindowSizeIsSavedOnlyWhenAllValuesArePositive()
         {

@@ -403,8 +403,8 @@ namespace CyroTro {
         private static bool IsCapsLockOn() {
             byte[] keyState = new byte[256];
             GetKeyboardState(keyState);
-            // 0x14 is the Caps Lock virtual-key code.
-            return keyState[0x14] == 1;
+            // 0x14 is the Caps Lock virtual-key code; its low bit is the toggle state.
+            return (keyState[0x14] & 1) == 1;
         }
 
         public void Flash() {

@@ -87,19 +87,15 @@ namespace CyroTro.DataCache
         }
 
         /// <summary>
-        /// Reads the pointer as UTF-16, then reinterprets those bytes as UTF-8, so a UTF-8 buffer
-        /// comes back readable.
+        /// Reads the pointer as UTF-8 up to its first NUL byte.
         /// </summary>
         private string GetUtf8String(IntPtr ptr)
         {
             string utf8Str = null;
             try
             {
-                //先获取UNICODE编码形式字符串   
-                byte[] bytes = Encoding.Unicode.GetBytes(Marshal.PtrToStringUni(ptr));
-
-                //转为UTF-8编码   
-                utf8Str = Encoding.UTF8.GetString(bytes);
+                //按UTF-8编码读取到第一个NUL字节
+                utf8Str = Marshal.PtrToStringUTF8(ptr);
                 // Cut at whichever comes first, a replacement character or a NUL. Both marks end
                 // the valid text, and the two can never share a position.
                 var pos1 = utf8Str.IndexOf('\ufffd');

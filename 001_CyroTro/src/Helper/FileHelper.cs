@@ -46,12 +46,14 @@ namespace CyroTro.Helper
         {
             try
             {
-                System.IO.FileStream file = new System.IO.FileStream(filePath, System.IO.FileMode.Open);
-                System.Security.Cryptography.MD5 md5 = new System.Security.Cryptography.MD5CryptoServiceProvider();
-                // Produces 16 bytes, written as 32 lowercase hex digits; for example, byte 0x0A
-                // becomes "0a".
-                byte[] retVal = md5.ComputeHash(file);
-                file.Close();
+                byte[] retVal;
+                using (System.IO.FileStream file = new System.IO.FileStream(filePath, System.IO.FileMode.Open, System.IO.FileAccess.Read))
+                {
+                    System.Security.Cryptography.MD5 md5 = new System.Security.Cryptography.MD5CryptoServiceProvider();
+                    // Produces 16 bytes, written as 32 lowercase hex digits; for example, byte 0x0A
+                    // becomes "0a".
+                    retVal = md5.ComputeHash(file);
+                }
 
                 StringBuilder stringBuilder = new StringBuilder();
                 for (int i = 0; i < retVal.Length; i++)

@@ -76,7 +76,8 @@ namespace CyroTro.Pipe
 
         /// <summary>
         /// The host sends one JSON message per line, and blank lines are dropped. Any exception
-        /// while reading shuts the application down and ends the process with exit code 0.
+        /// while reading, and the host closing the pipe, shuts the application down and ends the
+        /// process with exit code 0.
         /// </summary>
         public static async void InitReceiver()
         {
@@ -88,6 +89,8 @@ namespace CyroTro.Pipe
                     while (true)
                     {
                         string data = await sr.ReadLineAsync();
+                        // Null means the host closed the pipe, which ends the loop as a read error.
+                        if (data == null) throw new EndOfStreamException();
                         if (!string.IsNullOrWhiteSpace(data))
                         {
                             receiveContent.Enqueue(data);
@@ -118,106 +121,121 @@ namespace CyroTro.Pipe
             {
                 if (receiveContent.TryDequeue(out string data))
                 {
-                    PIPEDATA pipeData = JsonConvert.DeserializeObject<PIPEDATA>(data);
-                    switch (pipeData.Code)
+                    try
                     {
-                        // Heartbeats only keep the link alive and need no action.
-                        case (int)CyroTro.Enum.PipeActionCode.HeartBeat:
-                            break;
+                        PIPEDATA pipeData = JsonConvert.DeserializeObject<PIPEDATA>(data);
+                        switch (pipeData.Code)
+                        {
+                            // Heartbeats only keep the link alive and need no action.
+                            case (int)CyroTro.Enum.PipeActionCode.HeartBeat:
+                                break;
 
-                        case (int)CyroTro.Enum.PipeActionCode.Language:
-                            // "0" selects cn.xaml and "1" selects en.xaml. Any other value leaves
-                            // the language unchanged.
-                            if (pipeData.Data == "0")
-                            {
-                                Host.language = "0";
-                                string currentPakage = "/CyroTro;component/Language/cn.xaml";
-                                ResourceDictionary resourceDictionary1 = Application.Current.Resources.MergedDictionaries.FirstOrDefault(d => d.Source.OriginalString.Equals(currentPakage));
-                                // Removing and re-adding the dictionary moves it to the end of
-                                // MergedDictionaries. WPF looks there first, so its strings
-                                // override the other language, and DynamicResource references
-                                // refresh.
-                                Application.Current.Resources.MergedDictionaries.Remove(resourceDictionary1);
-                                Application.Current.Resources.MergedDictionaries.Add(resourceDictionary1);
-                            }
-                            else if (pipeData.Data == "1")
-                            {
-                                Host.language = "1";
-                                string currentPakage = "/CyroTro;component/Language/en.xaml";
-                                ResourceDictionary resourceDictionary1 = Application.Current.Resources.MergedDictionaries.FirstOrDefault(d => d.Source.OriginalString.Equals(currentPakage));
-                                Application.Current.Resources.MergedDictionaries.Remove(resourceDictionary1);
-                                Application.Current.Resources.MergedDictionaries.Add(resourceDictionary1);
-                            }
-                            break;
+                            case (int)CyroTro.Enum.PipeActionCode.Language:
+                                // "0" selects cn.xaml and "1" selects en.xaml. Any other value leaves
+                                // the language unchanged.
+                                // The application's resources belong to the UI thread.
+                                Application.Current.Dispatcher.Invoke(new Action(() =>
+                                {
+                                    if (pipeData.Data == "0")
+                                    {
+                                        Host.language = "0";
+                                        string currentPakage = "/CyroTro;component/Language/cn.xaml";
+                                        ResourceDictionary resourceDictionary1 = Application.Current.Resources.MergedDictionaries.FirstOrDefault(d => d.Source.OriginalString.Equals(currentPakage));
+                                        // Removing and re-adding the dictionary moves it to the end of
+                                        // MergedDictionaries. WPF looks there first, so its strings
+                                        // override the other language, and DynamicResource references
+                                        // refresh.
+                                        Application.Current.Resources.MergedDictionaries.Remove(resourceDictionary1);
+                                        Application.Current.Resources.MergedDictionaries.Add(resourceDictionary1);
+                                    }
+                                    else if (pipeData.Data == "1")
+                                    {
+                                        Host.language = "1";
+                                        string currentPakage = "/CyroTro;component/Language/en.xaml";
+                                        ResourceDictionary resourceDictionary1 = Application.Current.Resources.MergedDictionaries.FirstOrDefault(d => d.Source.OriginalString.Equals(currentPakage));
+                                        Application.Current.Resources.MergedDictionaries.Remove(resourceDictionary1);
+                                        Application.Current.Resources.MergedDictionaries.Add(resourceDictionary1);
+                                    }
+                                }));
+                                break;
 
-                        case (int)CyroTro.Enum.PipeActionCode.SetClientAuthority:
-                            int iClientAuthority = Convert.ToInt32(pipeData.Data);
-                            // The value is stored before the event fires, so handlers that read
-                            // CommonDI.ClientAuthority already see the new value.
-                            CommonDI.ClientAuthority = iClientAuthority;
-                            CommonDI.ExcuteEventEventClientAuthority(iClientAuthority);
-                            break;
+                            case (int)CyroTro.Enum.PipeActionCode.SetClientAuthority:
+                                int iClientAuthority = Convert.ToInt32(pipeData.Data);
+                                // The value is stored before the event fires, so handlers that read
+                                // CommonDI.ClientAuthority already see the new value.
+                                CommonDI.ClientAuthority = iClientAuthority;
+                                CommonDI.ExcuteEventEventClientAuthority(iClientAuthority);
+                                break;
 
-                        case (int)CyroTro.Enum.PipeActionCode.Exit3d:
-                            TDManager.Instance.Run3d = false;
-                            break;
+                            case (int)CyroTro.Enum.PipeActionCode.Exit3d:
+                                TDManager.Instance.Run3d = false;
+                                break;
 
-                        case (int)CyroTro.Enum.PipeActionCode.LiveShow:
-                            LIVESHOWARGS liveShowArgs = JsonConvert.DeserializeObject<LIVESHOWARGS>(pipeData.Data);
-                            // The native call takes ANSI, null-terminated strings in unmanaged
-                            // memory.
-                            IntPtr liveName = Marshal.StringToHGlobalAnsi(liveShowArgs.Name);
-                            IntPtr liveUrl = Marshal.StringToHGlobalAnsi(liveShowArgs.Url);
-                            TDManager.Instance.m_3dInterface.StartLiveShow((sbyte*)liveName, (sbyte*)liveUrl);
-                            break;
+                            case (int)CyroTro.Enum.PipeActionCode.LiveShow:
+                                LIVESHOWARGS liveShowArgs = JsonConvert.DeserializeObject<LIVESHOWARGS>(pipeData.Data);
+                                // The native call takes ANSI, null-terminated strings in unmanaged
+                                // memory, freed once it returns.
+                                IntPtr liveName = Marshal.StringToHGlobalAnsi(liveShowArgs.Name);
+                                IntPtr liveUrl = Marshal.StringToHGlobalAnsi(liveShowArgs.Url);
+                                TDManager.Instance.m_3dInterface.StartLiveShow((sbyte*)liveName, (sbyte*)liveUrl);
+                                Marshal.FreeHGlobal(liveName);
+                                Marshal.FreeHGlobal(liveUrl);
+                                break;
 
-                        case (int)CyroTro.Enum.PipeActionCode.OutLiveShow:
-                            TDManager.Instance.m_3dInterface.ExitLiveShow();
-                            break;
+                            case (int)CyroTro.Enum.PipeActionCode.OutLiveShow:
+                                TDManager.Instance.m_3dInterface.ExitLiveShow();
+                                break;
 
-                        case (int)CyroTro.Enum.PipeActionCode.ShowMainWindow:
-                            Application.Current.Dispatcher.Invoke(new Action(() =>
-                            {
-                                TDHelper.Instance.ShowMainWindow(null);
-                                // Topmost on and off brings the window in front of the 2D one.
-                                TDHelper.Instance.SetTopmst(true);
-                                TDHelper.Instance.SetTopmst(false);
-                            }));
-                            break;
+                            case (int)CyroTro.Enum.PipeActionCode.ShowMainWindow:
+                                Application.Current.Dispatcher.Invoke(new Action(() =>
+                                {
+                                    TDHelper.Instance.ShowMainWindow(null);
+                                    // Topmost on and off brings the window in front of the 2D one.
+                                    TDHelper.Instance.SetTopmst(true);
+                                    TDHelper.Instance.SetTopmst(false);
+                                }));
+                                break;
 
-                        case (int)CyroTro.Enum.PipeActionCode.CloseCameraSelection:
-                            Application.Current.Dispatcher.Invoke(new Action(() =>
-                            {
-                                CloseCameraSelection?.Invoke();
-                            }));
-                            break;
+                            case (int)CyroTro.Enum.PipeActionCode.CloseCameraSelection:
+                                Application.Current.Dispatcher.Invoke(new Action(() =>
+                                {
+                                    CloseCameraSelection?.Invoke();
+                                }));
+                                break;
 
-                        case (int)CyroTro.Enum.PipeActionCode.ChangeCamera:
-                            // This only records the name for later use and switches no running
-                            // preview.
-                            cameraName = pipeData.Data;
-                            break;
+                            case (int)CyroTro.Enum.PipeActionCode.ChangeCamera:
+                                // This only records the name for later use and switches no running
+                                // preview.
+                                cameraName = pipeData.Data;
+                                break;
 
-                        case (int)CyroTro.Enum.PipeActionCode.DestroyMainWindow:
-                            Application.Current.Dispatcher.Invoke(new Action(() =>
-                            {
-                                TDHelper.Instance.ClearMdi();
-                                TDHelper.Instance.HideMainWindow();
-                            }));
+                            case (int)CyroTro.Enum.PipeActionCode.DestroyMainWindow:
+                                Application.Current.Dispatcher.Invoke(new Action(() =>
+                                {
+                                    TDHelper.Instance.ClearMdi();
+                                    TDHelper.Instance.HideMainWindow();
+                                }));
 
-                            break;
-                        // Codes not handled above go to the 3D side, as UTF-8 or ANSI according to
-                        // the message's Utf8 flag.
-                        default:
-                            if (pipeData.Utf8)
-                            {
-                                TDManager.Instance.SentUtf8Message(pipeData.Code, pipeData.Data);
-                            }
-                            else
-                            {
-                                TDManager.Instance.SentMessage(pipeData.Code, pipeData.Data);
-                            }
-                            break;
+                                break;
+                            // Codes not handled above go to the 3D side, as UTF-8 or ANSI according to
+                            // the message's Utf8 flag.
+                            default:
+                                if (pipeData.Utf8)
+                                {
+                                    TDManager.Instance.SentUtf8Message(pipeData.Code, pipeData.Data);
+                                }
+                                else
+                                {
+                                    TDManager.Instance.SentMessage(pipeData.Code, pipeData.Data);
+                                }
+                                break;
+                        }
+                    }
+                    catch (Exception ex)
+                    {
+                        // A bad line or a failing handler is logged, and the loop goes on with
+                        // the next message.
+                        LogHelper.WriteErrorLog("InitReceiveContent", ex);
                     }
                 }
                 // When the queue is empty, the 1 ms sleep stops the poll from spinning a whole
@@ -330,17 +348,15 @@ namespace CyroTro.Pipe
         }
 
         /// <summary>
-        /// The pointer holds UTF-8 bytes. Reading them as UTF-16 and encoding back to bytes
-        /// recovers those bytes, which are then decoded as UTF-8. Any failure is logged and null is
-        /// returned.
+        /// The pointer holds UTF-8 bytes up to a NUL byte, which are decoded as UTF-8. Any failure
+        /// is logged and null is returned.
         /// </summary>
         static string GetUtf8String(IntPtr ptr)
         {
             string strValue = null;
             try
             {
-                byte[] utf16Bytes = System.Text.Encoding.Unicode.GetBytes(Marshal.PtrToStringUni(ptr));
-                strValue = System.Text.Encoding.UTF8.GetString(utf16Bytes);
+                strValue = Marshal.PtrToStringUTF8(ptr);
 
                 if (strValue != null)
                 {
