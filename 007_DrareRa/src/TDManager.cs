@@ -546,8 +546,9 @@ namespace CyroTro
             {
                 IntPtr ptr_chs_template = System.Runtime.InteropServices.Marshal.StringToHGlobalAnsi(":1:1:0:");
                 // After a successful InitView, the fixed string is sent under LanCode, which is
-                // 255.
+                // 255, and its buffer freed once SendEvent returns.
                 m_3dInterface.SendEvent(LanCode, (sbyte*)ptr_chs_template);
+                System.Runtime.InteropServices.Marshal.FreeHGlobal(ptr_chs_template);
                 Run3d = true;
             }
             else {
@@ -589,17 +590,16 @@ namespace CyroTro
         }
 
         /// <summary>
-        /// Converts the text to UTF-8 bytes, then reinterprets those bytes as UTF-16 and marshals
-        /// that string. The engine therefore gets the raw UTF-8 bytes packed into a wide buffer.
-        /// For example, "ab" (UTF-8 61 62) becomes one UTF-16 unit whose bytes are 61 62. With an
-        /// odd byte count, the last byte does not form a whole UTF-16 unit and is not preserved.
+        /// Converts the text to UTF-8 bytes and hands the engine those bytes, ended by a zero
+        /// byte, in a native buffer.
         /// </summary>
         internal unsafe void SentUtf8Message(int protocol, string msg)
         {
             byte[] DefaultBytes = System.Text.Encoding.Unicode.GetBytes(msg);
             byte[] utf8Bytes = System.Text.Encoding.Convert(System.Text.Encoding.Unicode, System.Text.Encoding.UTF8, DefaultBytes);
-            string encodedString = System.Text.Encoding.Unicode.GetString(utf8Bytes);
-            IntPtr ptr = System.Runtime.InteropServices.Marshal.StringToHGlobalUni(encodedString);
+            IntPtr ptr = System.Runtime.InteropServices.Marshal.AllocHGlobal(utf8Bytes.Length + 1);
+            System.Runtime.InteropServices.Marshal.Copy(utf8Bytes, 0, ptr, utf8Bytes.Length);
+            System.Runtime.InteropServices.Marshal.WriteByte(ptr, utf8Bytes.Length, 0);
             m_3dInterface.SendEvent(protocol, (sbyte*)ptr);
             System.Runtime.InteropServices.Marshal.FreeHGlobal(ptr);
         }

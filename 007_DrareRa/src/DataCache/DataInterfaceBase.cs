@@ -92,10 +92,8 @@ namespace DrareRa.DataCache
 				//对大于0xff 的 char 类型使用Marshal.PtrToStringAnsi()便会出现这样的问题。按道理.net 默认内部编码应该是unicode，
 				//对于大于0xff 的 char 类型不需要使用 utf8 encoding ,但是当 .net 类型 绑定到 com 类型时,
 				//.net char 又被默认转换为 ansi 类型 ,因此在这里 char 通过 ansi 类型传回到 .net，便丢失了信息
-				//先将非ASCII编码字符串转换为Unicode编码
-				byte[] unicodeBytes = Encoding.Unicode.GetBytes(Marshal.PtrToStringUni(ptr));
-				//再将 Unicode 编码字符串转换为UTF8编码字符串
-				txt = Encoding.UTF8.GetString(unicodeBytes);
+				//按UTF8编码读取到第一个0字节
+				txt = Marshal.PtrToStringUTF8(ptr);
 				//这种方法比较安全，获取在字符串截取之后的非空信息
 				int j = txt.IndexOf('\0');
 				// Text is cut at whichever of the first NUL or the first replacement character

@@ -73,13 +73,9 @@ namespace DrareRa.Helper
             string str = null;
             try
             {
-                // Reads the native buffer as UTF-16, then turns its bytes back into UTF-8 text.
-                // The read stops at the first two-byte zero, so the text may carry NUL or
-                // replacement characters at the end.
-                byte[] ss = Encoding.Unicode.GetBytes(Marshal.PtrToStringUni(ptr));
-                str = Encoding.UTF8.GetString(ss);
-                // The text is cut at whichever comes first, a replacement character or a NUL, e.g.
-                // "abc\0\0" gives "abc".
+                // Reads the native buffer as UTF-8 up to its first zero byte.
+                str = Marshal.PtrToStringUTF8(ptr);
+                // The text is cut at whichever comes first, a replacement character or a NUL.
                 int novalue = str.IndexOf('�');
                 int zero = str.IndexOf('\0');
                 if (novalue != -1 && zero != -1)

@@ -38,10 +38,12 @@ namespace DrareRa.Helper
             {
                 // FileMode.Open throws if the file is missing. Every error is rethrown as a plain
                 // Exception holding only the message.
-                System.IO.FileStream file = new System.IO.FileStream(filePath, System.IO.FileMode.Open);
-                MD5 md5 = new MD5CryptoServiceProvider();
-                byte[] retVal = md5.ComputeHash(file);
-                file.Close();
+                byte[] retVal;
+                using (System.IO.FileStream file = new System.IO.FileStream(filePath, System.IO.FileMode.Open, System.IO.FileAccess.Read))
+                {
+                    MD5 md5 = new MD5CryptoServiceProvider();
+                    retVal = md5.ComputeHash(file);
+                }
 
                 StringBuilder sb = new StringBuilder();
                 for (int i = 0; i < retVal.Length; i++)

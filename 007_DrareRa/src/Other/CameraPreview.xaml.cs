@@ -297,6 +297,64 @@ namespace DrareRa.Other
                     InfoBox.Show(Application.Current.Resources["uploadFileFailTip"].ToString(), "", MessageBoxButton.OK);
                 }
             }
+            //1寸照片
+            else
+            {
+                try
+                {
+                    //检查当前文件
+                    if (!File.Exists(originImage))
+                    {
+                        InfoBox.Show(Application.Current.Resources["takePhotoFirst"].ToString(), "", MessageBoxButton.OK);
+                        return;
+                    }
+
+                    //统一路径
+                    filePath_small = filePath_small.Replace("/", "\\");
+
+                    //原图尺寸
+                    int originWidth, originHeight;
+                    using (MagickImage image = new MagickImage(originImage))
+                    {
+                        originWidth = (int)image.Width;
+                        originHeight = (int)image.Height;
+                    }
+
+                    // The photo is kept within 1242 and its small copy within 100; a smaller
+                    // picture, or one that fails to compress, is copied unchanged.
+                    if ((originWidth <= 1242 && originHeight <= 1242) || !CompressImg(originImage, 1242, 1242, filePath))
+                    {
+                        File.Copy(originImage, filePath, true);
+                    }
+                    if ((originWidth <= 100 && originHeight <= 100) || !CompressImg(originImage, 100, 100, filePath_small))
+                    {
+                        File.Copy(originImage, filePath_small, true);
+                    }
+
+                    //头像返回值
+                    JObject joSmall = new JObject();
+                    joSmall.Add("sPostfix", fileExtension);
+                    joSmall.Add("sSaveFileName", fileName_small.Replace(fileExtension, ""));
+                    joSmall.Add("bIsShrink", "2");
+
+                    //照片返回值
+                    JObject jo = new JObject();
+                    jo.Add("sPostfix", fileExtension);
+                    jo.Add("sSaveFileName", fileName.Replace(fileExtension, ""));
+                    jo.Add("bIsShrink", "1");
+
+                    //关闭视频设备
+                    videoPlayer.Close();
+
+                    //通知大管，先头像后照片
+                    TDManager.Instance.SentMessage(1013, JsonConvert.SerializeObject(joSmall));
+                    TDManager.Instance.SentMessage(1013, JsonConvert.SerializeObject(jo));
+                }
+                catch (Exception)
+                {
+                    InfoBox.Show(Application.Current.Resources["uploadFileFailTip"].ToString(), "", MessageBoxButton.OK);
+                }
+            }
 
             //关闭
             TDHelper.Instance.CloseMdi(this);

@@ -59,11 +59,13 @@ namespace CyroTro.Other
         private unsafe void BtnConfirm_CBSButtonClick(object sender, RoutedEventArgs e)
         {
             // SelectedValue is the chosen camera name; it is passed as the live-show name, and the
-            // two ANSI buffers are not freed here.
+            // two ANSI buffers are freed once the engine call returns.
             IntPtr cameraAddr = Marshal.StringToHGlobalAnsi(cbCamera.SelectedValue.ToString());
             IntPtr urlAddr = Marshal.StringToHGlobalAnsi(url);
             //大管开启直播
             TDManager.Instance.m_3dInterface.StartLiveShow((sbyte*)cameraAddr.ToPointer(), (sbyte*)urlAddr.ToPointer());
+            Marshal.FreeHGlobal(cameraAddr);
+            Marshal.FreeHGlobal(urlAddr);
             //关闭子窗口
             TDHelper.Instance.CloseMdi(this);
         }
@@ -78,10 +80,15 @@ namespace CyroTro.Other
 
         private void UserControl_IsVisibleChanged(object sender, DependencyPropertyChangedEventArgs e)
         {
-            // Any visibility change, including becoming visible, unsubscribes both close handlers,
-            // so later close requests no longer reach this control.
+            // Hiding unsubscribes both close handlers and showing subscribes them again; until
+            // the control has loaded, UserControl_Loaded subscribes them instead.
             TDManager.MeetingSceneEventListener.CloseCameraSelection -= MeetingSceneEventListener_CloseCameraSelection;
             m3d.CloseCameraSelection -= PipeHelper_CloseCameraSelection;
+            if ((bool)e.NewValue && IsLoaded)
+            {
+                TDManager.MeetingSceneEventListener.CloseCameraSelection += MeetingSceneEventListener_CloseCameraSelection;
+                m3d.CloseCameraSelection += PipeHelper_CloseCameraSelection;
+            }
         }
 
         private void MeetingSceneEventListener_CloseCameraSelection()

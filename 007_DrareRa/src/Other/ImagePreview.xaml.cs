@@ -139,10 +139,18 @@ namespace DrareRa.Other
                     using (FileStream stream = new FileStream(filePath, FileMode.Create))
                     {
                         // The casts cut off fractions, e.g. 300.7 becomes 300. The output is 96
-                        // DPI PNG, whatever the source extension.
+                        // DPI.
                         RenderTargetBitmap bmp = new RenderTargetBitmap((int)img.Width, (int)img.Height, 96, 96, PixelFormats.Pbgra32);
                         bmp.Render(dv);
-                        PngBitmapEncoder encoder = new PngBitmapEncoder();
+                        // The encoder follows the extension that the file name and the host are given.
+                        BitmapEncoder encoder = fileExtension.ToLower() switch
+                        {
+                            ".jpg" or ".jpeg" => new JpegBitmapEncoder(),
+                            ".bmp" => new BmpBitmapEncoder(),
+                            ".gif" => new GifBitmapEncoder(),
+                            ".tif" or ".tiff" => new TiffBitmapEncoder(),
+                            _ => new PngBitmapEncoder()
+                        };
                         encoder.Frames.Add(BitmapFrame.Create(bmp));
                         encoder.Save(stream);
                         stream.Close();

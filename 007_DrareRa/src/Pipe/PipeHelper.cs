@@ -76,9 +76,10 @@ namespace DrareRa.Pipe
                     while (true)
                     {
                         // One message is one line of JSON. ReadLineAsync returns null at end of
-                        // stream, and that null is skipped, so a closed pipe keeps this loop
-                        // spinning rather than exiting.
+                        // stream, when the host has closed the pipe; that ends the loop through
+                        // the shutdown below.
                         string temp = await sr.ReadLineAsync();
+                        if (temp == null) throw new EndOfStreamException();
                         if (!string.IsNullOrWhiteSpace(temp))
                         {
                             // Blank lines are dropped, so only non-empty payloads reach the JSON
@@ -109,105 +110,118 @@ namespace DrareRa.Pipe
             {
                 if (receiveContent.TryDequeue(out string temp))
                 {
-                    // An exception from malformed JSON or a handler is not caught here, so it ends
-                    // this dispatch loop for good.
-                    PIPEDATA pipeMessage = JsonConvert.DeserializeObject<PIPEDATA>(temp);
-                    switch (pipeMessage.Code)
+                    try
                     {
-                        // Code 6 is the heartbeat that InitSender also emits, so it is consumed
-                        // without action.
-                        case 6:
-                            break;
-                        case -2:
-                            // The result is discarded; non-numeric Data throws here and stops the
-                            // dispatch loop.
-                            Convert.ToInt32(pipeMessage.Data);
-                            break;
-                        case 1:
-                            TDManager.Instance.Run3d = false;
-                            break;
-                        // ======LiveShow======
-                        case 2:
-                            // 开启直播
-                            LIVESHOWARGS arg = JsonConvert.DeserializeObject<LIVESHOWARGS>(pipeMessage.Data);
-                            // Both ANSI buffers are allocated with AllocHGlobal semantics and are
-                            // not freed in this method.
-                            IntPtr nameAddr = Marshal.StringToHGlobalAnsi(arg.Name);
-                            IntPtr urlAddr = Marshal.StringToHGlobalAnsi(arg.Url);
-                            TDManager.Instance.m_3dInterface.StartLiveShow((sbyte*)nameAddr.ToPointer(), (sbyte*)urlAddr.ToPointer());
-                            break;
-                        case 3:
-                            // 结束直播
-                            TDManager.Instance.m_3dInterface.ExitLiveShow();
-                            break;
-                        case 4:
-                            // 显示部件
-                            Application.Current.Dispatcher.Invoke(() =>
-                            {
-                                // Setting topmost true and then false brings the window to the
-                                // front without leaving it permanently topmost.
-                                TDHelper.Instance.ShowMainWindow(null);
-                                TDHelper.Instance.SetTopmst(true);
-                                TDHelper.Instance.SetTopmst(false);
-                            });
-                            break;
-                        case 5:
-                            // 关闭部件
-                            Application.Current.Dispatcher.Invoke(() =>
-                            {
-                                // Window closing must run on the UI thread, so the event is raised
-                                // through the dispatcher. A null event with no subscribers is
-                                // skipped.
-                                CloseCameraSelection?.Invoke();
-                            });
-                            break;
-                        case 7:
-                           cameraName = pipeMessage.Data;
-                            break;
-                        case 8:
-                            // 关闭菜单窗口
-                            Application.Current.Dispatcher.Invoke(() => { TDHelper.Instance.ClearMdi(); TDHelper.Instance.HideMainWindow(); });
-                            break;
-                        case 9:
-                            #region 切换语言
-                            if (pipeMessage.Data == "0")
-                            {
-                                // 中文
-                                string currentPakage = "/DrareRa;component/Language/cn.xaml";
-                                // Removing and re-adding the same dictionary moves it to the end
-                                // of MergedDictionaries, so its keys win the DynamicResource
-                                // lookup. If no entry matches, null is passed to Remove and Add.
-                                var cn = Application.Current.Resources.MergedDictionaries.FirstOrDefault(d => d.Source.OriginalString.Equals(currentPakage));
-                                Application.Current.Resources.MergedDictionaries.Remove(cn);
-                                Application.Current.Resources.MergedDictionaries.Add(cn);
-                            }
-                            else if (pipeMessage.Data == "1")
-                            {
-                                // 英语
-                                string currentPakage = "/DrareRa;component/Language/en.xaml";
-                                var en = Application.Current.Resources.MergedDictionaries.FirstOrDefault(d => d.Source.OriginalString.Equals(currentPakage));
-                                Application.Current.Resources.MergedDictionaries.Remove(en);
-                                Application.Current.Resources.MergedDictionaries.Add(en);
-                            }
-                            #endregion
-                            break;
-                        case 302:
-                            TDManager.Instance.SentMessage(302, pipeMessage.Data);
-                            break;
-                        case -1:
-                        case 0:
-                        default:
-                            // Codes with no case of their own are forwarded to the 3D engine
-                            // unchanged; the Utf8 flag picks the engine's UTF-8 entry point.
-                            if (pipeMessage.Utf8)
-                            {
-                                TDManager.Instance.SentUtf8Message(pipeMessage.Code, pipeMessage.Data);
-                            }
-                            else
-                            {
-                                TDManager.Instance.SentMessage(pipeMessage.Code, pipeMessage.Data);
-                            }
-                            break;
+                        PIPEDATA pipeMessage = JsonConvert.DeserializeObject<PIPEDATA>(temp);
+                        switch (pipeMessage.Code)
+                        {
+                            // Code 6 is the heartbeat that InitSender also emits, so it is consumed
+                            // without action.
+                            case 6:
+                                break;
+                            case -2:
+                                // The result is discarded; non-numeric Data throws here, and the
+                                // message is logged and dropped.
+                                Convert.ToInt32(pipeMessage.Data);
+                                break;
+                            case 1:
+                                TDManager.Instance.Run3d = false;
+                                break;
+                            // ======LiveShow======
+                            case 2:
+                                // 开启直播
+                                LIVESHOWARGS arg = JsonConvert.DeserializeObject<LIVESHOWARGS>(pipeMessage.Data);
+                                // Both ANSI buffers are allocated with AllocHGlobal semantics and are
+                                // freed once the engine call returns.
+                                IntPtr nameAddr = Marshal.StringToHGlobalAnsi(arg.Name);
+                                IntPtr urlAddr = Marshal.StringToHGlobalAnsi(arg.Url);
+                                TDManager.Instance.m_3dInterface.StartLiveShow((sbyte*)nameAddr.ToPointer(), (sbyte*)urlAddr.ToPointer());
+                                Marshal.FreeHGlobal(nameAddr);
+                                Marshal.FreeHGlobal(urlAddr);
+                                break;
+                            case 3:
+                                // 结束直播
+                                TDManager.Instance.m_3dInterface.ExitLiveShow();
+                                break;
+                            case 4:
+                                // 显示部件
+                                Application.Current.Dispatcher.Invoke(() =>
+                                {
+                                    // Setting topmost true and then false brings the window to the
+                                    // front without leaving it permanently topmost.
+                                    TDHelper.Instance.ShowMainWindow(null);
+                                    TDHelper.Instance.SetTopmst(true);
+                                    TDHelper.Instance.SetTopmst(false);
+                                });
+                                break;
+                            case 5:
+                                // 关闭部件
+                                Application.Current.Dispatcher.Invoke(() =>
+                                {
+                                    // Window closing must run on the UI thread, so the event is raised
+                                    // through the dispatcher. A null event with no subscribers is
+                                    // skipped.
+                                    CloseCameraSelection?.Invoke();
+                                });
+                                break;
+                            case 7:
+                               cameraName = pipeMessage.Data;
+                                break;
+                            case 8:
+                                // 关闭菜单窗口
+                                Application.Current.Dispatcher.Invoke(() => { TDHelper.Instance.ClearMdi(); TDHelper.Instance.HideMainWindow(); });
+                                break;
+                            case 9:
+                                #region 切换语言
+                                // 资源属于UI线程
+                                Application.Current.Dispatcher.Invoke(() =>
+                                {
+                                    if (pipeMessage.Data == "0")
+                                    {
+                                        // 中文
+                                        string currentPakage = "/DrareRa;component/Language/cn.xaml";
+                                        // Removing and re-adding the same dictionary moves it to the end
+                                        // of MergedDictionaries, so its keys win the DynamicResource
+                                        // lookup. If no entry matches, null is passed to Remove and Add.
+                                        var cn = Application.Current.Resources.MergedDictionaries.FirstOrDefault(d => d.Source.OriginalString.Equals(currentPakage));
+                                        Application.Current.Resources.MergedDictionaries.Remove(cn);
+                                        Application.Current.Resources.MergedDictionaries.Add(cn);
+                                    }
+                                    else if (pipeMessage.Data == "1")
+                                    {
+                                        // 英语
+                                        string currentPakage = "/DrareRa;component/Language/en.xaml";
+                                        var en = Application.Current.Resources.MergedDictionaries.FirstOrDefault(d => d.Source.OriginalString.Equals(currentPakage));
+                                        Application.Current.Resources.MergedDictionaries.Remove(en);
+                                        Application.Current.Resources.MergedDictionaries.Add(en);
+                                    }
+                                });
+                                #endregion
+                                break;
+                            case 302:
+                                TDManager.Instance.SentMessage(302, pipeMessage.Data);
+                                break;
+                            case -1:
+                            case 0:
+                            default:
+                                // Codes with no case of their own are forwarded to the 3D engine
+                                // unchanged; the Utf8 flag picks the engine's UTF-8 entry point.
+                                if (pipeMessage.Utf8)
+                                {
+                                    TDManager.Instance.SentUtf8Message(pipeMessage.Code, pipeMessage.Data);
+                                }
+                                else
+                                {
+                                    TDManager.Instance.SentMessage(pipeMessage.Code, pipeMessage.Data);
+                                }
+                                break;
+                        }
+                    }
+                    catch (Exception e)
+                    {
+                        // A bad line or a failing handler is logged, and the loop goes on with
+                        // the next message.
+                        LogHelper.WriteErrorLog("InitReceiveContent", e);
                     }
                 }
                 Thread.Sleep(1);
@@ -323,14 +337,10 @@ namespace DrareRa.Pipe
             string utf8Str = null;
             try
             {
-                // The buffer is read as UTF-16 up to the first two-byte zero, then reinterpreted
-                // as UTF-8 bytes. Example: UTF-8 bytes "AB" followed by a 0 byte read as one
-                // UTF-16 char and come back as "AB\0".
-                string tempStr = Marshal.PtrToStringUni(ptr);
-                byte[] bytes = Encoding.Unicode.GetBytes(tempStr);
-                utf8Str = Encoding.UTF8.GetString(bytes);
-                // The reinterpretation can leave a trailing NUL or U+FFFD replacement chars from
-                // odd-length or partial bytes. The string is cut at whichever comes first.
+                // The buffer is read as UTF-8 up to its first 0 byte.
+                utf8Str = Marshal.PtrToStringUTF8(ptr);
+                // The string is cut at whichever comes first of a NUL or a U+FFFD replacement
+                // char.
                 int idx = utf8Str.IndexOf('\uFFFD');
                 int idx2 = utf8Str.IndexOf('\0');
                 if (idx != -1 && idx2 != -1)
