@@ -120,7 +120,15 @@ namespace View.Other
                     // is one pixel.
                     RenderTargetBitmap rb2 = new RenderTargetBitmap((Int32)img.Width, (Int32)img.Height, 96, 96, PixelFormats.Pbgra32);
                     rb2.Render(dv);
-                    PngBitmapEncoder encoder = new PngBitmapEncoder();
+                    // The encoder follows the extension that the file name and the host are given.
+                    BitmapEncoder encoder = fileExtension.ToLower() switch
+                    {
+                        ".jpg" or ".jpeg" => new JpegBitmapEncoder(),
+                        ".bmp" => new BmpBitmapEncoder(),
+                        ".gif" => new GifBitmapEncoder(),
+                        ".tif" or ".tiff" => new TiffBitmapEncoder(),
+                        _ => new PngBitmapEncoder()
+                    };
                     encoder.Frames.Add(BitmapFrame.Create(rb2));
                     encoder.Save(ms);
                     ms.Close();
