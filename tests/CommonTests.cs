@@ -49,6 +49,9 @@ namespace Tests
             Assert.Equal("900150983cd24fb0d6963f7d28e17f72", FileHelper.GetMD5HashFromFile(file));
             File.SetAttributes(file, FileAttributes.Normal);
             File.Delete(file);
+            // A running program cannot be opened for writing, not even by an administrator.
+            Assert.Equal(Convert.ToHexStringLower(System.Security.Cryptography.MD5.HashData(File.ReadAllBytes(Environment.ProcessPath))),
+                FileHelper.GetMD5HashFromFile(Environment.ProcessPath));
         }
 
         [Fact]
