@@ -122,12 +122,12 @@ namespace View.Pipe
                 {
                     while (true)
                     {
-                        // ReadLineAsync returns null when the peer closes its end. The loop then
-                        // keeps reading null without throwing, so a clean disconnect is not
-                        // reported here.
+                        // ReadLineAsync returns null when the peer closes its end, which ends the
+                        // loop as a read failure.
                         var strData = await sr.ReadLineAsync();
+                        if (strData == null) throw new System.IO.EndOfStreamException();
 
-                        // Blank and null lines are dropped, which means the empty heartbeats from
+                        // Blank lines are dropped, which means the empty heartbeats from
                         // the other side never reach the dispatcher.
                         if (!string.IsNullOrWhiteSpace(strData))
                         {
