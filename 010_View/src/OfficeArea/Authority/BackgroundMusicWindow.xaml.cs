@@ -177,26 +177,13 @@ namespace View.OfficeArea.Authority
                         try
                         {
                             MD5 = FileHelper.GetMD5HashFromFile(transCodePath);
-                        }
-                        catch(Exception ex)
-                        {
-                            LogHelper.WriteErrorLog("GetMD5HashFromFile", ex);
-                            this.Dispatcher.Invoke(new Action(() => {
-                                InfoBox.Show(Application.Current.Resources["failAndReupload"].ToString(), "", MessageBoxButton.OK);
-                                gUploadJump.Visibility = Visibility.Hidden;
-                            }));
-                            return;
-                        }
-                        
-                        // The stored name is the MD5 of the content, so uploading the same audio
-                        // twice overwrites one file instead of adding another.
-                        try
-                        {
+                            // The stored name is the MD5 of the content, so uploading the same audio
+                            // twice overwrites one file instead of adding another.
                             File.Copy(transCodePath, Path.Combine(AppDataPathHelper.Instance.Media, "Music", MD5 + ".ogg"), true);
                         }
                         catch(Exception ex)
                         {
-                            LogHelper.WriteErrorLog("CopyMusic", ex);
+                            LogHelper.WriteErrorLog("GetMD5HashFromFile", ex);
                             this.Dispatcher.Invoke(new Action(() => {
                                 InfoBox.Show(Application.Current.Resources["failAndReupload"].ToString(), "", MessageBoxButton.OK);
                                 gUploadJump.Visibility = Visibility.Hidden;
@@ -221,26 +208,13 @@ namespace View.OfficeArea.Authority
                         try
                         {
                             MD5 = FileHelper.GetMD5HashFromFile(filePath);
-                        }
-                        catch(Exception ex)
-                        {
-                            LogHelper.WriteErrorLog("GetMD5HashFromFile", ex);
-                            this.Dispatcher.Invoke(new Action(() => {
-                                InfoBox.Show(Application.Current.Resources["failAndReupload"].ToString(), "", MessageBoxButton.OK);
-                                gUploadJump.Visibility = Visibility.Hidden;
-                            }));
-                            return;
-                        }
-
-                        // The stored name ends in ".ogg"; this branch is reached only when ffprobe
-                        // reported the format as ogg, whatever the original extension was.
-                        try
-                        {
+                            // The stored name ends in ".ogg"; this branch is reached only when ffprobe
+                            // reported the format as ogg, whatever the original extension was.
                             File.Copy(filePath, Path.Combine(AppDataPathHelper.Instance.Media, "Music", MD5 + ".ogg"), true);
                         }
                         catch(Exception ex)
                         {
-                            LogHelper.WriteErrorLog("CopyMusic", ex);
+                            LogHelper.WriteErrorLog("GetMD5HashFromFile", ex);
                             this.Dispatcher.Invoke(new Action(() => {
                                 InfoBox.Show(Application.Current.Resources["failAndReupload"].ToString(), "", MessageBoxButton.OK);
                                 gUploadJump.Visibility = Visibility.Hidden;
