@@ -33,7 +33,7 @@ namespace Tests
             "CyroTro" => (Regex.Matches(File.ReadAllText(Path.Combine(Root, "001_CyroTro", "CyroTro.csproj")), @"Include=""\.\.\\(007_DrareRa\\[^""]+)""")
                               .Select(m => m.Groups[1].Value.Replace('\\', '/')).Append("001_CyroTro"),
                           "001_CyroTro/Language/cn.xaml", "001_CyroTro/Language/en.xaml", new[] { "007_DrareRa/src/App.xaml" }),
-            _ => (new[] { "006_AppUpdate" }, "006_AppUpdate/src/cn.xaml", "006_AppUpdate/src/en.xaml", new string[0]),
+            _ => (new[] { "AppUpdate" }, "AppUpdate/src/cn.xaml", "AppUpdate/src/en.xaml", new string[0]),
         };
 
         static IEnumerable<string> Files(string path)
