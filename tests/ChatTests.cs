@@ -172,7 +172,7 @@ namespace Tests
         {
             string dir = AppContext.BaseDirectory;
             while (!File.Exists(Path.Combine(dir, "CloudBuilding.slnx"))) dir = Path.GetDirectoryName(dir);
-            string book = Path.Combine(dir, "010_View", "src", "AddressBook");
+            string book = Path.Combine(dir, "View", "src", "AddressBook");
             string xaml = File.ReadAllText(Path.Combine(book, view));
             var merged = Regex.Matches(xaml, @"Source=""(\w+)\.xaml""|<\w+:(\w+DT)/>").Select(m => m.Groups[1].Success ? m.Groups[1].Value : m.Groups[2].Value);
             string all = xaml + string.Concat(merged.Select(d => File.ReadAllText(Path.Combine(Path.GetDirectoryName(Path.Combine(book, view)), d + ".xaml"))));

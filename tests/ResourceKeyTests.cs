@@ -10,7 +10,7 @@ namespace Tests
     public class ResourceKeyTests
     {
         static readonly string Root = FindRoot();
-        static readonly string[] Libraries2D = { "CustomControl", "DataCache", "Common", "010_View" };
+        static readonly string[] Libraries2D = { "CustomControl", "DataCache", "Common", "View" };
 
         static string FindRoot()
         {
