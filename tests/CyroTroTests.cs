@@ -121,7 +121,7 @@ namespace Tests
             // The 2D program's shipped default config, which both programs use.
             var root = new DirectoryInfo(AppContext.BaseDirectory);
             while (!File.Exists(Path.Combine(root.FullName, "CloudBuilding.slnx"))) root = root.Parent;
-            File.Copy(Path.Combine(root.FullName, "002_CloudBuildingSOHO", "src", "CBSConfig.xml"), config.XmlPath);
+            File.Copy(Path.Combine(root.FullName, "CloudBuildingSOHO", "src", "CBSConfig.xml"), config.XmlPath);
             Assert.True(double.IsNaN(config.LoadSizeConfig().LastWindowWidth));
 
             config.SetThreeDimensionWindowSize(new THREEDIMENSIONWINDOWSIZE { LastWindowWidth = 1280, LastWindowHeight = 690, LastWindowTop = 175, LastWindowLeft = 320 });

@@ -26,7 +26,7 @@ namespace Tests
         {
             var dir = new DirectoryInfo(AppContext.BaseDirectory);
             while (!File.Exists(Path.Combine(dir.FullName, "CloudBuilding.slnx"))) dir = dir.Parent;
-            var config = new ConfigHelper() { XmlPath = Path.Combine(dir.FullName, "002_CloudBuildingSOHO", "src", "CBSConfig.xml") }.LoadConfig();
+            var config = new ConfigHelper() { XmlPath = Path.Combine(dir.FullName, "CloudBuildingSOHO", "src", "CBSConfig.xml") }.LoadConfig();
             Assert.Equal(0, config.MyClientInfo.ClientAuthority);
             Assert.True(double.IsNaN(config.MyMeetingMainLocation.LastWindowTop));
             Assert.True(double.IsNaN(config.MyMeetingMainLocation.LastWindowLeft));
