@@ -29,7 +29,7 @@ namespace Tests
         static (IEnumerable<string> code, string cn, string en, string[] shared) Program(string name) => name switch
         {
             "CloudBuildingSOHO" => (Libraries2D.Append("CloudBuildingSOHO"), "CustomResource/Language/cn.xaml", "CustomResource/Language/en.xaml", new[] { "CustomResource/Common.xaml" }),
-            "CloudBuildingMeeting" => (Libraries2D.Append("008_CloudBuildingMeeting"), "CustomResource/Language/cn.xaml", "CustomResource/Language/en.xaml", new[] { "CustomResource/Common.xaml" }),
+            "CloudBuildingMeeting" => (Libraries2D.Append("CloudBuildingMeeting"), "CustomResource/Language/cn.xaml", "CustomResource/Language/en.xaml", new[] { "CustomResource/Common.xaml" }),
             "CyroTro" => (Regex.Matches(File.ReadAllText(Path.Combine(Root, "001_CyroTro", "CyroTro.csproj")), @"Include=""\.\.\\(007_DrareRa\\[^""]+)""")
                               .Select(m => m.Groups[1].Value.Replace('\\', '/')).Append("001_CyroTro"),
                           "001_CyroTro/Language/cn.xaml", "001_CyroTro/Language/en.xaml", new[] { "007_DrareRa/src/App.xaml" }),
@@ -74,7 +74,7 @@ namespace Tests
         [Fact]
         public void AppXamlMergesTheDictionariesStartupLooksUp()
         {
-            foreach (var app in new[] { "CloudBuildingSOHO", "008_CloudBuildingMeeting" }.Select(p => Path.Combine(Root, p, "src", "App.xaml")).Where(File.Exists))
+            foreach (var app in new[] { "CloudBuildingSOHO", "CloudBuildingMeeting" }.Select(p => Path.Combine(Root, p, "src", "App.xaml")).Where(File.Exists))
             {
                 var merged = Regex.Matches(File.ReadAllText(app), @"Source=""(/CustomResource;component/([^""]+))""").ToList();
                 var used = Regex.Matches(File.ReadAllText(app + ".cs"), @"""(/CustomResource;component/[^""]+)""").Select(m => m.Groups[1].Value);
