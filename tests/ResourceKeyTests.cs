@@ -30,9 +30,9 @@ namespace Tests
         {
             "CloudBuildingSOHO" => (Libraries2D.Append("CloudBuildingSOHO"), "CustomResource/Language/cn.xaml", "CustomResource/Language/en.xaml", new[] { "CustomResource/Common.xaml" }),
             "CloudBuildingMeeting" => (Libraries2D.Append("CloudBuildingMeeting"), "CustomResource/Language/cn.xaml", "CustomResource/Language/en.xaml", new[] { "CustomResource/Common.xaml" }),
-            "CyroTro" => (Regex.Matches(File.ReadAllText(Path.Combine(Root, "001_CyroTro", "CyroTro.csproj")), @"Include=""\.\.\\(007_DrareRa\\[^""]+)""")
-                              .Select(m => m.Groups[1].Value.Replace('\\', '/')).Append("001_CyroTro"),
-                          "001_CyroTro/Language/cn.xaml", "001_CyroTro/Language/en.xaml", new[] { "007_DrareRa/src/App.xaml" }),
+            "CyroTro" => (Regex.Matches(File.ReadAllText(Path.Combine(Root, "CyroTro", "CyroTro.csproj")), @"Include=""\.\.\\(007_DrareRa\\[^""]+)""")
+                              .Select(m => m.Groups[1].Value.Replace('\\', '/')).Append("CyroTro"),
+                          "CyroTro/Language/cn.xaml", "CyroTro/Language/en.xaml", new[] { "007_DrareRa/src/App.xaml" }),
             _ => (new[] { "AppUpdate" }, "AppUpdate/src/cn.xaml", "AppUpdate/src/en.xaml", new string[0]),
         };
 

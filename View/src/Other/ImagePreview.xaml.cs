@@ -1,4 +1,4 @@
-// Joined from 001_CyroTro/src/Other/ImagePreview (the 3D program's copy): in the 2D program the
+// Joined from CyroTro/src/Other/ImagePreview (the 3D program's copy): in the 2D program the
 // engine messages go through the pipe and the page is an overlay of the settings window.
 using Common;
 using CustomControl;
