@@ -23,16 +23,13 @@ namespace Tests
 
         /// <summary>
         /// A program's code (folders or files), its two language dictionaries and the other
-        /// dictionaries it holds for the whole program (images, styles). CyroTro builds 007_DrareRa's
-        /// files that its project file names.
+        /// dictionaries it holds for the whole program (images, styles).
         /// </summary>
         static (IEnumerable<string> code, string cn, string en, string[] shared) Program(string name) => name switch
         {
             "CloudBuildingSOHO" => (Libraries2D.Append("CloudBuildingSOHO"), "CustomResource/Language/cn.xaml", "CustomResource/Language/en.xaml", new[] { "CustomResource/Common.xaml" }),
             "CloudBuildingMeeting" => (Libraries2D.Append("CloudBuildingMeeting"), "CustomResource/Language/cn.xaml", "CustomResource/Language/en.xaml", new[] { "CustomResource/Common.xaml" }),
-            "CyroTro" => (Regex.Matches(File.ReadAllText(Path.Combine(Root, "CyroTro", "CyroTro.csproj")), @"Include=""\.\.\\(007_DrareRa\\[^""]+)""")
-                              .Select(m => m.Groups[1].Value.Replace('\\', '/')).Append("CyroTro"),
-                          "CyroTro/Language/cn.xaml", "CyroTro/Language/en.xaml", new[] { "007_DrareRa/src/App.xaml" }),
+            "CyroTro" => (new[] { "CyroTro" }, "CyroTro/Language/cn.xaml", "CyroTro/Language/en.xaml", new[] { "CyroTro/src/App.xaml" }),
             _ => (new[] { "AppUpdate" }, "AppUpdate/src/cn.xaml", "AppUpdate/src/en.xaml", new string[0]),
         };
 
