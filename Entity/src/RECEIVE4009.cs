@@ -4,8 +4,8 @@ using Newtonsoft.Json;
 namespace Entity
 {
     /// <summary>
-    /// Participant profile record. No property carries a comment. Every string defaults to null and
-    /// nSex defaults to 0 when its key is absent.
+    /// Participant profile record. Every string defaults to null and nSex defaults to 0 when its key
+    /// is absent.
     /// </summary>
     public class RECEIVE4009
     {

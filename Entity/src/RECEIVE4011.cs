@@ -11,8 +11,8 @@ namespace Entity
         private string sMeetingId;
         private string sMeetingName;
         /// <summary>
-        /// Both flags are strings, not ints or bools. Compare them as text, because the shown code
-        /// fixes no set of values.
+        /// Both flags are strings, not ints or bools. Compare them as text; this record fixes no
+        /// set of values for them.
         /// </summary>
         private string sFlag;
         /// <summary>

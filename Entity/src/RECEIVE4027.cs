@@ -13,7 +13,7 @@ namespace Entity
         private string sMessageType;
         private string sMessage;
         /// <summary>
-        /// An opaque string. The shown code does not parse it into rules.
+        /// An opaque string. Nothing here parses it into rules.
         /// </summary>
         private string sAuthorityDetails;
         /// <summary>

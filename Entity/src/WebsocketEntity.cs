@@ -134,7 +134,7 @@ namespace Entity
         }
 
         /// <summary>
-        /// Path of a local slice of the file, per its comment.
+        /// Path of a local slice of the file.
         /// </summary>
         private string sLocalPath;
         /// <summary>
