@@ -46,10 +46,7 @@ namespace Common
             Tuple<string, string> cpu = null;
             try
             {
-                string strCPU = string.Empty;
-                string cpuname = WindowsAPIType.WIN32_Processor.ToString();
-
-                using ManagementClass mc = new ManagementClass(cpuname);
+                using ManagementClass mc = new ManagementClass(WindowsAPIType.WIN32_Processor.ToString());
 
                 using ManagementObjectCollection mo = mc.GetInstances();
 
@@ -147,9 +144,7 @@ namespace Common
             StringBuilder sb = new StringBuilder();
             try
             {
-                string strCombination = string.Empty;
-                string diskType = WindowsAPIType.Win32_DiskDrive.ToString();
-                using ManagementClass mc = new ManagementClass(diskType);
+                using ManagementClass mc = new ManagementClass(WindowsAPIType.Win32_DiskDrive.ToString());
                 using ManagementObjectCollection moc = mc.GetInstances();
                 foreach (ManagementObject mo in moc)
                 {
@@ -176,7 +171,6 @@ namespace Common
             string cs = "";
             try
             {
-                string strCombination = string.Empty;
                 using ManagementClass mc = new ManagementClass("Win32_ComputerSystem");
                 using ManagementObjectCollection moc = mc.GetInstances();
                 foreach (ManagementObject mo in moc)
@@ -202,9 +196,7 @@ namespace Common
             string con = "1920*1080";
             try
             {
-                string strCombination = string.Empty;
-                string m = WindowsAPIType.Win32_DisplayConfiguration.ToString();
-                using ManagementClass mc = new ManagementClass(m);
+                using ManagementClass mc = new ManagementClass(WindowsAPIType.Win32_DisplayConfiguration.ToString());
                 using ManagementObjectCollection moc = mc.GetInstances();
                 foreach (ManagementObject mo in moc)
                 {
@@ -257,7 +249,6 @@ namespace Common
             string ws = "";
             try
             {
-                string strCombination = string.Empty;
                 using ManagementClass mc = new ManagementClass("Win32_OperatingSystem");
                 using ManagementObjectCollection moc = mc.GetInstances();
                 foreach (ManagementObject mo in moc)
