@@ -457,10 +457,9 @@ namespace Common
             string res = "";
             if (!string.IsNullOrEmpty(str))
             {
-                string next = str;
-                for (int i = 0; i < next.Length; i++)
+                for (int i = 0; i < str.Length; i++)
                 {
-                    char item = next[i];
+                    char item = str[i];
                     try
                     {
                         var asc = Convert.ToInt32(item);
@@ -514,7 +513,7 @@ namespace Common
         /// <returns></returns>
         public static string ConvertToBase64String(string str)
         {
-            return Convert.ToBase64String(Encoding.UTF8.GetBytes((str)));
+            return Convert.ToBase64String(Encoding.UTF8.GetBytes(str));
         }
 
 

@@ -19,7 +19,7 @@ namespace Common
         {
             // Names must match exactly, including the trailing backslash, as in "C:\". Returns 0
             // when no drive matches. Integer division truncates, so 1.9 GB free gives 1.
-            long freeSpace = new long();
+            long freeSpace = 0;
 
             DriveInfo[] drives = DriveInfo.GetDrives();
 
