@@ -48,9 +48,9 @@ namespace Common
             {
                 using ManagementClass mc = new ManagementClass(WindowsAPIType.WIN32_Processor.ToString());
 
-                using ManagementObjectCollection mo = mc.GetInstances();
+                using ManagementObjectCollection moc = mc.GetInstances();
 
-                foreach (ManagementObject mbo in mo)
+                foreach (ManagementObject mbo in moc)
                 {
                     // This needs an '@' in the value, or words[1] throws and the catch returns
                     // null. For example, "X-Y@Z" gives ("XCLQ", "Z").
