@@ -11,6 +11,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Data;
 using System.Windows.Threading;
+using Utility;
 using View.AddressBook.Chat.Forward;
 using View.Pipe;
 
@@ -28,17 +29,17 @@ namespace View.AddressBook.Chat {
         /// opening set.
         /// </summary>
         private void ContextMenu_ContextMenuOpening(object sender, ContextMenuEventArgs e) {
-            var item = sender as Border;
-            var items = item.ContextMenu.Items;
-            CHATMESSAGE cHATMESSAGE = item.DataContext as CHATMESSAGE;
+            var border = sender as Border;
+            var items = border.ContextMenu.Items;
+            CHATMESSAGE chatMessage = border.DataContext as CHATMESSAGE;
             // While multi-selection is active, the menu is suppressed so that only the checkboxes
             // act on messages.
-            if(cHATMESSAGE.MyContact.MultipleCheck) {
+            if(chatMessage.MyContact.MultipleCheck) {
                 e.Handled = true;
                 return;
             }
             // Not started: only cancel and multi-select are offered.
-            if(cHATMESSAGE.FileTransferResult == 0) {//未开始传输
+            if(chatMessage.FileTransferResult == 0) {//未开始传输
                 (items[0] as CCMenuItem).Visibility = Visibility.Hidden;
                 (items[1] as CCMenuItem).Visibility = Visibility.Hidden;
                 (items[2] as CCMenuItem).Visibility = Visibility.Visible;
@@ -47,7 +48,7 @@ namespace View.AddressBook.Chat {
                 (items[4] as CCMenuItem).Visibility = Visibility.Visible;
                 (items[4] as CCMenuItem).CCMICornerRadius = new CornerRadius(0, 0, 2, 2);
                 (items[5] as CCMenuItem).Visibility = Visibility.Hidden;
-            } else if(cHATMESSAGE.FileTransferResult == 2) {//取消操作
+            } else if(chatMessage.FileTransferResult == 2) {//取消操作
                 (items[0] as CCMenuItem).Visibility = Visibility.Hidden;
                 (items[1] as CCMenuItem).Visibility = Visibility.Hidden;
                 (items[2] as CCMenuItem).Visibility = Visibility.Hidden;
@@ -56,7 +57,7 @@ namespace View.AddressBook.Chat {
                 (items[4] as CCMenuItem).Visibility = Visibility.Visible;
                 (items[5] as CCMenuItem).Visibility = Visibility.Visible;
                 (items[5] as CCMenuItem).CCMICornerRadius = new CornerRadius(0, 0, 2, 2);
-            } else if(cHATMESSAGE.FileTransferResult == 1) {//上传完成
+            } else if(chatMessage.FileTransferResult == 1) {//上传完成
                 (items[0] as CCMenuItem).Visibility = Visibility.Visible;
                 (items[0] as CCMenuItem).CCMICornerRadius = new CornerRadius(2, 2, 0, 0);
                 (items[1] as CCMenuItem).Visibility = Visibility.Visible;
@@ -65,7 +66,7 @@ namespace View.AddressBook.Chat {
                 (items[4] as CCMenuItem).Visibility = Visibility.Visible;
                 (items[5] as CCMenuItem).Visibility = Visibility.Visible;
                 (items[5] as CCMenuItem).CCMICornerRadius = new CornerRadius(0, 0, 2, 2);
-            } else if(cHATMESSAGE.FileTransferResult == -1) {
+            } else if(chatMessage.FileTransferResult == -1) {
                 (items[0] as CCMenuItem).Visibility = Visibility.Hidden;
                 (items[1] as CCMenuItem).Visibility = Visibility.Hidden;
                 (items[2] as CCMenuItem).Visibility = Visibility.Hidden;
@@ -77,10 +78,10 @@ namespace View.AddressBook.Chat {
         }
 
         private void MICopyTb_Click(object sender, RoutedEventArgs e) {
-            CHATMESSAGE cHATMESSAGE = (sender as CCMenuItem).DataContext as CHATMESSAGE;
-            if(File.Exists(cHATMESSAGE.FileLocalPath)) {
+            CHATMESSAGE chatMessage = (sender as CCMenuItem).DataContext as CHATMESSAGE;
+            if(File.Exists(chatMessage.FileLocalPath)) {
                 StringCollection paths = new StringCollection();
-                paths.Add(cHATMESSAGE.FileLocalPath);
+                paths.Add(chatMessage.FileLocalPath);
                 // Placed as a file-drop list, so pasting into a file manager copies the file
                 // itself rather than its path text.
                 Clipboard.SetFileDropList(paths);
@@ -95,17 +96,17 @@ namespace View.AddressBook.Chat {
         /// incremented.
         /// </summary>
         private void MiMultipleCheck_Click(object sender, RoutedEventArgs e) {
-            CHATMESSAGE cHATMESSAGE = (sender as CCMenuItem).DataContext as CHATMESSAGE;
-            cHATMESSAGE.ForwardCheck = true;
+            CHATMESSAGE chatMessage = (sender as CCMenuItem).DataContext as CHATMESSAGE;
+            chatMessage.ForwardCheck = true;
             ChatDC.Instance.SelectContact.MultipleCheck = true;
             AddressBookDC.Instance.LoginUser.MultipleCheck = true;
             ChatDC.Instance.MultiCount = 1;
         }
 
         private void MiForward_Click(object sender, RoutedEventArgs e) {
-            CHATMESSAGE cHATMESSAGE = (sender as CCMenuItem).DataContext as CHATMESSAGE;
-            if(File.Exists(cHATMESSAGE.FileLocalPath)) {
-                ChatDC.Instance.ForwardMessage = cHATMESSAGE;
+            CHATMESSAGE chatMessage = (sender as CCMenuItem).DataContext as CHATMESSAGE;
+            if(File.Exists(chatMessage.FileLocalPath)) {
+                ChatDC.Instance.ForwardMessage = chatMessage;
                 ForwardMessage forwardMessageWindow = new ForwardMessage();
                 AddressBookHelper.Instance.ShowMdi(forwardMessageWindow);
             } else {
@@ -119,34 +120,34 @@ namespace View.AddressBook.Chat {
         /// re-upload. Last, the MD5 is dropped from SendingFiles.
         /// </summary>
         private void MiCancel_Click(object sender, RoutedEventArgs e) {//取消传输
-            CHATMESSAGE cHATMESSAGE = (sender as CCMenuItem).DataContext as CHATMESSAGE;
+            CHATMESSAGE chatMessage = (sender as CCMenuItem).DataContext as CHATMESSAGE;
             JObject jsonObject = new JObject();
-            jsonObject.Add("sFeilID", cHATMESSAGE.FileMd5);
-            jsonObject.Add("sPostfix", cHATMESSAGE.FilePostfix);
-            PipeHelper.Instance.SendPipeUtf8Content(1019, JsonConvert.SerializeObject(jsonObject));
-            cHATMESSAGE.FileTransferResult = 2;
-            new ChatRecord(cHATMESSAGE.ChatUserId).UpdateFileSendResult(cHATMESSAGE.Id, 2, "");
-            ChatDC.Instance.SendingFiles.Remove(cHATMESSAGE.FileMd5);
+            jsonObject.Add("sFeilID", chatMessage.FileMd5);
+            jsonObject.Add("sPostfix", chatMessage.FilePostfix);
+            PipeHelper.Instance.SendPipeUtf8Content((int)PipeMsgCmdEnum.CancleFileTransfor, JsonConvert.SerializeObject(jsonObject));
+            chatMessage.FileTransferResult = (int)FileTransferResultEnum.HasCancle;
+            new ChatRecord(chatMessage.ChatUserId).UpdateFileSendResult(chatMessage.Id, (int)FileTransferResultEnum.HasCancle, "");
+            ChatDC.Instance.SendingFiles.Remove(chatMessage.FileMd5);
         }
 
         private void MiReUpLoad_Click(object sender, RoutedEventArgs e) {//重新上传
-            CHATMESSAGE cHATMESSAGE = (sender as CCMenuItem).DataContext as CHATMESSAGE;
-            if(File.Exists(cHATMESSAGE.FileLocalPath)) {
+            CHATMESSAGE chatMessage = (sender as CCMenuItem).DataContext as CHATMESSAGE;
+            if(File.Exists(chatMessage.FileLocalPath)) {
                 // The state is set to -1 and stored before sending, so the menu reflects a running
                 // upload during the send.
-                cHATMESSAGE.FileTransferResult = -1;
-                new ChatRecord(cHATMESSAGE.ChatUserId).UpdateFileSendResult(cHATMESSAGE.Id, -1, "");
-                FileTransferHelper.SendFile(cHATMESSAGE);
+                chatMessage.FileTransferResult = (int)FileTransferResultEnum.Sending;
+                new ChatRecord(chatMessage.ChatUserId).UpdateFileSendResult(chatMessage.Id, (int)FileTransferResultEnum.Sending, "");
+                FileTransferHelper.SendFile(chatMessage);
             } else {
                 InfoBox.Show(Application.Current.Resources["cannotFindFileTip"].ToString(), "", MessageBoxButton.OK);
             }
         }
 
         private void ListViewItem_MouseLeftButtonDown(object sender, System.Windows.Input.MouseButtonEventArgs e) {
-            CHATMESSAGE cHATMESSAGE = (sender as Border).DataContext as CHATMESSAGE;
-            if(File.Exists(cHATMESSAGE.FileLocalPath)) {
+            CHATMESSAGE chatMessage = (sender as Border).DataContext as CHATMESSAGE;
+            if(File.Exists(chatMessage.FileLocalPath)) {
                 // Opens the file with the application associated with its extension.
-                System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo(cHATMESSAGE.FileLocalPath) { UseShellExecute = true });
+                System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo(chatMessage.FileLocalPath) { UseShellExecute = true });
             } else {
                 InfoBox.Show(Application.Current.Resources["cannotFindFileTip"].ToString(), "", MessageBoxButton.OK);
             }
@@ -154,27 +155,27 @@ namespace View.AddressBook.Chat {
 
         private void MiDelete_Click(object sender, RoutedEventArgs e) {
             if(InfoBox.Show(Application.Current.Resources["confirmDeleteMsg"].ToString(), Application.Current.Resources["alert"].ToString(), MessageBoxButton.YesNo) == MessageBoxResult.Yes) {
-                CHATMESSAGE cHATMESSAGE = (sender as CCMenuItem).DataContext as CHATMESSAGE;
+                CHATMESSAGE chatMessage = (sender as CCMenuItem).DataContext as CHATMESSAGE;
                 System.Collections.Generic.List<CHATMESSAGE> delmsgList = new System.Collections.Generic.List<CHATMESSAGE>();
                 // Fetches the one stored record at offset equal to the loaded count. This is the
                 // neighbour beyond the loaded list, checked when the deleted message sits at index
                 // 0.
                 System.Collections.Generic.List<CHATMESSAGE> lastmsgList = new ChatRecord(ChatDC.Instance.SelectContact.Id).GetChatRecord(ChatDC.Instance.SelectContact.MyChatMessages.Count, 1);
-                int delindex = ChatDC.Instance.SelectContact.MyChatMessages.IndexOf(cHATMESSAGE);
+                int delindex = ChatDC.Instance.SelectContact.MyChatMessages.IndexOf(chatMessage);
                 // ChatType "0" marks a time separator. When the deleted message is the only one
                 // between two separators, or the last one after a separator, that separator would
                 // be orphaned, so it is deleted too.
                 if(delindex == 0 && lastmsgList.Count > 0 && lastmsgList[0].ChatType == "0" && (ChatDC.Instance.SelectContact.MyChatMessages.Count == 1 || ChatDC.Instance.SelectContact.MyChatMessages[1].ChatType == "0")) {
-                    delmsgList.Add(cHATMESSAGE);
+                    delmsgList.Add(chatMessage);
                     delmsgList.Add(lastmsgList[0]);
                 } else if(delindex > 0 && delindex == ChatDC.Instance.SelectContact.MyChatMessages.Count - 1 && ChatDC.Instance.SelectContact.MyChatMessages[delindex - 1].ChatType == "0") {
-                    delmsgList.Add(cHATMESSAGE);
+                    delmsgList.Add(chatMessage);
                     delmsgList.Add(ChatDC.Instance.SelectContact.MyChatMessages[delindex - 1]);
                 } else if(delindex > 0 && ChatDC.Instance.SelectContact.MyChatMessages[delindex - 1].ChatType == "0" && ChatDC.Instance.SelectContact.MyChatMessages[delindex + 1].ChatType == "0") {
-                    delmsgList.Add(cHATMESSAGE);
+                    delmsgList.Add(chatMessage);
                     delmsgList.Add(ChatDC.Instance.SelectContact.MyChatMessages[delindex - 1]);
                 } else {
-                    delmsgList.Add(cHATMESSAGE);
+                    delmsgList.Add(chatMessage);
                 }
                 foreach(CHATMESSAGE item in delmsgList) {
                     // A message leaves the visible list only when its database delete succeeded,
@@ -201,14 +202,14 @@ namespace View.AddressBook.Chat {
         }
 
         private void CheckBox_SourceUpdated(object sender, DataTransferEventArgs e) {
-            CHATMESSAGE cHATMESSAGE = (sender as CheckBox).DataContext as CHATMESSAGE;
-            if(cHATMESSAGE.ForwardCheck) {
+            CHATMESSAGE chatMessage = (sender as CheckBox).DataContext as CHATMESSAGE;
+            if(chatMessage.ForwardCheck) {
                 ChatDC.Instance.MultiCount++;
                 // The limit is 50 selected messages. The 51st tick is rejected by unticking it
                 // from code, which raises no SourceUpdated, so its count is taken back here.
                 if(ChatDC.Instance.MultiCount > 50) {
                     InfoBox.Show(Application.Current.Resources["max50msg"].ToString(), "", MessageBoxButton.OK);
-                    cHATMESSAGE.ForwardCheck = false;
+                    chatMessage.ForwardCheck = false;
                     ChatDC.Instance.MultiCount--;
                     return;
                 }
