@@ -32,12 +32,12 @@ namespace View.AddressBook.Chat
         /// </summary>
         private void ContextMenu_ContextMenuOpening(object sender, ContextMenuEventArgs e)
         {
-            var deliveryDT = sender as Border;
-            var menuItems = deliveryDT.ContextMenu.Items;
-            CHATMESSAGE chatmessages = deliveryDT.DataContext as CHATMESSAGE;
+            var border = sender as Border;
+            var menuItems = border.ContextMenu.Items;
+            CHATMESSAGE chatMessage = border.DataContext as CHATMESSAGE;
             // While multi-select is on, the menu is suppressed entirely, and all actions go
             // through the checkboxes instead.
-            if (chatmessages.MyContact.MultipleCheck == true)
+            if (chatMessage.MyContact.MultipleCheck == true)
             {
                 e.Handled = true;
                 return;
@@ -45,7 +45,7 @@ namespace View.AddressBook.Chat
             // Result 1 shows items 0, 1, 2, 4 and 5 and hides item 3. Result 2 shows items 3, 4
             // and 5 and hides items 0 to 2. Any other value, including -1 while a download is
             // pending, leaves only item 4, which is rounded on all four corners.
-            if (chatmessages.FileTransferResult == 1)
+            if (chatMessage.FileTransferResult == 1)
             {
                 (menuItems[0] as CCMenuItem).Visibility = Visibility.Visible;
                 (menuItems[0] as CCMenuItem).CCMICornerRadius = new CornerRadius(2, 2, 0, 0);
@@ -56,7 +56,7 @@ namespace View.AddressBook.Chat
                 (menuItems[5] as CCMenuItem).Visibility = Visibility.Visible;
                 (menuItems[5] as CCMenuItem).CCMICornerRadius = new CornerRadius(0, 0, 2, 2);
             }
-            else if (chatmessages.FileTransferResult == 2)
+            else if (chatMessage.FileTransferResult == 2)
             {
                 (menuItems[0] as CCMenuItem).Visibility = Visibility.Collapsed;
                 (menuItems[1] as CCMenuItem).Visibility = Visibility.Collapsed;
@@ -85,14 +85,14 @@ namespace View.AddressBook.Chat
         /// </summary>
         private void MICopyTb_Click(object sender, RoutedEventArgs e)
         {
-            CHATMESSAGE sendContent = (sender as CCMenuItem).DataContext as CHATMESSAGE;
-            if (!File.Exists(sendContent.FileLocalPath))
+            CHATMESSAGE chatMessage = (sender as CCMenuItem).DataContext as CHATMESSAGE;
+            if (!File.Exists(chatMessage.FileLocalPath))
             {
                 InfoBox.Show(Application.Current.Resources["cannotFindFileTip"].ToString(), "", MessageBoxButton.OK);
                 return;
             }
 
-            StringCollection strCollection = new StringCollection { sendContent.FileLocalPath };
+            StringCollection strCollection = new StringCollection { chatMessage.FileLocalPath };
             System.Windows.Clipboard.SetFileDropList(strCollection);
         }
 
@@ -102,8 +102,8 @@ namespace View.AddressBook.Chat
         /// </summary>
         private void MiMultipleCheck_Click(object sender, RoutedEventArgs e)
         {
-            CHATMESSAGE sendContent = (sender as CCMenuItem).DataContext as CHATMESSAGE;
-            sendContent.ForwardCheck = true;   //多选状态下复选框直接为选中状态
+            CHATMESSAGE chatMessage = (sender as CCMenuItem).DataContext as CHATMESSAGE;
+            chatMessage.ForwardCheck = true;   //多选状态下复选框直接为选中状态
             ChatDC.Instance.SelectContact.MultipleCheck = true;
             AddressBookDC.Instance.LoginUser.MultipleCheck = true;
             ChatDC.Instance.MultiCount = 1;
@@ -116,14 +116,14 @@ namespace View.AddressBook.Chat
         /// </summary>
         private void MiForward_Click(object sender, RoutedEventArgs e)
         {
-            CHATMESSAGE sendContent = (sender as CCMenuItem).DataContext as CHATMESSAGE;
-            if (!File.Exists(sendContent.FileLocalPath))
+            CHATMESSAGE chatMessage = (sender as CCMenuItem).DataContext as CHATMESSAGE;
+            if (!File.Exists(chatMessage.FileLocalPath))
             {
                 InfoBox.Show(Application.Current.Resources["cannotFindFileTip"].ToString(), "", MessageBoxButton.OK);
                 return;
             }
 
-            ChatDC.Instance.ForwardMessage = sendContent;
+            ChatDC.Instance.ForwardMessage = chatMessage;
             AddressBook.Chat.Forward.ForwardMessage forwardMessage = new Forward.ForwardMessage();
             AddressBookHelper.Instance.ShowMdi(forwardMessage);
         }
@@ -135,10 +135,10 @@ namespace View.AddressBook.Chat
         /// </summary>
         private void MiReDownLoad_Click(object sender, RoutedEventArgs e)
         {
-            CHATMESSAGE sendContent = (sender as CCMenuItem).DataContext as CHATMESSAGE;
-            sendContent.FileTransferResult = -1;
-            new ChatRecord(sendContent.ChatUserId).UpdateFileReceiveResult(sendContent.Id, -1, "");
-            FileTransferHelper.ReceiveFile(sendContent);
+            CHATMESSAGE chatMessage = (sender as CCMenuItem).DataContext as CHATMESSAGE;
+            chatMessage.FileTransferResult = -1;
+            new ChatRecord(chatMessage.ChatUserId).UpdateFileReceiveResult(chatMessage.Id, -1, "");
+            FileTransferHelper.ReceiveFile(chatMessage);
         }
 
         /// <summary>
@@ -147,15 +147,15 @@ namespace View.AddressBook.Chat
         /// </summary>
         private void MiSave_Click(object sender, RoutedEventArgs e)
         {
-            CHATMESSAGE sendContent = (sender as CCMenuItem).DataContext as CHATMESSAGE;
-            if (File.Exists(sendContent.FileLocalPath))
+            CHATMESSAGE chatMessage = (sender as CCMenuItem).DataContext as CHATMESSAGE;
+            if (File.Exists(chatMessage.FileLocalPath))
             {
                 var sfd = new SaveFileDialog();
-                sfd.FileName = sendContent.FileName;
+                sfd.FileName = chatMessage.FileName;
                 bool? isShow = sfd.ShowDialog();
                 if (isShow == true)
                 {
-                    using (var inputStream = new FileStream(sendContent.FileLocalPath, FileMode.Open, System.IO.FileAccess.Read))
+                    using (var inputStream = new FileStream(chatMessage.FileLocalPath, FileMode.Open, System.IO.FileAccess.Read))
                     using (var outputStream = new FileStream(sfd.FileName, FileMode.Create, System.IO.FileAccess.Write))
                     {
                         //复制文件
@@ -173,12 +173,12 @@ namespace View.AddressBook.Chat
         /// </summary>
         private void ListViewItem_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)
         {
-            CHATMESSAGE chatmessages = (sender as Border).DataContext as CHATMESSAGE;
-            if (chatmessages.FileTransferResult == 1)
+            CHATMESSAGE chatMessage = (sender as Border).DataContext as CHATMESSAGE;
+            if (chatMessage.FileTransferResult == 1)
             {
-                if (File.Exists(chatmessages.FileLocalPath))
+                if (File.Exists(chatMessage.FileLocalPath))
                 {
-                    System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo(chatmessages.FileLocalPath) { UseShellExecute = true });
+                    System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo(chatMessage.FileLocalPath) { UseShellExecute = true });
                 }
                 else
                 {
@@ -186,10 +186,10 @@ namespace View.AddressBook.Chat
                     InfoBox.Show(Application.Current.Resources["cannotFindFileTip"].ToString(), "", MessageBoxButton.OK);
                 }
             }
-            else if (chatmessages.FileTransferResult == -1)
+            else if (chatMessage.FileTransferResult == -1)
             {
                 //重新尝试下载
-                ImageTransferHelper.ReceiveFile(chatmessages);
+                ImageTransferHelper.ReceiveFile(chatMessage);
             }
         }
 
@@ -204,35 +204,35 @@ namespace View.AddressBook.Chat
                             MessageBoxButton.YesNo);
             if (result == MessageBoxResult.Yes)
             {
-                CHATMESSAGE sendContent = (sender as CCMenuItem).DataContext as CHATMESSAGE;
+                CHATMESSAGE chatMessage = (sender as CCMenuItem).DataContext as CHATMESSAGE;
                 List<CHATMESSAGE> deleteContentList = new List<CHATMESSAGE>();
                 // This fetches the one stored record just older than the loaded page, using the
                 // loaded count as the offset. The first branch uses it as the marker when the
                 // message is at index 0.
                 List<CHATMESSAGE> list = new ChatRecord(ChatDC.Instance.SelectContact.Id).GetChatRecord(ChatDC.Instance.SelectContact.MyChatMessages.Count, 1);
-                int index = ChatDC.Instance.SelectContact.MyChatMessages.IndexOf(sendContent);
+                int index = ChatDC.Instance.SelectContact.MyChatMessages.IndexOf(chatMessage);
                 // At index 0 the marker above is that stored record (if any), and the message is
                 // alone under it when nothing or a marker follows. The other branches index
                 // index-1, so they start at 1. The middle case also reads index+1, so it relies
                 // on the last-item branch having run before it.
                 if (index == 0 && list.Count > 0 && list[0].ChatType == "0" && (ChatDC.Instance.SelectContact.MyChatMessages.Count == 1 || ChatDC.Instance.SelectContact.MyChatMessages[1].ChatType == "0"))
                 {
-                    deleteContentList.Add(sendContent);
+                    deleteContentList.Add(chatMessage);
                     deleteContentList.Add(list[0]);                 //把本地消息的时间也删除
                 }
                 else if (index > 0 && index == ChatDC.Instance.SelectContact.MyChatMessages.Count - 1 && ChatDC.Instance.SelectContact.MyChatMessages[index - 1].ChatType == "0")
                 {
-                    deleteContentList.Add(sendContent);
+                    deleteContentList.Add(chatMessage);
                     deleteContentList.Add(ChatDC.Instance.SelectContact.MyChatMessages[index - 1]); //把本地消息的时间也删除
                 }
                 else if (index > 0 && ChatDC.Instance.SelectContact.MyChatMessages[index - 1].ChatType == "0" && ChatDC.Instance.SelectContact.MyChatMessages[index + 1].ChatType == "0")
                 {
-                    deleteContentList.Add(sendContent);
+                    deleteContentList.Add(chatMessage);
                     deleteContentList.Add(ChatDC.Instance.SelectContact.MyChatMessages[index - 1]); //把本地消息的时间也删除
                 }
                 else
                 {
-                    deleteContentList.Add(sendContent);
+                    deleteContentList.Add(chatMessage);
                 }
 
                 foreach (var deleteContent in deleteContentList)
@@ -270,14 +270,14 @@ namespace View.AddressBook.Chat
         /// </summary>
         private void CheckBox_SourceUpdated(object sender, DataTransferEventArgs e)
         {
-            CHATMESSAGE chatmessages = (sender as CheckBox).DataContext as CHATMESSAGE;
-            if (chatmessages.ForwardCheck == true)
+            CHATMESSAGE chatMessage = (sender as CheckBox).DataContext as CHATMESSAGE;
+            if (chatMessage.ForwardCheck == true)
             {
                 ChatDC.Instance.MultiCount++;
                 if (ChatDC.Instance.MultiCount > 50)
                 {
                     InfoBox.Show(Application.Current.Resources["max50msg"].ToString(), "", MessageBoxButton.OK);
-                    chatmessages.ForwardCheck = false;
+                    chatMessage.ForwardCheck = false;
                     ChatDC.Instance.MultiCount--;
                     return;
                 }
