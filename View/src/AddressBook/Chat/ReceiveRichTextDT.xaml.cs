@@ -29,16 +29,16 @@ namespace View.AddressBook.Chat
         /// </summary>
         private void ContextMenu_ContextMenuOpening(object sender, ContextMenuEventArgs e)
         {
-            Border b = sender as Border;
+            Border border = sender as Border;
             // Stored so MICopyTb_Click copies from the box whose menu was opened last.
-            tb = b.Child as RichTextBox;
+            tb = border.Child as RichTextBox;
             tb.Focus();
             // 取得此 ContextMenu 元素
             ItemCollection ips = tb.ContextMenu.Items;
-            CHATMESSAGE cm = b.DataContext as CHATMESSAGE;
+            CHATMESSAGE chatMessage = border.DataContext as CHATMESSAGE;
             // While multi-select is on, the menu is suppressed so the check boxes are the only way
             // to act on messages.
-            if (cm.MyContact.MultipleCheck)
+            if (chatMessage.MyContact.MultipleCheck)
             {
                 e.Handled = true;
                 return;
@@ -88,12 +88,6 @@ namespace View.AddressBook.Chat
         {
 
             RichTextBox rtxt = sender as RichTextBox;
-            CHATMESSAGE cMessage = rtxt.DataContext as CHATMESSAGE;
-
-            if (cMessage != null)
-            {
-                var ss = cMessage.TxtMessage;
-            }
 
             // 纯文本宽度
             double txtWidth = rtxt.Document.GetFormattedText().WidthIncludingTrailingWhitespace;
@@ -105,7 +99,6 @@ namespace View.AddressBook.Chat
             {
                 if (p1 is InlineUIContainer)
                 {
-                    Image img = (p1 as InlineUIContainer).Child as Image;
                     txtWidth2 += 23.0; // 增加23.0
                 }
             }
@@ -120,8 +113,8 @@ namespace View.AddressBook.Chat
         /// </summary>
         private void MiMultipleCheck_Click(object sender, RoutedEventArgs e)
         {
-            CHATMESSAGE cm = (sender as MenuItem).DataContext as CHATMESSAGE;
-            cm.ForwardCheck = true;
+            CHATMESSAGE chatMessage = (sender as MenuItem).DataContext as CHATMESSAGE;
+            chatMessage.ForwardCheck = true;
             if (!string.IsNullOrEmpty(ChatDC.Instance.SelectContact.GroupId))
             {
                 foreach (ContactInfo ci in ChatDC.Instance.SelectContact.GroupContacts)
@@ -136,8 +129,8 @@ namespace View.AddressBook.Chat
         }
         private void MiForward_Click(object sender, RoutedEventArgs e)
         {
-            CHATMESSAGE cDT = (sender as MenuItem).DataContext as CHATMESSAGE;
-            ChatDC.Instance.ForwardMessage = cDT;
+            CHATMESSAGE chatMessage = (sender as MenuItem).DataContext as CHATMESSAGE;
+            ChatDC.Instance.ForwardMessage = chatMessage;
             ForwardMessage fMessage = new ForwardMessage();
             AddressBookHelper.Instance.ShowMdi(fMessage);
         }
@@ -145,32 +138,32 @@ namespace View.AddressBook.Chat
         {
             if (InfoBox.Show(Application.Current.Resources["confirmDeleteMsg"].ToString(), Application.Current.Resources["alert"].ToString(), MessageBoxButton.YesNo) == MessageBoxResult.Yes)
             {
-                CHATMESSAGE cDT = (sender as MenuItem).DataContext as CHATMESSAGE;
+                CHATMESSAGE chatMessage = (sender as MenuItem).DataContext as CHATMESSAGE;
                 List<CHATMESSAGE> cList = new List<CHATMESSAGE>();
                 List<CHATMESSAGE> cMessage = new ChatRecord(ChatDC.Instance.SelectContact.Id).GetChatRecord(ChatDC.Instance.SelectContact.MyChatMessages.Count, 1);
-                int index = ChatDC.Instance.SelectContact.MyChatMessages.IndexOf(cDT);
+                int index = ChatDC.Instance.SelectContact.MyChatMessages.IndexOf(chatMessage);
                 // Decides whether the date separator must go too. At the top of the loaded page,
                 // cMessage holds the one record just before it, if any. A separator there and a
                 // separator or nothing right after mean this message is alone under the earlier
                 // date, so that earlier separator is deleted with it.
                 if (index == 0 && cMessage.Count > 0 && cMessage[0].ChatType == "0" && (ChatDC.Instance.SelectContact.MyChatMessages.Count == 1 || ChatDC.Instance.SelectContact.MyChatMessages[1].ChatType == "0"))
                 {
-                    cList.Add(cDT);
+                    cList.Add(chatMessage);
                     cList.Add(cMessage[0]);
                 }
                 else if (index > 0 && index == ChatDC.Instance.SelectContact.MyChatMessages.Count - 1 && ChatDC.Instance.SelectContact.MyChatMessages[index - 1].ChatType == "0")
                 {
-                    cList.Add(cDT);
+                    cList.Add(chatMessage);
                     cList.Add(ChatDC.Instance.SelectContact.MyChatMessages[index - 1]);
                 }
                 else if (index > 0 && ChatDC.Instance.SelectContact.MyChatMessages[index - 1].ChatType == "0" && ChatDC.Instance.SelectContact.MyChatMessages[index + 1].ChatType == "0")
                 {
-                    cList.Add(cDT);
+                    cList.Add(chatMessage);
                     cList.Add(ChatDC.Instance.SelectContact.MyChatMessages[index - 1]);
                 }
                 else
                 {
-                    cList.Add(cDT);
+                    cList.Add(chatMessage);
                 }
 
                 // An item leaves the loaded list only when its database row was deleted. When a
@@ -208,14 +201,14 @@ namespace View.AddressBook.Chat
         /// </summary>
         private void CheckBox_SourceUpdated(object sender, DataTransferEventArgs e)
         {
-            CHATMESSAGE cDT = (sender as CheckBox).DataContext as CHATMESSAGE;
-            if (cDT.ForwardCheck)
+            CHATMESSAGE chatMessage = (sender as CheckBox).DataContext as CHATMESSAGE;
+            if (chatMessage.ForwardCheck)
             {
                 ChatDC.Instance.MultiCount++;
                 if (ChatDC.Instance.MultiCount > 50)
                 {
                     InfoBox.Show(Application.Current.Resources["max50msg"].ToString(), "", MessageBoxButton.OK);
-                    cDT.ForwardCheck = false;
+                    chatMessage.ForwardCheck = false;
                     ChatDC.Instance.MultiCount--;
                     return;
                 }

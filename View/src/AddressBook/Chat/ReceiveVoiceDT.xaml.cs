@@ -26,17 +26,17 @@ namespace View.AddressBook.Chat
 
         private void ContextMenu_ContextMenuOpening(object sender, ContextMenuEventArgs e)
         {
-            Border b = sender as Border;
+            Border border = sender as Border;
             // The TextBox must be the first child of the StackPanel. tb is kept for
             // MICopyTb_Click.
-            tb = (b.Child as StackPanel).Children[0] as TextBox;
+            tb = (border.Child as StackPanel).Children[0] as TextBox;
             tb.Focus();
             // 取得此 ContextMenu 元素
             ItemCollection ips = tb.ContextMenu.Items;
-            CHATMESSAGE cm = b.DataContext as CHATMESSAGE;
+            CHATMESSAGE chatMessage = border.DataContext as CHATMESSAGE;
             // While multi-select is on, the menu is suppressed so that selection happens through
             // the check boxes only.
-            if (cm.MyContact.MultipleCheck)
+            if (chatMessage.MyContact.MultipleCheck)
             {
                 e.Handled = true;
                 return;
@@ -78,8 +78,8 @@ namespace View.AddressBook.Chat
 
         private void MiForward_Click(object sender, RoutedEventArgs e)
         {
-            CHATMESSAGE cDT = (sender as CCMenuItem).DataContext as CHATMESSAGE;
-            ChatDC.Instance.ForwardMessage = cDT;
+            CHATMESSAGE chatMessage = (sender as CCMenuItem).DataContext as CHATMESSAGE;
+            ChatDC.Instance.ForwardMessage = chatMessage;
             ForwardMessage fMessage = new ForwardMessage();
             AddressBookHelper.Instance.ShowMdi(fMessage);
         }
@@ -90,8 +90,8 @@ namespace View.AddressBook.Chat
         /// </summary>
         private void MiMultipleCheck_Click(object sender, RoutedEventArgs e)
         {
-            CHATMESSAGE cm = (sender as CCMenuItem).DataContext as CHATMESSAGE;
-            cm.ForwardCheck = true;
+            CHATMESSAGE chatMessage = (sender as CCMenuItem).DataContext as CHATMESSAGE;
+            chatMessage.ForwardCheck = true;
             ChatDC.Instance.SelectContact.MultipleCheck = true;
             AddressBookDC.Instance.LoginUser.MultipleCheck = true;
 
@@ -101,32 +101,32 @@ namespace View.AddressBook.Chat
         {
             if (InfoBox.Show(Application.Current.Resources["confirmDeleteMsg"].ToString(), Application.Current.Resources["alert"].ToString(), MessageBoxButton.YesNo) == MessageBoxResult.Yes)
             {
-                CHATMESSAGE cDT = (sender as CCMenuItem).DataContext as CHATMESSAGE;
+                CHATMESSAGE chatMessage = (sender as CCMenuItem).DataContext as CHATMESSAGE;
                 List<CHATMESSAGE> cList = new List<CHATMESSAGE>();
                 List<CHATMESSAGE> cMessage = new ChatRecord(ChatDC.Instance.SelectContact.Id).GetChatRecord(ChatDC.Instance.SelectContact.MyChatMessages.Count, 1);
-                int index = ChatDC.Instance.SelectContact.MyChatMessages.IndexOf(cDT);
+                int index = ChatDC.Instance.SelectContact.MyChatMessages.IndexOf(chatMessage);
                 // A separator is deleted with the message when the message was its only one. At
                 // the top of the page, cMessage is the record just before it. At the end, the
                 // separator above would be left empty. In the middle, separators on both sides
                 // mean the same.
                 if (index == 0 && cMessage.Count > 0 && cMessage[0].ChatType == "0" && (ChatDC.Instance.SelectContact.MyChatMessages.Count == 1 || ChatDC.Instance.SelectContact.MyChatMessages[1].ChatType == "0"))
                 {
-                    cList.Add(cDT);
+                    cList.Add(chatMessage);
                     cList.Add(cMessage[0]);
                 }
                 else if (index > 0 && index == ChatDC.Instance.SelectContact.MyChatMessages.Count - 1 && ChatDC.Instance.SelectContact.MyChatMessages[index - 1].ChatType == "0")
                 {
-                    cList.Add(cDT);
+                    cList.Add(chatMessage);
                     cList.Add(ChatDC.Instance.SelectContact.MyChatMessages[index - 1]);
                 }
                 else if (index > 0 && ChatDC.Instance.SelectContact.MyChatMessages[index - 1].ChatType == "0" && ChatDC.Instance.SelectContact.MyChatMessages[index + 1].ChatType == "0")
                 {
-                    cList.Add(cDT);
+                    cList.Add(chatMessage);
                     cList.Add(ChatDC.Instance.SelectContact.MyChatMessages[index - 1]);
                 }
                 else
                 {
-                    cList.Add(cDT);
+                    cList.Add(chatMessage);
                 }
 
                 // A message is removed from the loaded list only after its database delete
@@ -160,14 +160,14 @@ namespace View.AddressBook.Chat
         /// </summary>
         private void CheckBox_SourceUpdated(object sender, DataTransferEventArgs e)
         {
-            CHATMESSAGE cDT = (sender as CheckBox).DataContext as CHATMESSAGE;
-            if (cDT.ForwardCheck)
+            CHATMESSAGE chatMessage = (sender as CheckBox).DataContext as CHATMESSAGE;
+            if (chatMessage.ForwardCheck)
             {
                 ChatDC.Instance.MultiCount++;
                 if (ChatDC.Instance.MultiCount > 50)
                 {
                     InfoBox.Show(Application.Current.Resources["max50msg"].ToString(), "", MessageBoxButton.OK);
-                    cDT.ForwardCheck = false;
+                    chatMessage.ForwardCheck = false;
                     ChatDC.Instance.MultiCount--;
                     return;
                 }
