@@ -41,7 +41,7 @@ namespace View.AddressBook
             // set before the call window opens.
             AddressBookHelper.Instance.CloseMdi(this);
             ContactInfo contact = this.DataContext as ContactInfo;
-            PipeHelper.Instance.SendPipeContent(1009, contact.Id);
+            PipeHelper.Instance.SendPipeContent(PipeContentCode.UserCall, contact.Id);
             VoiceInfo voiceInfo = new VoiceInfo();
             voiceInfo.Role = 0;//主动拨打
             voiceInfo.MyContact = contact;
@@ -63,7 +63,7 @@ namespace View.AddressBook
         {
             // Sends code 1007 with the contact Id, then closes this panel and hides the address
             // book window.
-            PipeHelper.Instance.SendPipeContent(1007, (this.DataContext as ContactInfo).Id);
+            PipeHelper.Instance.SendPipeContent(PipeContentCode.UserNavigation, (this.DataContext as ContactInfo).Id);
             AddressBookHelper.Instance.CloseMdi(this);
             AddressBookHelper.Instance.HideMainWindow();
         }

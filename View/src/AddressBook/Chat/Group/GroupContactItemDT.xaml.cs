@@ -18,7 +18,7 @@ namespace View.AddressBook.Chat.Group
         {
             ContactInfo cc = (sender as System.Windows.Controls.Image).DataContext as ContactInfo;
 
-            PipeHelper.Instance.SendPipeContent(1006, cc.Id);
+            PipeHelper.Instance.SendPipeContent(PipeContentCode.ContactClick, cc.Id);
             cc.ShowDetailClose = true;
             ContactDetail detail = new ContactDetail();
             detail.Width = 480;
@@ -36,7 +36,7 @@ namespace View.AddressBook.Chat.Group
         {
             ContactInfo cc = (sender as System.Windows.Controls.TextBlock).DataContext as ContactInfo;
 
-            Pipe.PipeHelper.Instance.SendPipeContent(1006, cc.Id);
+            Pipe.PipeHelper.Instance.SendPipeContent(PipeContentCode.ContactClick, cc.Id);
             cc.ShowDetailClose = true;
             ContactDetail detail = new ContactDetail();
             detail.Width = 480;
