@@ -52,33 +52,33 @@ namespace View.AddressBook.Chat
 
         private void BorderMain_MouseEnter(object sender, MouseEventArgs e)
         {
-            ContactInfo ConceptModel = this.DataContext as ContactInfo;
+            ContactInfo contact = this.DataContext as ContactInfo;
             //选中, 鼠标滑过置灰
-            if (ConceptModel.ChatItemSelectState == 2 || ConceptModel == ChatDC.Instance.SelectContact)
+            if (contact.ChatItemSelectState == 2 || contact == ChatDC.Instance.SelectContact)
             {
                 // State 3 means selected and hovered, 1 means hovered only; MouseLeave maps 3 back
                 // to 2 (selected) and anything else to 0.
-                ConceptModel.ChatItemSelectState = 3;
+                contact.ChatItemSelectState = 3;
             }
             else//没有选中, 鼠标滑过只置灰
             {
-                ConceptModel.ChatItemSelectState = 1;
+                contact.ChatItemSelectState = 1;
             }
         }
 
         private void BorderMain_MouseLeave(object sender, MouseEventArgs e)
         {
-            var ConceptModel = this.DataContext as ContactInfo;
-            if (ConceptModel != null)
+            var contact = this.DataContext as ContactInfo;
+            if (contact != null)
             {
                 //选中并反灰
-                if (ConceptModel.ChatItemSelectState == 3)
+                if (contact.ChatItemSelectState == 3)
                 {
-                    ConceptModel.ChatItemSelectState = 2;
+                    contact.ChatItemSelectState = 2;
                 }
                 else
                 {
-                    ConceptModel.ChatItemSelectState = 0;
+                    contact.ChatItemSelectState = 0;
                 }
             }
         }
