@@ -41,7 +41,7 @@ namespace View.AddressBook.Chat.Group
             string strKeyWord = sbTxt.SearchText;
             ContactInfo contact = e.Item as ContactInfo;
 
-            if (contact as ContactInfo != null)
+            if (contact != null)
             {
                 if (contact.Id != AddressBookDC.Instance.LoginUser.Id)
                 {
