@@ -48,7 +48,7 @@ namespace View.AddressBook.Chat.Group
         /// <summary>
         /// Leaving needs a Yes from the user. Message 1063 carries the bare group id, not JSON.
         /// </summary>
-        private void CCButton_CCButtonClick(object sender, System.Windows.RoutedEventArgs e)
+        private void BtnQuitGroup_CCButtonClick(object sender, System.Windows.RoutedEventArgs e)
         {
             if (CustomControl.InfoBox.Show(System.Windows.Application.Current.Resources["quitGroupTip"].ToString(), System.Windows.Application.Current.Resources["alert"].ToString(), System.Windows.MessageBoxButton.YesNo) == System.Windows.MessageBoxResult.Yes)
             {
