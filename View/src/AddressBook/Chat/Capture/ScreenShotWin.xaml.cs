@@ -80,14 +80,14 @@ namespace View.AddressBook.Chat.Capture {
 				// then closes. Cancel, save and Escape all report null to the caller.
 				Clipboard.SetImage(bit);
 				EventGetImg?.Invoke(bit);
-				Finsish();
+				Finish();
 			} else {
 				CustomControl.InfoBox.Show(Application.Current.Resources["screenshotError"].ToString(), Application.Current.Resources["alert"].ToString(), MessageBoxButton.OK);
 			}
 		}
 		private void Img_cancel_MouseLeftButtonDown(object sender, MouseButtonEventArgs e) {
-			Finsish();
-			// Finsish closes the window before the caller is told; listeners get null only after
+			Finish();
+			// Finish closes the window before the caller is told; listeners get null only after
 			// the window has closed.
 			EventGetImg?.Invoke(null);
 		}
@@ -108,7 +108,7 @@ namespace View.AddressBook.Chat.Capture {
 				}
 				// The window closes and reports null whether or not the user confirmed the save
 				// dialog. Whatever extension is picked, the bytes are always PNG.
-				Finsish();
+				Finish();
 				EventGetImg?.Invoke(null);
 			} else {
 				CustomControl.InfoBox.Show(Application.Current.Resources["screenshotError"].ToString(), Application.Current.Resources["alert"].ToString(), MessageBoxButton.OK);
@@ -117,10 +117,10 @@ namespace View.AddressBook.Chat.Capture {
 		private void Rect_SizeChanged(object sender, SizeChangedEventArgs e) {
 			SetRectFill();
 			SetLblTip();
-			ShowTooBar();
+			ShowToolBar();
 		}
 		private void Rect_MouseLeftButtonUp(object sender, MouseButtonEventArgs e) {
-			ShowTooBar();
+			ShowToolBar();
 		}
 		private void Rect_MouseMove(object sender, MouseEventArgs e) {
 			rect.Cursor = System.Windows.Input.Cursors.SizeAll;
@@ -143,7 +143,7 @@ namespace View.AddressBook.Chat.Capture {
 				oldY = movedeltaY;
 				SetRectFill();
 				SetLblTip();
-				HideTooBar();
+				HideToolBar();
 			}
 		}
 		private void Rect_MouseLeftButtonDown(object sender, MouseButtonEventArgs e) {
@@ -159,7 +159,7 @@ namespace View.AddressBook.Chat.Capture {
 				}
 				// A double click always closes the window, even when the capture failed, without
 				// showing the error box.
-				Finsish();
+				Finish();
 			}
 			//记录拖拽起始位置
 			else if (e.ClickCount == 1) {
@@ -203,7 +203,7 @@ namespace View.AddressBook.Chat.Capture {
 				double height = Math.Abs(mou.Y - startY);
 				rect.Width = width;
 				rect.Height = height;
-				HideTooBar();
+				HideToolBar();
 			}
 			//更新鼠标相邻处的放大数据
 			if (state == 0 || state == 1) {
@@ -215,13 +215,13 @@ namespace View.AddressBook.Chat.Capture {
 			if (state == 1 && rect != null) {
 				LayerHelper.ShowLayer(canvas, rect);
 				state = 2;
-				ShowTooBar();
+				ShowToolBar();
 				HideObserver();
 			}
 		}
 		private void Window_KeyDown(object sender, KeyEventArgs e) {
 			if (e.Key == Key.Escape) {
-				Finsish();
+				Finish();
 				EventGetImg?.Invoke(null);
 			}
 		}
@@ -303,12 +303,12 @@ namespace View.AddressBook.Chat.Capture {
 		/// <summary>
 		/// 完成，退出
 		/// </summary>
-		private void Finsish() {
+		private void Finish() {
 			this.Cursor = System.Windows.Input.Cursors.Arrow;
 			startX = startY = 0;
 			state = 0;
 			// Clearing the canvas also removes the magnifier border defined in XAML, so the window
-			// cannot be reused after Finsish.
+			// cannot be reused after Finish.
 			canvas.Children.Clear();
 			GC.Collect();
 			Close();
@@ -370,7 +370,7 @@ namespace View.AddressBook.Chat.Capture {
 		/// <summary>
 		/// 显示工具条
 		/// </summary>
-		private void ShowTooBar() {
+		private void ShowToolBar() {
 			// The toolbar's right edge lines up with the rectangle's right edge, 5 units below it.
 			// It is clamped to the bottom of the canvas but not to the left edge.
 			double left = Canvas.GetLeft(rect) + rect.Width - borderToolbar.Width, top = Canvas.GetTop(rect) + rect.Height + 5;
@@ -386,7 +386,7 @@ namespace View.AddressBook.Chat.Capture {
 		/// <summary>
 		/// 隐藏工具条
 		/// </summary>
-		private void HideTooBar() {
+		private void HideToolBar() {
 			if (borderToolbar.Visibility != Visibility.Collapsed) {
 				borderToolbar.Visibility = Visibility.Collapsed;
 			}
