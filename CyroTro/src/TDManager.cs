@@ -36,12 +36,12 @@ namespace CyroTro
                     Console.WriteLine(protocol.ToString()+DateTime.Now.ToString("HH:mm:ss"));
                 }
                 
-                base.OnEvent(e);//t发送至Meeting3D.twMeeting3DEvent父类的OnEvent
+                base.OnEvent(e);//发送至父类Meeting3D.twMeeting3DEventListener的OnEvent
                 if (e.GetPacketProtocol() == 20)// c2E_SHOW_3D_MODEL
                 {
                     CyroTro.Pipe.PipeHelper.SendPipeContent(20);
                 }
-                else if (e.GetPacketProtocol() == 101)// x65
+                else if (e.GetPacketProtocol() == 101)
                 {
                    CommonDI common = new CommonDI();
                    common.ExecuteEvent101(e);
@@ -50,13 +50,13 @@ namespace CyroTro
                 {
                     CyroTro.Pipe.PipeHelper.SendPipeContent(110,e);
                 }
-                else if (e.GetPacketProtocol() == 116)// x73
+                else if (e.GetPacketProtocol() == 116)
                 {
                     CommonDI common = new CommonDI();
                     common.ExecuteEvent116(e);
                 }
                 //cases of PACKET_EXTEND_PROTOCOL
-                else if (e.GetPacketProtocol() == 117)// x74
+                else if (e.GetPacketProtocol() == 117)
                 {
                     CommonDI common = new CommonDI();
                     common.ExecuteEvent117(e);
@@ -253,12 +253,12 @@ namespace CyroTro
                 else if (e.GetPacketProtocol() == 4038)
                 {
                     CommonDI common = new CommonDI();
-                    common.ExecuteEvent4038(e);//MoudleBH
+                    common.ExecuteEvent4038(e);
                 }               
                 else if (e.GetPacketProtocol() == 4039)
                 {
                     CommonDI common = new CommonDI();
-                    common.ExecuteEvent4039(e);//MoudleBG
+                    common.ExecuteEvent4039(e);
                 }               
                 else if (e.GetPacketProtocol() == 4040)
                 {
