@@ -521,7 +521,7 @@ namespace CyroTro
         /// </summary>
         public void StartMeetingSceneThread()
         {
-            TdThread = new Thread(new ThreadStart(ThreadStart));
+            TdThread = new Thread(new ThreadStart(RunMeetingScene));
             TdThread.Start();
         }
 
@@ -530,7 +530,7 @@ namespace CyroTro
         /// wait for the window handle, init the view, then loop. InitView needs the window values,
         /// which is why it waits on the reset event.
         /// </summary>
-        public unsafe void ThreadStart()
+        public unsafe void RunMeetingScene()
         {
             IntPtr pointer = System.Runtime.InteropServices.Marshal.StringToHGlobalAnsi(AppDataPathHelper.Instance.RoamingBase);
             m_3dInterface.Create((sbyte*)pointer);
@@ -584,9 +584,9 @@ namespace CyroTro
         /// </summary>
         internal unsafe void SentMessage(int protocol, string msg)
         {
-            IntPtr ptr_chs_template = System.Runtime.InteropServices.Marshal.StringToHGlobalAnsi(msg);   
-            m_3dInterface.SendEvent(protocol, (sbyte*)ptr_chs_template); 
-            System.Runtime.InteropServices.Marshal.FreeHGlobal(ptr_chs_template);   
+            IntPtr ptr = System.Runtime.InteropServices.Marshal.StringToHGlobalAnsi(msg);   
+            m_3dInterface.SendEvent(protocol, (sbyte*)ptr); 
+            System.Runtime.InteropServices.Marshal.FreeHGlobal(ptr);   
         }
 
         /// <summary>
@@ -595,8 +595,8 @@ namespace CyroTro
         /// </summary>
         internal unsafe void SentUtf8Message(int protocol, string msg)
         {
-            byte[] DefaultBytes = System.Text.Encoding.Unicode.GetBytes(msg);
-            byte[] utf8Bytes = System.Text.Encoding.Convert(System.Text.Encoding.Unicode, System.Text.Encoding.UTF8, DefaultBytes);
+            byte[] unicodeBytes = System.Text.Encoding.Unicode.GetBytes(msg);
+            byte[] utf8Bytes = System.Text.Encoding.Convert(System.Text.Encoding.Unicode, System.Text.Encoding.UTF8, unicodeBytes);
             IntPtr ptr = System.Runtime.InteropServices.Marshal.AllocHGlobal(utf8Bytes.Length + 1);
             System.Runtime.InteropServices.Marshal.Copy(utf8Bytes, 0, ptr, utf8Bytes.Length);
             System.Runtime.InteropServices.Marshal.WriteByte(ptr, utf8Bytes.Length, 0);
