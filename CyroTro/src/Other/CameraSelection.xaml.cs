@@ -6,7 +6,7 @@ using CyroTro.Helper;
 using CustomControl;
 using Meeting3D;
 using WPFMediaKit.DirectShow.Controls;
-using m3d = CyroTro.Pipe.PipeHelper;
+using CyroTro.Pipe;
 
 namespace CyroTro.Other
 {
@@ -37,7 +37,7 @@ namespace CyroTro.Other
             // Both close sources are subscribed on load and removed on unload; the engine's event
             // and the pipe's code 5 each close this window.
             TDManager.MeetingSceneEventListener.CloseCameraSelection += MeetingSceneEventListener_CloseCameraSelection;
-            m3d.CloseCameraSelection += PipeHelper_CloseCameraSelection;
+            PipeHelper.CloseCameraSelection += PipeHelper_CloseCameraSelection;
             //加载所有摄像头
             string[] cameraArr = MultimediaUtil.VideoInputNames;
             if (cameraArr == null || cameraArr.Length == 0)
@@ -75,7 +75,7 @@ namespace CyroTro.Other
         private void UserControl_Unloaded(object sender, RoutedEventArgs e)
         {
             TDManager.MeetingSceneEventListener.CloseCameraSelection -= MeetingSceneEventListener_CloseCameraSelection;
-            m3d.CloseCameraSelection -= PipeHelper_CloseCameraSelection;
+            PipeHelper.CloseCameraSelection -= PipeHelper_CloseCameraSelection;
         }
 
         private void UserControl_IsVisibleChanged(object sender, DependencyPropertyChangedEventArgs e)
@@ -83,11 +83,11 @@ namespace CyroTro.Other
             // Hiding unsubscribes both close handlers and showing subscribes them again; until
             // the control has loaded, UserControl_Loaded subscribes them instead.
             TDManager.MeetingSceneEventListener.CloseCameraSelection -= MeetingSceneEventListener_CloseCameraSelection;
-            m3d.CloseCameraSelection -= PipeHelper_CloseCameraSelection;
+            PipeHelper.CloseCameraSelection -= PipeHelper_CloseCameraSelection;
             if ((bool)e.NewValue && IsLoaded)
             {
                 TDManager.MeetingSceneEventListener.CloseCameraSelection += MeetingSceneEventListener_CloseCameraSelection;
-                m3d.CloseCameraSelection += PipeHelper_CloseCameraSelection;
+                PipeHelper.CloseCameraSelection += PipeHelper_CloseCameraSelection;
             }
         }
 
