@@ -10,6 +10,7 @@ using DrareRa.Entity;
 using DrareRa.Helper;
 using CBSControl;
 using CyroTro;
+using ImageMagick;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using WPFMediaKit.DirectShow.Controls;

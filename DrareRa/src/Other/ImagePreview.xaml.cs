@@ -1,5 +1,6 @@
 using DrareRa.Entity;
 using CyroTro;
+using ImageMagick;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using System;
