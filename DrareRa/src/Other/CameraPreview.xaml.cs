@@ -8,7 +8,7 @@ using System.Windows.Media;
 using System.Windows.Media.Imaging;
 using DrareRa.Entity;
 using DrareRa.Helper;
-using CBSControl;
+using CustomControl;
 using CyroTro;
 using ImageMagick;
 using Newtonsoft.Json;
@@ -374,7 +374,7 @@ namespace DrareRa.Other
         private void BtnPhotograph_CBSButtonClick(object sender, RoutedEventArgs e)
         {
             //拍照按钮
-            CBSButton btnPhotograph = sender as CBSButton;
+            CCButton btnPhotograph = sender as CCButton;
 
             //当前按钮
             if (btnPhotograph.Tag.ToString() == "0")

@@ -236,7 +236,7 @@ namespace DrareRa.Other
                     {
                         // Any failure in copying or resizing shows the upload failure tip and
                         // leaves the panel open.
-                        CBSControl.InfoBox.Show(Application.Current.Resources["uploadFileFailTip"].ToString(), "", MessageBoxButton.OK);
+                        CustomControl.InfoBox.Show(Application.Current.Resources["uploadFileFailTip"].ToString(), "", MessageBoxButton.OK);
                     }
                 }
 
