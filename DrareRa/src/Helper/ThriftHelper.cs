@@ -20,13 +20,13 @@ namespace DrareRa.Helper
                 transport = new TSocket("203.0.113.10", 8899, 3000);
 
                 // The compact protocol must match what the log server expects.
-                var interpreter = new WriteLogService.Client(new TCompactProtocol(transport));
+                var service = new WriteLogService.Client(new TCompactProtocol(transport));
                 transport.Open();
                 Dictionary<string, string> dic = new Dictionary<string, string>();
                 dic.Add("account", account);
                 dic.Add("errorLevel", errorLevel.ToString());
                 dic.Add("errorInfo", errorInfo);
-                interpreter.WriteLog(JsonConvert.SerializeObject(dic));
+                service.WriteLog(JsonConvert.SerializeObject(dic));
             }
             catch (Exception)
             {
