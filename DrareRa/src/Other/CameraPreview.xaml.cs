@@ -163,16 +163,16 @@ namespace DrareRa.Other
                     rtb2.Render(this.videoPlayer);
 
                     //JpegBitmapEncoder并赋值
-                    JpegBitmapEncoder encoderPNG = new JpegBitmapEncoder();
+                    JpegBitmapEncoder encoder = new JpegBitmapEncoder();
 
                     //从最新的位图数据创建BitmapFrame
                     BitmapFrame bitmapFrame = BitmapFrame.Create(rtb2);
 
                     //添加帧
-                    encoderPNG.Frames.Add(bitmapFrame);
+                    encoder.Frames.Add(bitmapFrame);
 
                     //保存
-                    encoderPNG.Save(fs);
+                    encoder.Save(fs);
                 }
 
                 //预览图
