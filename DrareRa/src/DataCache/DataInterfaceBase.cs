@@ -76,7 +76,7 @@ namespace DrareRa.DataCache
 		/// <returns></returns>
 		private unsafe IntPtr GetIntPtr(twMeeting3DEvent e)
         {
-            return (IntPtr)(void*)e.ReadString();
+            return (IntPtr)e.ReadString();
         }
 
         /// <summary>
