@@ -416,8 +416,8 @@ namespace DataCache
 
             // Offices are searched before MeetingRooms; if an id exists in both lists, the office
             // wins.
-            AreaInfo mir = Offices.FirstOrDefault(p => p.AreaId == areaId);
-            if (mir != null)
+            AreaInfo currentArea = Offices.FirstOrDefault(p => p.AreaId == areaId);
+            if (currentArea != null)
             {
                 if (AddressBookDC.Instance.LoginUser.MyAreaInfo != null)
                 {
@@ -425,20 +425,20 @@ namespace DataCache
                     // IsHere through this path, and a repeated area keeps it.
                     AddressBookDC.Instance.LoginUser.MyAreaInfo.IsHere = false;
                 }
-                mir.IsHere = true;
-                AddressBookDC.Instance.LoginUser.MyAreaInfo = mir;
+                currentArea.IsHere = true;
+                AddressBookDC.Instance.LoginUser.MyAreaInfo = currentArea;
                 return;
             }
 
-            mir = MeetingRooms.FirstOrDefault(p => p.AreaId == areaId);
-            if (mir != null)
+            currentArea = MeetingRooms.FirstOrDefault(p => p.AreaId == areaId);
+            if (currentArea != null)
             {
                 if (AddressBookDC.Instance.LoginUser.MyAreaInfo != null)
                 {
                     AddressBookDC.Instance.LoginUser.MyAreaInfo.IsHere = false;
                 }
-                mir.IsHere = true;
-                AddressBookDC.Instance.LoginUser.MyAreaInfo = mir;
+                currentArea.IsHere = true;
+                AddressBookDC.Instance.LoginUser.MyAreaInfo = currentArea;
                 return;
             }
         }
@@ -540,11 +540,11 @@ namespace DataCache
             {
                 // Applies only to this client identity. Unlike the 4010 handler, it does not clear
                 // IsHere on the previous area.
-                AreaInfo mir = MeetingRooms.FirstOrDefault(p => p.AreaId == CurrentAreaId);
-                if (mir != null)
+                AreaInfo currentArea = MeetingRooms.FirstOrDefault(p => p.AreaId == CurrentAreaId);
+                if (currentArea != null)
                 {
-                    mir.IsHere = true;
-                    AddressBookDC.Instance.LoginUser.MyAreaInfo = mir;
+                    currentArea.IsHere = true;
+                    AddressBookDC.Instance.LoginUser.MyAreaInfo = currentArea;
                 }
             }
         }
@@ -629,11 +629,11 @@ namespace DataCache
 
             // Re-applies the current location after a refresh, because new AreaInfo objects start
             // with IsHere unset.
-            AreaInfo mir = Offices.FirstOrDefault(p => p.AreaId == CurrentAreaId);
-            if (mir != null)
+            AreaInfo currentArea = Offices.FirstOrDefault(p => p.AreaId == CurrentAreaId);
+            if (currentArea != null)
             {
-                mir.IsHere = true;
-                AddressBookDC.Instance.LoginUser.MyAreaInfo = mir;
+                currentArea.IsHere = true;
+                AddressBookDC.Instance.LoginUser.MyAreaInfo = currentArea;
             }
         }
 
