@@ -459,7 +459,7 @@ namespace DataCache
                 if (r4008s.FirstOrDefault(p => p.SMeetingId == oai.AreaId) == null)
                 {
                     needDeleteIds.Add(oai.AreaId);
-                };
+                }
             }
 
             foreach (var id in needDeleteIds)
@@ -564,7 +564,7 @@ namespace DataCache
                 if (r4007s.FirstOrDefault(p => p.SMeetingId == ai.AreaId) == null)
                 {
                     needDeleteIds.Add(ai.AreaId);
-                };
+                }
             }
 
             foreach (var id in needDeleteIds)
