@@ -455,23 +455,23 @@ namespace DataCache
                         // An older entry for the Id is replaced by the current object, so an Id
                         // never appears twice. The same object stays as it is, so its group keeps
                         // its flags and selection.
-                        ContactInfo ci1 = MicrophoneContacts.FirstOrDefault(p => p.Id == r4113.SUserID);
-                        if (ci1 != null && ci1 != ci)
-                            MicrophoneContacts.Remove(ci1);
-                        if (ci1 != ci)
+                        ContactInfo microphoneContact = MicrophoneContacts.FirstOrDefault(p => p.Id == r4113.SUserID);
+                        if (microphoneContact != null && microphoneContact != ci)
+                            MicrophoneContacts.Remove(microphoneContact);
+                        if (microphoneContact != ci)
                             MicrophoneContacts.Add(ci);
                     }
                 }
-                ContactInfo ci2 = AddressBookDC.Instance.Contacts.FirstOrDefault(p => p.Id == r4113.SUserID);
-                if (ci2 != null)
+                ContactInfo contact = AddressBookDC.Instance.Contacts.FirstOrDefault(p => p.Id == r4113.SUserID);
+                if (contact != null)
                 {
                     // Same step for the screen-share list, so the entry is the current
                     // AddressBookDC object.
-                    ContactInfo ci3 = ScreenControlContactData.FirstOrDefault(p => p.Id == r4113.SUserID);
-                    if (ci3 != null && ci3 != ci2)
-                        ScreenControlContactData.Remove(ci3);
-                    if (ci3 != ci2)
-                        ScreenControlContactData.Add(ci2);
+                    ContactInfo screenControlContact = ScreenControlContactData.FirstOrDefault(p => p.Id == r4113.SUserID);
+                    if (screenControlContact != null && screenControlContact != contact)
+                        ScreenControlContactData.Remove(screenControlContact);
+                    if (screenControlContact != contact)
+                        ScreenControlContactData.Add(contact);
                 }
                 // Returns so an add message never reaches the removal branch.
                 return;
@@ -480,9 +480,9 @@ namespace DataCache
             {
                 // A removal message takes the user out of all three lists: microphone,
                 // screen-share and raised hands.
-                ContactInfo ci1 = MicrophoneContacts.FirstOrDefault(p => p.Id == r4113.SUserID);
-                if (ci1 != null)
-                    MicrophoneContacts.Remove(ci1);
+                ContactInfo microphoneContact = MicrophoneContacts.FirstOrDefault(p => p.Id == r4113.SUserID);
+                if (microphoneContact != null)
+                    MicrophoneContacts.Remove(microphoneContact);
 
                 ContactInfo screenControlContact = ScreenControlContactData.FirstOrDefault(p => p.Id == r4113.SUserID);
                 if (screenControlContact != null)
@@ -502,13 +502,13 @@ namespace DataCache
         /// </summary>
         private void OfficeAreaAuthorityDI_Event4107(List<RECEIVE4107> r4107s)
         {
-            ContactInfo confBindInfo = null;
+            ContactInfo microphoneContact = null;
             foreach (RECEIVE4107 item in r4107s)
             {
-                confBindInfo = MicrophoneContacts.FirstOrDefault(p => p.Id == item.SUserID);
-                if (confBindInfo != null)
+                microphoneContact = MicrophoneContacts.FirstOrDefault(p => p.Id == item.SUserID);
+                if (microphoneContact != null)
                 {
-                    confBindInfo.MicrophoneState = item.BIsVoice;
+                    microphoneContact.MicrophoneState = item.BIsVoice;
                 }
             }
 
@@ -520,11 +520,11 @@ namespace DataCache
         /// </summary>
         private void OfficeAreaAuthorityDI_Event4105(RECEIVE4105 r4105)
         {
-            ContactInfo confBindInfo = MicrophoneContacts.FirstOrDefault(p => p.Id == r4105.SSpeedUuid);
+            ContactInfo microphoneContact = MicrophoneContacts.FirstOrDefault(p => p.Id == r4105.SSpeedUuid);
 
-            if (confBindInfo != null)
+            if (microphoneContact != null)
             {
-                confBindInfo.MicrophoneState = r4105.BIsOpenOrClose;
+                microphoneContact.MicrophoneState = r4105.BIsOpenOrClose;
             }
 
             ContactInfo ci = RaisehandsContacts.FirstOrDefault(p => p.Id == r4105.SSpeedUuid);
