@@ -294,7 +294,7 @@ namespace DataCache
                     if (di != null)
                     {
                         ci.MyDepartmentInfo = di;
-                        if (!(di.MyContacts.Contains(ci)))
+                        if (!di.MyContacts.Contains(ci))
                         {
                             di.MyContacts.Add(ci);
                         }
@@ -564,7 +564,7 @@ namespace DataCache
                     if (di != null)
                     {
                         nci.MyDepartmentInfo = di;
-                        if (!(di.MyContacts.Contains(nci)))
+                        if (!di.MyContacts.Contains(nci))
                         {
                             di.MyContacts.Add(nci);
                         }
@@ -1314,7 +1314,7 @@ namespace DataCache
                 if (di != null)
                 {
                     ci.MyDepartmentInfo = di;
-                    if (!(di.MyContacts.Contains(ci)))
+                    if (!di.MyContacts.Contains(ci))
                     {
                         di.MyContacts.Add(ci);
                     }

@@ -623,7 +623,7 @@ namespace DataCache
                 // LiveIsOpen, each contact once. Example: states (2,0), (0,2), (2,2) and (0,0)
                 // give 3. It is recomputed only when the whole collection is replaced, not when
                 // items change.
-                LivingUserCount = screenControlContactData.Where(t => (t.ScreenShareIsOpen) == 2 || (t.LiveIsOpen) == 2).Count();
+                LivingUserCount = screenControlContactData.Where(t => t.ScreenShareIsOpen == 2 || t.LiveIsOpen == 2).Count();
                 RaisePropertyChanged(() => ScreenControlContactData);
             }
         }
