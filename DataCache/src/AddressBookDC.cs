@@ -259,8 +259,7 @@ namespace DataCache
                             // The sync reply carries no authority, so the value held by the
                             // previous login object is copied onto the new one before LoginUser is
                             // replaced.
-                            string authority = LoginUser.Authority;
-                            ci.Authority = authority;
+                            ci.Authority = LoginUser.Authority;
                             LoginUser = ci;
                         }
                         Contacts.Add(ci);
@@ -551,8 +550,7 @@ namespace DataCache
 
                     if (nci.Id == LoginUser.Id)//登录人信息
                     {
-                        string authority = LoginUser.Authority;
-                        nci.Authority = authority;
+                        nci.Authority = LoginUser.Authority;
                         LoginUser = nci;
                     }
                     Contacts.Add(nci);
