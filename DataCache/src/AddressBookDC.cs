@@ -1151,14 +1151,14 @@ namespace DataCache
             {
                 // This is a deferred query, run again by each loop. Setting DepartmentId to di.ID,
                 // which is "", keeps the same contacts matching, so both loops see the same set.
-                IEnumerable<ContactInfo> response = Contacts.Where(p => p.DepartmentId == "");
-                foreach (ContactInfo item in response)
+                IEnumerable<ContactInfo> unassignedContacts = Contacts.Where(p => p.DepartmentId == "");
+                foreach (ContactInfo item in unassignedContacts)
                 {
                     item.DepartmentId = di.ID;
                     item.MyDepartmentInfo = di;
                 }
                 di.MyContacts.Clear();
-                foreach (ContactInfo item in response)
+                foreach (ContactInfo item in unassignedContacts)
                 {
                     di.MyContacts.Add(item);
                 }
@@ -1272,10 +1272,10 @@ namespace DataCache
             {
                 // Only the group currently open in ChatDC is updated. Its count text has the form
                 // "(n)"; for example, 5 members minus one shows "(4)".
-                ContactInfo i = ChatDC.Instance.SelectContact.GroupContacts.FirstOrDefault(p => p.Id == userId);
-                if (i != null)
+                ContactInfo groupMember = ChatDC.Instance.SelectContact.GroupContacts.FirstOrDefault(p => p.Id == userId);
+                if (groupMember != null)
                 {
-                    ChatDC.Instance.SelectContact.GroupContacts.Remove(i);
+                    ChatDC.Instance.SelectContact.GroupContacts.Remove(groupMember);
                     ChatDC.Instance.SelectContact.GroupContactsCount = "(" + ChatDC.Instance.SelectContact.GroupContacts.Count + ")";
                 }
             }
