@@ -68,22 +68,22 @@ namespace DataCache
         public void SetKjzdqd()
         {
             //获取启动目录
-            string starup = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Startup), "云楼.lnk");
+            string startupShortcut = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Startup), "云楼.lnk");
 
             // When the setting is on, an existing shortcut is kept as is and never rewritten, so a
             // moved executable leaves it pointing at the old path.
             if (Setting.Kjzdqd)
             {
-                if (!File.Exists(starup))
+                if (!File.Exists(startupShortcut))
                 {
-                    CreateShortcut(starup, null);
+                    CreateShortcut(startupShortcut, null);
                 }
             }
-            else if (File.Exists(starup))
+            else if (File.Exists(startupShortcut))
             {
                 // When the setting is off, the shortcut is deleted only if present, so calling
                 // this repeatedly is harmless.
-                File.Delete(starup);
+                File.Delete(startupShortcut);
             }
         }
 
