@@ -1,8 +1,6 @@
 using Entity;
-using Microsoft.CSharp.RuntimeBinder;
 using System;
 using System.IO;
-using System.Reflection;
 
 namespace DataCache
 {

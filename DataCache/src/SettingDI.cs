@@ -1,5 +1,4 @@
 using Entity;
-using Microsoft.CSharp.RuntimeBinder;
 
 namespace DataCache
 {
