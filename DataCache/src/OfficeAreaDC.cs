@@ -52,7 +52,7 @@ namespace DataCache
         #region event
 
         /// <summary>
-        /// 打开可申请弹出面板
+        /// 打开办公室窗口
         /// </summary>
         public event OpenOfficeAreaUIHandler OpenOfficeAreaUI;
 
