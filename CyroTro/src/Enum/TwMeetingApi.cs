@@ -1,8 +1,8 @@
 namespace CyroTro.Enum
 {
     /// <summary>
-    /// Engine protocol numbers the photo upload sends (the same numbers ImagePreview and the older
-    /// CameraPreview send as literals).
+    /// Engine protocol numbers the photo upload sends (CameraPreview and ImagePreview; the older
+    /// CameraPreview sends the same numbers as literals).
     /// </summary>
     public static class TwMeetingApi
     {

@@ -199,8 +199,8 @@ namespace CyroTro.Other
                     jsonObj2.Add("sSaveFileName", fileName_small.Replace(fileExtension, ""));
                     jsonObj2.Add("bIsShrink","2");
                     // The small copy's message is sent before the full-size one.
-                    TDManager.Instance.SentMessage(1013, JsonConvert.SerializeObject(jsonObj2));
-                    TDManager.Instance.SentMessage(1013, JsonConvert.SerializeObject(jsonObj1));
+                    TDManager.Instance.SentMessage(Enum.TwMeetingApi.TW_API_USER_SHOW_CAMERA_UPLOAD, JsonConvert.SerializeObject(jsonObj2));
+                    TDManager.Instance.SentMessage(Enum.TwMeetingApi.TW_API_USER_SHOW_CAMERA_UPLOAD, JsonConvert.SerializeObject(jsonObj1));
                     TDHelper.Instance.CloseMdi(this);
                 }
                 catch (Exception)
