@@ -45,22 +45,22 @@ namespace CyroTro.Other
             img.Height = r116.NPhotosHegih;
 
             //以下语句可在p.Source加载后不会被文件占用
-            BitmapImage temp = new BitmapImage();
-            temp.BeginInit();
-            temp.CacheOption = BitmapCacheOption.OnLoad;
+            BitmapImage bitmapImage = new BitmapImage();
+            bitmapImage.BeginInit();
+            bitmapImage.CacheOption = BitmapCacheOption.OnLoad;
             // With OnLoad caching, the bytes are decoded during EndInit, so EndInit must run
             // before the stream is disposed. Reading the whole file first keeps the file from
             // staying open.
-            using (Stream htmlStreamSource =
+            using (Stream stream =
                     new MemoryStream(File.ReadAllBytes(originImage)))
             {
-                temp.StreamSource = htmlStreamSource;
-                temp.EndInit();
+                bitmapImage.StreamSource = stream;
+                bitmapImage.EndInit();
                 // Freezing makes the bitmap read-only and usable from other threads.
-                temp.Freeze();
+                bitmapImage.Freeze();
             }
             //再设置图像源
-            img.Source = temp;
+            img.Source = bitmapImage;
             parent = showParent;
         }
 
@@ -115,12 +115,12 @@ namespace CyroTro.Other
                 }
 
                 //以上兼容全分辨率的图片。以下用于保存图片
-                using (FileStream ms = new FileStream(filePath, FileMode.Create))
+                using (FileStream fs = new FileStream(filePath, FileMode.Create))
                 {
                     // The casts truncate, so a width of 800.7 gives 800 pixels. At 96 DPI one unit
                     // is one pixel.
-                    RenderTargetBitmap rb2 = new RenderTargetBitmap((Int32)img.Width, (Int32)img.Height, 96, 96, PixelFormats.Pbgra32);
-                    rb2.Render(dv);
+                    RenderTargetBitmap renderTarget = new RenderTargetBitmap((Int32)img.Width, (Int32)img.Height, 96, 96, PixelFormats.Pbgra32);
+                    renderTarget.Render(dv);
                     // The encoder follows the extension that the file name and the host are given.
                     BitmapEncoder encoder = fileExtension.ToLower() switch
                     {
@@ -130,9 +130,9 @@ namespace CyroTro.Other
                         ".tif" or ".tiff" => new TiffBitmapEncoder(),
                         _ => new PngBitmapEncoder()
                     };
-                    encoder.Frames.Add(BitmapFrame.Create(rb2));
-                    encoder.Save(ms);
-                    ms.Close();
+                    encoder.Frames.Add(BitmapFrame.Create(renderTarget));
+                    encoder.Save(fs);
+                    fs.Close();
                 }
 
                 JObject jsonObj1 = new JObject();
