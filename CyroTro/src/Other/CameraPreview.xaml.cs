@@ -155,7 +155,7 @@ namespace CyroTro.Other
             }
         }
 
-        private void BtnCacel_GARNOVOButtonClick(object sender, RoutedEventArgs e)
+        private void BtnCacel_CCButtonClick(object sender, RoutedEventArgs e)
         {
             videoPlayer.Close();
             TDHelper.Instance.CloseMdi(this);
@@ -171,7 +171,7 @@ namespace CyroTro.Other
         /// keeping the aspect ratio. Smaller images, or failed resizes, are copied unchanged.
         /// Example: 1920×1080 gives about 1242×699 and 100×56.
         /// </summary>
-        private void BtnConfirm_GARNOVOButtonClick(object sender, RoutedEventArgs e)
+        private void BtnConfirm_CCButtonClick(object sender, RoutedEventArgs e)
         {
             if (!File.Exists(originImage))
             {
@@ -274,15 +274,15 @@ namespace CyroTro.Other
             }
         }
 
-        private void BtnPhotograph_GARNOVOButtonClick(object sender, RoutedEventArgs e)
+        private void BtnPhotograph_CCButtonClick(object sender, RoutedEventArgs e)
         {
-            CustomControl.CCButton garnoVoButton = sender as CustomControl.CCButton;
+            CustomControl.CCButton button = sender as CustomControl.CCButton;
             // Tag "0" means the camera is live and "1" means a still is shown. The frame is
             // captured before the player is hidden and paused.
-            if (garnoVoButton.Tag.ToString() == "0")
+            if (button.Tag.ToString() == "0")
             {
-                garnoVoButton.Tag = "1";
-                garnoVoButton.ContentText = Application.Current.Resources["reTake"].ToString();
+                button.Tag = "1";
+                button.ContentText = Application.Current.Resources["reTake"].ToString();
 
                 GetVideoFrame();
 
@@ -294,8 +294,8 @@ namespace CyroTro.Other
                 imgPreview.Visibility = Visibility.Hidden;
                 videoPlayer.Visibility = Visibility.Visible;
 
-                garnoVoButton.Tag = "0";
-                garnoVoButton.ContentText = Application.Current.Resources["takePhoto"].ToString();
+                button.Tag = "0";
+                button.ContentText = Application.Current.Resources["takePhoto"].ToString();
                 videoPlayer.Play();
             }
         }

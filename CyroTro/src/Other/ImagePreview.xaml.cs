@@ -94,7 +94,7 @@ namespace CyroTro.Other
             }
         }
 
-        private void BtnConfirm_CBSButtonClick(object sender, RoutedEventArgs e)
+        private void BtnConfirm_CCButtonClick(object sender, RoutedEventArgs e)
         {
             // Normalises separators, because SLocalFileDir may carry forward slashes.
             filePath = filePath.Replace("/", @"\");
@@ -212,7 +212,7 @@ namespace CyroTro.Other
             #endregion
         }
 
-        private void BtnCacel_CBSButtonClick(object sender, RoutedEventArgs e)
+        private void BtnCacel_CCButtonClick(object sender, RoutedEventArgs e)
         {
             TDHelper.Instance.CloseMdi(this);
         }
