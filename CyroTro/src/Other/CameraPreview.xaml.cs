@@ -194,7 +194,7 @@ namespace CyroTro.Other
 
                 try
                 {
-                    int higfSize = 1242;
+                    int fullSize = 1242;
                     int smallSize = 100;
 
                     ImageMagick.MagickImage magickImage = new ImageMagick.MagickImage(originImage);
@@ -204,9 +204,9 @@ namespace CyroTro.Other
                     // the files are written.
                     magickImage.Dispose();
 
-                    if (originWidth > higfSize || originHeight > higfSize)
+                    if (originWidth > fullSize || originHeight > fullSize)
                     {
-                        if (!CompressImg(originImage, higfSize, higfSize, filePath))
+                        if (!CompressImg(originImage, fullSize, fullSize, filePath))
                         {
                             File.Copy(originImage, filePath, true);
                         }
