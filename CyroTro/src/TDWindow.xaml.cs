@@ -16,7 +16,7 @@ namespace CyroTro {
     public partial class TDWindow : Window {
         int surfWidth;
         int surfHeight;
-        Loading l;
+        Loading loading;
         bool loaded = false;
         double lastTop;
         double lastLeft;
@@ -136,7 +136,7 @@ namespace CyroTro {
 
         private void Window_SizeChanged(object sender, SizeChangedEventArgs e) {
             Resize3DView();
-            if (l != null) {
+            if (loading != null) {
                 SetLoadingLocation();
             }
             if (loaded) SetWindowSizeAndLoacation();
@@ -163,7 +163,7 @@ namespace CyroTro {
             }
         }
         private void Window_LocationChanged(object sender, EventArgs e) {
-            if (l != null) {
+            if (loading != null) {
                 SetLoadingLocation();
             }
             if (loaded) SetWindowSizeAndLoacation();
@@ -179,24 +179,24 @@ namespace CyroTro {
             lastLeft = TDHelper.Instance.LastWindowLeft;
             lastWidth = TDHelper.Instance.LastWindowWidth;
             lastHeight = TDHelper.Instance.LastWindowHeight;
-            THREEDIMENSIONWINDOWSIZE entity11 = new THREEDIMENSIONWINDOWSIZE();
-            entity11.LastWindowWidth = this.ActualWidth;
-            entity11.LastWindowHeight = this.ActualHeight;
-            entity11.LastWindowTop = this.Top;
-            entity11.LastWindowLeft = this.Left;
-            ConfigHelper.Instance.SetThreeDimensionWindowSize(entity11);
+            THREEDIMENSIONWINDOWSIZE entity = new THREEDIMENSIONWINDOWSIZE();
+            entity.LastWindowWidth = this.ActualWidth;
+            entity.LastWindowHeight = this.ActualHeight;
+            entity.LastWindowTop = this.Top;
+            entity.LastWindowLeft = this.Left;
+            ConfigHelper.Instance.SetThreeDimensionWindowSize(entity);
 
-            TDHelper.Instance.LastWindowTop = entity11.LastWindowTop;
-            TDHelper.Instance.LastWindowLeft = entity11.LastWindowLeft;
-            TDHelper.Instance.LastWindowHeight = entity11.LastWindowHeight;
-            TDHelper.Instance.LastWindowWidth = entity11.LastWindowWidth;
+            TDHelper.Instance.LastWindowTop = entity.LastWindowTop;
+            TDHelper.Instance.LastWindowLeft = entity.LastWindowLeft;
+            TDHelper.Instance.LastWindowHeight = entity.LastWindowHeight;
+            TDHelper.Instance.LastWindowWidth = entity.LastWindowWidth;
         }
 
         private void Window_Loaded(object sender, RoutedEventArgs e) {
-            l = new Loading();
-            l.Owner = this;
+            loading = new Loading();
+            loading.Owner = this;
             SetLoadingLocation();
-            l.Show();
+            loading.Show();
             GetSize();
 
             // The handle and the surface size are filled in before the event is set. Whatever
@@ -207,8 +207,8 @@ namespace CyroTro {
             TDManager.Instance.TdWindowHeight = Convert.ToUInt32(surfHeight);
             TDManager.Instance.TdThreadResetEvent.Set();
             TDManager.Instance.m_3dInterface.ResizeView((uint)surfWidth, (uint)surfHeight);
-            var handler = new WindowInteropHelper(this).Handle;
-            PipeHelper.SendPipeContent(0, handler.ToString());
+            var handle = new WindowInteropHelper(this).Handle;
+            PipeHelper.SendPipeContent(0, handle.ToString());
             // This is set last, so moves and resizes during construction and loading are not
             // persisted.
             loaded = true;
@@ -235,16 +235,16 @@ namespace CyroTro {
                 if (WindowState == System.Windows.WindowState.Maximized || WindowState == System.Windows.WindowState.Minimized) {
                     // Only a maximized or minimized window falls back to the earlier bounds. A
                     // normal window keeps what SetWindowSizeAndLoacation last stored.
-                    THREEDIMENSIONWINDOWSIZE entity11 = new THREEDIMENSIONWINDOWSIZE();
-                    entity11.LastWindowWidth = lastWidth;
-                    entity11.LastWindowHeight = lastHeight;
-                    entity11.LastWindowTop = lastTop;
-                    entity11.LastWindowLeft = lastLeft;
-                    ConfigHelper.Instance.SetThreeDimensionWindowSize(entity11);
-                    TDHelper.Instance.LastWindowTop = entity11.LastWindowTop;
-                    TDHelper.Instance.LastWindowLeft = entity11.LastWindowLeft;
-                    TDHelper.Instance.LastWindowHeight = entity11.LastWindowHeight;
-                    TDHelper.Instance.LastWindowWidth = entity11.LastWindowWidth;
+                    THREEDIMENSIONWINDOWSIZE entity = new THREEDIMENSIONWINDOWSIZE();
+                    entity.LastWindowWidth = lastWidth;
+                    entity.LastWindowHeight = lastHeight;
+                    entity.LastWindowTop = lastTop;
+                    entity.LastWindowLeft = lastLeft;
+                    ConfigHelper.Instance.SetThreeDimensionWindowSize(entity);
+                    TDHelper.Instance.LastWindowTop = entity.LastWindowTop;
+                    TDHelper.Instance.LastWindowLeft = entity.LastWindowLeft;
+                    TDHelper.Instance.LastWindowHeight = entity.LastWindowHeight;
+                    TDHelper.Instance.LastWindowWidth = entity.LastWindowWidth;
                 }
             }
             // Run3d is cleared first so input and resize handlers stop calling the engine during
@@ -281,10 +281,10 @@ namespace CyroTro {
             if (TDManager.Instance.Run3d) {
                 // Each UTF-8 byte is sent separately. A non-ASCII character such as "é" becomes
                 // two bytes, and both are negative as sbyte.
-                byte[] byts = System.Text.Encoding.GetEncoding("utf-8").GetBytes(e.Text);
+                byte[] bytes = System.Text.Encoding.GetEncoding("utf-8").GetBytes(e.Text);
 
-                for (int i = 0; i < byts.Length; i++) {
-                    TDManager.Instance.m_3dInterface.OnCharacter((sbyte)byts[i]);
+                for (int i = 0; i < bytes.Length; i++) {
+                    TDManager.Instance.m_3dInterface.OnCharacter((sbyte)bytes[i]);
                 }
             }
         }
@@ -375,22 +375,22 @@ namespace CyroTro {
         /// 调整加载界面的位置
         /// </summary>
         private void SetLoadingLocation() {
-            l.Width = gridMain.ActualWidth;
-            l.Height = gridMain.ActualHeight;
+            loading.Width = gridMain.ActualWidth;
+            loading.Height = gridMain.ActualHeight;
             // When maximized, the loading window sits just under the caption at the screen's left
             // edge.
             if (this.WindowState == WindowState.Maximized) {
                 var sh = SystemParameters.CaptionHeight + SystemParameters.BorderWidth;
-                l.Top = sh;
-                l.Left = 0;
+                loading.Top = sh;
+                loading.Left = 0;
             }
             else {
-                // wh4 is one side border width. For example, a 1280-wide window around a 1264-wide
-                // grid gives 8, and that offset also applies below the caption.
-                var wh4 = (this.Width - gridMain.ActualWidth) / 2;
-                var sh = SystemParameters.CaptionHeight + wh4 + SystemParameters.BorderWidth;
-                l.Top = this.Top + sh;
-                l.Left = this.Left + wh4;
+                // sideBorder is one side border width. For example, a 1280-wide window around a
+                // 1264-wide grid gives 8, and that offset also applies below the caption.
+                var sideBorder = (this.Width - gridMain.ActualWidth) / 2;
+                var sh = SystemParameters.CaptionHeight + sideBorder + SystemParameters.BorderWidth;
+                loading.Top = this.Top + sh;
+                loading.Left = this.Left + sideBorder;
             }
         }
 
