@@ -63,7 +63,7 @@ namespace CyroTro.DataCache
         /// <summary>
         /// Static, unlike the other raisers, so it can be called without an instance.
         /// </summary>
-        public static void ExcuteEventEventClientAuthority(int n)
+        public static void ExecuteEventClientAuthority(int n)
         {
             if (EventClientAuthority != null) { EventClientAuthority(n); }
         }

@@ -164,7 +164,7 @@ namespace CyroTro.Pipe
                                 // The value is stored before the event fires, so handlers that read
                                 // CommonDI.ClientAuthority already see the new value.
                                 CommonDI.ClientAuthority = iClientAuthority;
-                                CommonDI.ExcuteEventEventClientAuthority(iClientAuthority);
+                                CommonDI.ExecuteEventClientAuthority(iClientAuthority);
                                 break;
 
                             case (int)CyroTro.Enum.PipeActionCode.Exit3d:
