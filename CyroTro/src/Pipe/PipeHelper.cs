@@ -140,21 +140,21 @@ namespace CyroTro.Pipe
                                     {
                                         Host.language = "0";
                                         string currentPakage = "/CyroTro;component/Language/cn.xaml";
-                                        ResourceDictionary resourceDictionary1 = Application.Current.Resources.MergedDictionaries.FirstOrDefault(d => d.Source.OriginalString.Equals(currentPakage));
+                                        ResourceDictionary resourceDictionary = Application.Current.Resources.MergedDictionaries.FirstOrDefault(d => d.Source.OriginalString.Equals(currentPakage));
                                         // Removing and re-adding the dictionary moves it to the end of
                                         // MergedDictionaries. WPF looks there first, so its strings
                                         // override the other language, and DynamicResource references
                                         // refresh.
-                                        Application.Current.Resources.MergedDictionaries.Remove(resourceDictionary1);
-                                        Application.Current.Resources.MergedDictionaries.Add(resourceDictionary1);
+                                        Application.Current.Resources.MergedDictionaries.Remove(resourceDictionary);
+                                        Application.Current.Resources.MergedDictionaries.Add(resourceDictionary);
                                     }
                                     else if (pipeData.Data == "1")
                                     {
                                         Host.language = "1";
                                         string currentPakage = "/CyroTro;component/Language/en.xaml";
-                                        ResourceDictionary resourceDictionary1 = Application.Current.Resources.MergedDictionaries.FirstOrDefault(d => d.Source.OriginalString.Equals(currentPakage));
-                                        Application.Current.Resources.MergedDictionaries.Remove(resourceDictionary1);
-                                        Application.Current.Resources.MergedDictionaries.Add(resourceDictionary1);
+                                        ResourceDictionary resourceDictionary = Application.Current.Resources.MergedDictionaries.FirstOrDefault(d => d.Source.OriginalString.Equals(currentPakage));
+                                        Application.Current.Resources.MergedDictionaries.Remove(resourceDictionary);
+                                        Application.Current.Resources.MergedDictionaries.Add(resourceDictionary);
                                     }
                                 }));
                                 break;
