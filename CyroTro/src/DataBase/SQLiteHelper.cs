@@ -15,13 +15,13 @@ namespace CyroTro.DataBase
             if (!File.Exists(tableBasePath))
             {
                 SQLiteConnection.CreateFile(tableBasePath);
-                using (var sQLiteConnectio = new SQLiteConnection())
+                using (var sQLiteConnection = new SQLiteConnection())
                 {
                     var connectionString = new SQLiteConnectionStringBuilder();
                     connectionString.DataSource = tableBasePath;
-                    sQLiteConnectio.ConnectionString = connectionString.ToString();
-                    sQLiteConnectio.Open();
-                    sQLiteConnectio.ChangePassword(dataBasePassword);
+                    sQLiteConnection.ConnectionString = connectionString.ToString();
+                    sQLiteConnection.Open();
+                    sQLiteConnection.ChangePassword(dataBasePassword);
                 }
             }
 
@@ -36,7 +36,7 @@ namespace CyroTro.DataBase
         public static void InitTable(string tableBasePath,string tableName,string createTableSql)
         {
             // Only the table name is parameterized. createTableSql runs as given.
-            using (var sQLiteConnection = GetConnencotion(tableBasePath))
+            using (var sQLiteConnection = GetConnection(tableBasePath))
             {
                 sQLiteConnection.Open();
                 string cmdText = "SELECT COUNT(*) FROM sqlite_master WHERE type='table' and name=@tableName";
@@ -45,8 +45,8 @@ namespace CyroTro.DataBase
                 cmd.CommandText = cmdText;
                 cmd.Parameters.AddWithValue("@tableName", tableName);
                 // COUNT(*) always returns one row, so the scalar is never null here.
-                int one = int.Parse(cmd.ExecuteScalar().ToString());
-                if (one == 0)
+                int count = int.Parse(cmd.ExecuteScalar().ToString());
+                if (count == 0)
                 {
                     //此时表不存在需要创建
                     cmd.CommandText = createTableSql;
@@ -59,7 +59,7 @@ namespace CyroTro.DataBase
         /// The caller owns the connection and must open and dispose it. FailIfMissing makes Open
         /// throw rather than create a new file without a password, so InitDataBase must run first.
         /// </summary>
-        public static SQLiteConnection GetConnencotion(string tableBasePath)
+        public static SQLiteConnection GetConnection(string tableBasePath)
         {
             SQLiteConnectionStringBuilder connectionString = new SQLiteConnectionStringBuilder()
             {

@@ -32,7 +32,7 @@ namespace CyroTro.DataBase
         {
             try
             {
-                using (var sQLiteConnection = SQLiteHelper.GetConnencotion(dataBasePath))
+                using (var sQLiteConnection = SQLiteHelper.GetConnection(dataBasePath))
                 {
                     sQLiteConnection.Open();
                     SQLiteCommand cmd = sQLiteConnection.CreateCommand();
@@ -54,7 +54,7 @@ namespace CyroTro.DataBase
         {
             try
             {
-                using (var sQLiteConnection = SQLiteHelper.GetConnencotion(dataBasePath))
+                using (var sQLiteConnection = SQLiteHelper.GetConnection(dataBasePath))
                 {
                     sQLiteConnection.Open();
                     SQLiteCommand cmd = sQLiteConnection.CreateCommand();
@@ -78,17 +78,17 @@ namespace CyroTro.DataBase
         {
             try
             {
-                using (var sQLiteConnection = SQLiteHelper.GetConnencotion(dataBasePath))
+                using (var sQLiteConnection = SQLiteHelper.GetConnection(dataBasePath))
                 {
                     sQLiteConnection.Open();
                     SQLiteCommand cmd = sQLiteConnection.CreateCommand();
                     // SQLite column names ignore case, so originalMD5 matches originalmd5.
                     cmd.CommandText = "select transcodemd5 from "+tableName+" where originalMD5=@originalMD5";
                     cmd.Parameters.AddWithValue("@originalMD5", originalMD5);
-                    object count = cmd.ExecuteScalar();
-                    if (count != null)
+                    object transcodeMD5 = cmd.ExecuteScalar();
+                    if (transcodeMD5 != null)
                     {
-                        return count.ToString();
+                        return transcodeMD5.ToString();
                     }
                 }
                 return null;
