@@ -79,7 +79,7 @@ namespace CyroTro.Helper
         public static long GetHardDiskFreeSpace(string str_HardDiskName)
         {
             // Returns 0 when no drive matches.
-            long freeSpace = new long();
+            long freeSpace = 0;
             //硬盘的剩余空间是通过分区（卷标）来计算的：C:  D:
 
             foreach (System.IO.DriveInfo drive in System.IO.DriveInfo.GetDrives())
