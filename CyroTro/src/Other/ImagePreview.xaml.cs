@@ -135,12 +135,12 @@ namespace CyroTro.Other
                     fs.Close();
                 }
 
-                JObject jsonObj1 = new JObject();
-                jsonObj1.Add("sSaveFileName", fileName);
-                jsonObj1.Add("sPM_GeShi", fileExtension);
+                JObject jsonObj = new JObject();
+                jsonObj.Add("sSaveFileName", fileName);
+                jsonObj.Add("sPM_GeShi", fileExtension);
                 // Sends host message 300 with the saved name and the original extension, then
                 // closes this view.
-                TDManager.Instance.SentMessage(300, JsonConvert.SerializeObject(jsonObj1));
+                TDManager.Instance.SentMessage(300, JsonConvert.SerializeObject(jsonObj));
                 TDHelper.Instance.CloseMdi(this);
             }
 
@@ -187,20 +187,20 @@ namespace CyroTro.Other
                         }
                     }
 
-                    JObject jsonObj1 = new JObject();
-                    jsonObj1.Add("sPostfix", fileExtension);
+                    JObject jsonObj = new JObject();
+                    jsonObj.Add("sPostfix", fileExtension);
                     // The name goes without its extension, which travels in sPostfix. bIsShrink is
                     // "1" for full size and "2" for small.
-                    jsonObj1.Add("sSaveFileName", fileName.Replace(fileExtension,""));
-                    jsonObj1.Add("bIsShrink", "1");
+                    jsonObj.Add("sSaveFileName", fileName.Replace(fileExtension,""));
+                    jsonObj.Add("bIsShrink", "1");
 
-                    JObject jsonObj2 = new JObject();
-                    jsonObj2.Add("sPostfix", fileExtension);
-                    jsonObj2.Add("sSaveFileName", fileName_small.Replace(fileExtension, ""));
-                    jsonObj2.Add("bIsShrink","2");
+                    JObject jsonObj_small = new JObject();
+                    jsonObj_small.Add("sPostfix", fileExtension);
+                    jsonObj_small.Add("sSaveFileName", fileName_small.Replace(fileExtension, ""));
+                    jsonObj_small.Add("bIsShrink","2");
                     // The small copy's message is sent before the full-size one.
-                    TDManager.Instance.SentMessage(Enum.TwMeetingApi.TW_API_USER_SHOW_CAMERA_UPLOAD, JsonConvert.SerializeObject(jsonObj2));
-                    TDManager.Instance.SentMessage(Enum.TwMeetingApi.TW_API_USER_SHOW_CAMERA_UPLOAD, JsonConvert.SerializeObject(jsonObj1));
+                    TDManager.Instance.SentMessage(Enum.TwMeetingApi.TW_API_USER_SHOW_CAMERA_UPLOAD, JsonConvert.SerializeObject(jsonObj_small));
+                    TDManager.Instance.SentMessage(Enum.TwMeetingApi.TW_API_USER_SHOW_CAMERA_UPLOAD, JsonConvert.SerializeObject(jsonObj));
                     TDHelper.Instance.CloseMdi(this);
                 }
                 catch (Exception)
