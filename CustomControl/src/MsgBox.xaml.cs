@@ -8,7 +8,7 @@ namespace CustomControl {
     /// MsgBox
     /// </summary>
     public partial class MsgBox : System.Windows.Window {
-        private nint myHandler;
+        private nint windowHandle;
 
         public MsgBox()
         {
@@ -30,7 +30,7 @@ namespace CustomControl {
                 btnClose.Width = btnClose.Height = 16;
                 btnClose.ContentImage = btnClose.NormalImage = this.FindResource("close_black") as ImageSource;
                 btnConfirm.Foreground = Brushes.Red;
-                btnConfirm.CCButtonContentBackground = Brushes.White; ;
+                btnConfirm.CCButtonContentBackground = Brushes.White;
                 btnConfirm.CCButtonNormalBackground = Brushes.White;
                 btnConfirm.CCButtonDownBackground = new SolidColorBrush(Color.FromRgb(222,225,230));
                 btnConfirm.CCButtonFocusBackground = new SolidColorBrush(Color.FromRgb(222, 225, 230));
@@ -94,14 +94,14 @@ namespace CustomControl {
 
         private void Window_Loaded(object sender, RoutedEventArgs e)
         {
-            myHandler = new System.Windows.Interop.WindowInteropHelper(this).Handle;
-            DataCache.WindowCache.LoadedWindowHandlers.Add(myHandler);
+            windowHandle = new System.Windows.Interop.WindowInteropHelper(this).Handle;
+            DataCache.WindowCache.LoadedWindowHandlers.Add(windowHandle);
 
         }
 
         private void Window_Unloaded(object sender, RoutedEventArgs e)
         {
-            DataCache.WindowCache.LoadedWindowHandlers.Remove(myHandler);
+            DataCache.WindowCache.LoadedWindowHandlers.Remove(windowHandle);
             InfoBox.mbs.Remove(this);
         }
 
