@@ -97,20 +97,20 @@ namespace AppUpdate
 
             updateInfo.MyUpdateImageDirectory = System.AppDomain.CurrentDomain.BaseDirectory + "StoryImages\\";
 
-            var currentPakage = "";
+            var currentPackage = "";
             switch (updateInfo.Language)
             {
                 case "0":
-                    currentPakage = "/AppUpdate;component/cn.xaml";
+                    currentPackage = "/AppUpdate;component/cn.xaml";
                     break;
                 case "1":
-                    currentPakage = "/AppUpdate;component/en.xaml";
+                    currentPackage = "/AppUpdate;component/en.xaml";
                     break;
                 default:
                     break;
             }
 
-            var findDictionary = Current.Resources.MergedDictionaries.FirstOrDefault(d => d.Source.OriginalString.Equals(currentPakage));
+            var findDictionary = Current.Resources.MergedDictionaries.FirstOrDefault(d => d.Source.OriginalString.Equals(currentPackage));
             // Any other Language value keeps the dictionaries as App.xaml merges them.
             if (findDictionary != null)
             {
@@ -129,11 +129,11 @@ namespace AppUpdate
             DirectoryInfo directory = new DirectoryInfo(updateInfo.UpdateImageDirectory);
             // Only top-level files are copied. Subfolders are ignored.
             FileInfo[] fileInfos = directory.GetFiles();
-            foreach (var t in fileInfos)
+            foreach (var file in fileInfos)
             {
                 // BaseDirectory ends with a separator and "StoryImages\\" adds another, so plain
                 // concatenation forms a valid path.
-                t.CopyTo(updateInfo.MyUpdateImageDirectory + t.Name);
+                file.CopyTo(updateInfo.MyUpdateImageDirectory + file.Name);
             }
 
             MainWindow win = new MainWindow(updateInfo);
