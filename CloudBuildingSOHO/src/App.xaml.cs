@@ -107,7 +107,7 @@ namespace CloudBuildingSOHO
 
             try
             {
-                string currentPakage = "";
+                string currentPackage = "";
                 var language = LanguageConfiguration.GetLanguageConfiguration();
                 // With no saved choice, the language follows the installed UI culture. "0" is
                 // Chinese and "1" is everything else, and the choice is saved for the next start.
@@ -115,13 +115,13 @@ namespace CloudBuildingSOHO
                 {
                     if (System.Globalization.CultureInfo.InstalledUICulture.Name.ToLower() == "zh-cn")
                     {
-                        currentPakage = "/CustomResource;component/Language/cn.xaml";
+                        currentPackage = "/CustomResource;component/Language/cn.xaml";
                         Host.language = "0";
                         LanguageConfiguration.ReplaceLanguageConfiguration("0");
                     }
                     else
                     {
-                        currentPakage = "/CustomResource;component/Language/en.xaml";
+                        currentPackage = "/CustomResource;component/Language/en.xaml";
                         Host.language = "1";
                         LanguageConfiguration.ReplaceLanguageConfiguration("1");
                     }
@@ -130,18 +130,18 @@ namespace CloudBuildingSOHO
                 {
                     if (language == "0")
                     {
-                        currentPakage = "/CustomResource;component/Language/cn.xaml";
+                        currentPackage = "/CustomResource;component/Language/cn.xaml";
                         Host.language = "0";
                     }
                     else if (language == "1")
                     {
-                        currentPakage = "/CustomResource;component/Language/en.xaml";
+                        currentPackage = "/CustomResource;component/Language/en.xaml";
                         Host.language = "1";
                     }
                 }
                 // Removing and re-adding moves the chosen dictionary to the end. Later merged
                 // dictionaries win key lookups, so its strings override the other language.
-                ResourceDictionary resource = Application.Current.Resources.MergedDictionaries.FirstOrDefault(d => d.Source.OriginalString.Equals(currentPakage));
+                ResourceDictionary resource = Application.Current.Resources.MergedDictionaries.FirstOrDefault(d => d.Source.OriginalString.Equals(currentPackage));
                 Application.Current.Resources.MergedDictionaries.Remove(resource);
                 Application.Current.Resources.MergedDictionaries.Add(resource);
 
@@ -219,13 +219,13 @@ namespace CloudBuildingSOHO
         static void FixPopupBug()
         {
             // Only when Windows reports right-aligned menu drops: the cached private field is
-            // forced to false so popups open left-aligned. If the field is not found, s is null
-            // and nothing changes.
+            // forced to false so popups open left-aligned. If the field is not found, field is
+            // null and nothing changes.
             if (SystemParameters.MenuDropAlignment)
             {
                 //https://connect.microsoft.com/VisualStudio/feedback/details/317265/detecting-that-a-pc-has-toggled-between-left-to-right-languages-such-as-english-and-right-to-left-such-as-arabic
-                var s = typeof(SystemParameters).GetField("_menuDropAlignment", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);
-                s?.SetValue(null, false);
+                var field = typeof(SystemParameters).GetField("_menuDropAlignment", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);
+                field?.SetValue(null, false);
             }
         }
         /// <summary>
@@ -307,7 +307,7 @@ namespace CloudBuildingSOHO
                     if (process3d.Length == 1)
                     {
                         // MainWindowHandle is zero if that process has no main window yet.
-                        SwitchToThisWindow((IntPtr)process3d[0].MainWindowHandle, true);
+                        SwitchToThisWindow(process3d[0].MainWindowHandle, true);
                         System.Environment.Exit(0);
                     }
                     else
