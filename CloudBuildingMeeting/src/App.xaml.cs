@@ -35,7 +35,7 @@ namespace CloudBuildingMeeting
 
         private void Application_Startup(object sender, System.Windows.StartupEventArgs e)
         {
-            string str;
+            string currentPackage;
             // A stored value of "0" means Chinese and any other stored value means English; only a
             // null result falls back to the installed UI culture, where only "zh-cn" picks
             // Chinese.
@@ -45,30 +45,30 @@ namespace CloudBuildingMeeting
                 language = System.Globalization.CultureInfo.InstalledUICulture.Name;
                 if (language.ToLower() == "zh-cn")
                 {
-                    str = "/CustomResource;component/Language/cn.xaml";
+                    currentPackage = "/CustomResource;component/Language/cn.xaml";
                     Common.Host.language = "0";
                 }
                 else
                 {
-                    str = "/CustomResource;component/Language/en.xaml";
+                    currentPackage = "/CustomResource;component/Language/en.xaml";
                     Common.Host.language = "1";
                 }
             }
             else if (language == "0")
             {
-                str = "/CustomResource;component/Language/cn.xaml";
+                currentPackage = "/CustomResource;component/Language/cn.xaml";
                 Common.Host.language = "0";
             }
             else
             {
-                str = "/CustomResource;component/Language/en.xaml";
+                currentPackage = "/CustomResource;component/Language/en.xaml";
                 Common.Host.language = "1";
             }
             // The chosen dictionary is removed and re-added so it becomes the last merged
             // dictionary; WPF resolves keys from the last merged dictionary first, so its strings
             // win over the other language file. If the path is not already merged, dict is null
             // and both calls receive null.
-            ResourceDictionary dict = Current.Resources.MergedDictionaries.FirstOrDefault(d => d.Source.OriginalString.Equals(str));
+            ResourceDictionary dict = Current.Resources.MergedDictionaries.FirstOrDefault(d => d.Source.OriginalString.Equals(currentPackage));
             Current.Resources.MergedDictionaries.Remove(dict);
             Current.Resources.MergedDictionaries.Add(dict);
 
@@ -168,12 +168,12 @@ namespace CloudBuildingMeeting
                 InfoBox.ClientAuthority = DataCache.CommonDC.Instance.ClientInfo.ClientAuthority;
                 // Touching each Instance forces the cache singletons to be created now, on the UI
                 // thread, before any window uses them.
-                var t1 = DataCache.CommonDC.Instance;
-                var t2 = DataCache.OfficeAreaDC.Instance;
-                var t3 = DataCache.ChatDC.Instance;
-                var t4 = DataCache.AddressBookDC.Instance;
-                var t5 = DataCache.SettingDC.Instance;
-                var t6 = DataCache.OfficeAreaAuthorityDC.Instance;
+                var commonDC = DataCache.CommonDC.Instance;
+                var officeAreaDC = DataCache.OfficeAreaDC.Instance;
+                var chatDC = DataCache.ChatDC.Instance;
+                var addressBookDC = DataCache.AddressBookDC.Instance;
+                var settingDC = DataCache.SettingDC.Instance;
+                var officeAreaAuthorityDC = DataCache.OfficeAreaAuthorityDC.Instance;
                 try
                 {
                     DirectoryInfo dinfo = new DirectoryInfo(Common.AppDataPathHelper.Instance.AppUpdateImage);
@@ -237,9 +237,8 @@ namespace CloudBuildingMeeting
             // change.
             if (SystemParameters.MenuDropAlignment)
             {
-                Type sp = typeof(SystemParameters);
-                FieldInfo prop = sp.GetField("_menuDropAlignment", BindingFlags.NonPublic | BindingFlags.Static);
-                prop?.SetValue(null, false);
+                FieldInfo field = typeof(SystemParameters).GetField("_menuDropAlignment", BindingFlags.NonPublic | BindingFlags.Static);
+                field?.SetValue(null, false);
             }
         }
         /// <summary>
@@ -301,8 +300,8 @@ namespace CloudBuildingMeeting
             // processes named by Common.Host.threeD are killed. Two with exactly one of those
             // processes means a live session exists, and this copy quits. Any other case kills
             // those processes and every other copy of this app.
-            Process[] myProcesses1 = Process.GetProcessesByName(Assembly.GetExecutingAssembly().GetName().Name);
-            if (myProcesses1.Length == 1)
+            Process[] myProcesses = Process.GetProcessesByName(Assembly.GetExecutingAssembly().GetName().Name);
+            if (myProcesses.Length == 1)
             {
                 Process[] proc = Process.GetProcessesByName(Common.Host.threeD);
                 if (proc != null && proc.Length > 0)
@@ -313,7 +312,7 @@ namespace CloudBuildingMeeting
                     }
                 }
             }
-            else if (myProcesses1.Length == 2)
+            else if (myProcesses.Length == 2)
             {
                 Process[] proc = Process.GetProcessesByName(Common.Host.threeD);
                 if (proc != null)
@@ -330,13 +329,13 @@ namespace CloudBuildingMeeting
                         {
                             proc[i].Kill();
                         }
-                        for (int i = myProcesses1.Length - 1; i >= 0; i--)
+                        for (int i = myProcesses.Length - 1; i >= 0; i--)
                         {
                             // The current process is skipped so that only the older copies are
                             // killed.
-                            if (myProcesses1[i].Id != Process.GetCurrentProcess().Id)
+                            if (myProcesses[i].Id != Process.GetCurrentProcess().Id)
                             {
-                                myProcesses1[i].Kill();
+                                myProcesses[i].Kill();
                             }
                         }
                     }
@@ -350,11 +349,11 @@ namespace CloudBuildingMeeting
                 {
                     proc[i].Kill();
                 }
-                for (int i = myProcesses1.Length - 1; i >= 0; i--)
+                for (int i = myProcesses.Length - 1; i >= 0; i--)
                 {
-                    if (myProcesses1[i].Id != Process.GetCurrentProcess().Id)
+                    if (myProcesses[i].Id != Process.GetCurrentProcess().Id)
                     {
-                        myProcesses1[i].Kill();
+                        myProcesses[i].Kill();
                     }
                 }
             }
