@@ -79,55 +79,55 @@ namespace CloudBuildingMeeting
             // This runs before logging is configured, so anything it does is not written to the
             // log files.
             StopMultiRun();
-            log4net.Layout.PatternLayout patternLayout1 = new log4net.Layout.PatternLayout();
-            patternLayout1.ConversionPattern = "%newline%date [%thread]%newline%message%newline";
-            patternLayout1.ActivateOptions();
-            log4net.Appender.RollingFileAppender roller = new log4net.Appender.RollingFileAppender();
-            roller.Name = "logError";
+            log4net.Layout.PatternLayout patternLayoutError = new log4net.Layout.PatternLayout();
+            patternLayoutError.ConversionPattern = "%newline%date [%thread]%newline%message%newline";
+            patternLayoutError.ActivateOptions();
+            log4net.Appender.RollingFileAppender rollerError = new log4net.Appender.RollingFileAppender();
+            rollerError.Name = "logError";
             log4net.Filter.LevelRangeFilter filterError = new log4net.Filter.LevelRangeFilter();
             filterError.LevelMin = log4net.Core.Level.Error;
             filterError.LevelMax = log4net.Core.Level.Error;
-            roller.AddFilter(filterError);
-            roller.DatePattern = "yyyy-MM-dd";
-            roller.File = Common.AppDataPathHelper.Instance.Log + @"\.log";
-            roller.PreserveLogFileNameExtension = true;
-            roller.AppendToFile = true;
-            roller.MaxSizeRollBackups = 100;
+            rollerError.AddFilter(filterError);
+            rollerError.DatePattern = "yyyy-MM-dd";
+            rollerError.File = Common.AppDataPathHelper.Instance.Log + @"\.log";
+            rollerError.PreserveLogFileNameExtension = true;
+            rollerError.AppendToFile = true;
+            rollerError.MaxSizeRollBackups = 100;
             // 1024 * 10 is 10 KB, but with RollingMode.Date the size limit does not trigger
             // rolling; files roll by date only.
-            roller.MaxFileSize = 1024 * 10;
-            roller.RollingStyle = log4net.Appender.RollingFileAppender.RollingMode.Date;
-            roller.LockingModel = new log4net.Appender.FileAppender.MinimalLock();
-            roller.StaticLogFileName = false;
-            roller.Layout = patternLayout1;
-            roller.ActivateOptions();
+            rollerError.MaxFileSize = 1024 * 10;
+            rollerError.RollingStyle = log4net.Appender.RollingFileAppender.RollingMode.Date;
+            rollerError.LockingModel = new log4net.Appender.FileAppender.MinimalLock();
+            rollerError.StaticLogFileName = false;
+            rollerError.Layout = patternLayoutError;
+            rollerError.ActivateOptions();
             // Both appenders write to the same base path. MinimalLock opens the file only per
             // write, which lets the two appenders share it. Each appender's level filter keeps
             // Error and Info entries separate, and StaticLogFileName false with the date pattern
             // yields one file per day.
-            log4net.Config.BasicConfigurator.Configure(roller);
+            log4net.Config.BasicConfigurator.Configure(rollerError);
 
-            log4net.Layout.PatternLayout patternLayout = new log4net.Layout.PatternLayout();
-            patternLayout.ConversionPattern = "%newline%date %newline%message%newline";
-            patternLayout.ActivateOptions();
-            log4net.Appender.RollingFileAppender roller1 = new log4net.Appender.RollingFileAppender();
-            roller1.Name = "logInfo";
+            log4net.Layout.PatternLayout patternLayoutInfo = new log4net.Layout.PatternLayout();
+            patternLayoutInfo.ConversionPattern = "%newline%date %newline%message%newline";
+            patternLayoutInfo.ActivateOptions();
+            log4net.Appender.RollingFileAppender rollerInfo = new log4net.Appender.RollingFileAppender();
+            rollerInfo.Name = "logInfo";
             log4net.Filter.LevelRangeFilter filterInfo = new log4net.Filter.LevelRangeFilter();
             filterInfo.LevelMin = log4net.Core.Level.Info;
             filterInfo.LevelMax = log4net.Core.Level.Info;
-            roller1.AddFilter(filterInfo);
-            roller1.DatePattern = "yyyy-MM-dd";
-            roller1.File = Common.AppDataPathHelper.Instance.Log + @"\.log";
-            roller1.PreserveLogFileNameExtension = true;
-            roller1.AppendToFile = true;
-            roller1.MaxSizeRollBackups = 100;
-            roller1.MaxFileSize = 1024 * 10;
-            roller1.RollingStyle = log4net.Appender.RollingFileAppender.RollingMode.Date;
-            roller1.LockingModel = new log4net.Appender.FileAppender.MinimalLock();
-            roller1.StaticLogFileName = false;
-            roller1.Layout = patternLayout;
-            roller1.ActivateOptions();
-            log4net.Config.BasicConfigurator.Configure(roller1);
+            rollerInfo.AddFilter(filterInfo);
+            rollerInfo.DatePattern = "yyyy-MM-dd";
+            rollerInfo.File = Common.AppDataPathHelper.Instance.Log + @"\.log";
+            rollerInfo.PreserveLogFileNameExtension = true;
+            rollerInfo.AppendToFile = true;
+            rollerInfo.MaxSizeRollBackups = 100;
+            rollerInfo.MaxFileSize = 1024 * 10;
+            rollerInfo.RollingStyle = log4net.Appender.RollingFileAppender.RollingMode.Date;
+            rollerInfo.LockingModel = new log4net.Appender.FileAppender.MinimalLock();
+            rollerInfo.StaticLogFileName = false;
+            rollerInfo.Layout = patternLayoutInfo;
+            rollerInfo.ActivateOptions();
+            log4net.Config.BasicConfigurator.Configure(rollerInfo);
 
             // The dispatcher handler marks UI-thread exceptions as handled, so the app logs them
             // and keeps running. The domain handler can only log; exceptions on other threads
