@@ -20,6 +20,7 @@ using Newtonsoft.Json.Linq;
 using View.Login;
 using System.Media;
 using View.Setting;
+using View.Base;
 
 namespace View.MeetingMain
 {
@@ -143,9 +144,9 @@ namespace View.MeetingMain
                     o.Add("id", selArea.AreaId);
                     o.Add("flag", "");
                     string json = JsonConvert.SerializeObject(o);
-                    PipeHelper.Instance.SendPipeContent(1003, json);
+                    PipeHelper.Instance.SendPipeContent(CapabilityEnum.EnterMeetingOpa, json);
 
-                    PipeHelper.Instance.SendPipeContent(4, "");
+                    PipeHelper.Instance.SendPipeContent((int)PipeCommand.RestoreMainWindow, "");
                 }
                 else
                 {
@@ -160,7 +161,7 @@ namespace View.MeetingMain
                     jo.Add("sMeetingID", selArea.AreaId);
                     jo.Add("bApplyFor", "true");
                     string json = JsonConvert.SerializeObject(jo);
-                    PipeHelper.Instance.SendPipeContent(1046, json);
+                    PipeHelper.Instance.SendPipeContent(CapabilityEnum.EnterMeetingRoomApply, json);
                     // Recorded only after 1046 is sent, so the check above blocks further requests
                     // until something clears this property.
                     OfficeAreaDC.Instance.ApplyEnterMeetingRoom = selArea;
@@ -227,7 +228,7 @@ namespace View.MeetingMain
 
         private void RefreshMettingRoom()
         {
-            PipeHelper.Instance.SendPipeContent(1015, "");
+            PipeHelper.Instance.SendPipeContent(CapabilityEnum.Menu_MeetingRooms, "");
         }
 
         /// <summary>
@@ -671,14 +672,14 @@ namespace View.MeetingMain
             var doublekeyFrame = new LinearDoubleKeyFrame()
             {
                 KeyTime = TimeSpan.FromMilliseconds(100),
-                Value = -(double)this.Height / 3 * 2
+                Value = -this.Height / 3 * 2
             };
             animation.KeyFrames.Add(doublekeyFrame);
 
             var doublekeyFrame2 = new LinearDoubleKeyFrame()
             {
                 KeyTime = TimeSpan.FromMilliseconds(200),
-                Value = -(double)this.Height / 3
+                Value = -this.Height / 3
             };
             animation.KeyFrames.Add(doublekeyFrame2);
 
@@ -728,14 +729,14 @@ namespace View.MeetingMain
             var doublekeyFrame = new LinearDoubleKeyFrame()
             {
                 KeyTime = TimeSpan.FromMilliseconds(100),
-                Value = ((double)bBottom.Height - this.Height) / 3
+                Value = (bBottom.Height - this.Height) / 3
             };
             animation.KeyFrames.Add(doublekeyFrame);
 
             var doublekeyFrame2 = new LinearDoubleKeyFrame()
             {
                 KeyTime = TimeSpan.FromMilliseconds(200),
-                Value = ((double)bBottom.Height - this.Height) / 3 * 2
+                Value = (bBottom.Height - this.Height) / 3 * 2
             };
             animation.KeyFrames.Add(doublekeyFrame2);
 

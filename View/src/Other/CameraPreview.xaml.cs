@@ -162,21 +162,20 @@ namespace View.Other
                 {
                     // Both copies are stretched to square boxes whatever the captured aspect:
                     // 1242×1242 for the full-size copy and 100×100 for the thumbnail.
-                    // originQuality is used as a side length here.
                     int originSize = 1242;
-                    int originQuality = 100;
-                    byte[] oringeByte = File.ReadAllBytes(originImage);
+                    int smallSize = 100;
+                    byte[] originBytes = File.ReadAllBytes(originImage);
                     // Two separate decodes are needed because Compress disposes the bitmap it is
                     // given.
-                    System.Drawing.Bitmap aa = BytesToBitmap(oringeByte);
-                    System.Drawing.Bitmap bb = BytesToBitmap(oringeByte);
-                    using System.Drawing.Bitmap cc = Compress(aa, originSize, originSize);
-                    using System.Drawing.Bitmap cd = Compress(bb, originQuality, originQuality);
+                    System.Drawing.Bitmap origin = BytesToBitmap(originBytes);
+                    System.Drawing.Bitmap originForSmall = BytesToBitmap(originBytes);
+                    using System.Drawing.Bitmap compressed = Compress(origin, originSize, originSize);
+                    using System.Drawing.Bitmap compressedSmall = Compress(originForSmall, smallSize, smallSize);
 
                     // If Compress failed it returned null, and this Save throws, so the failure
                     // message below is shown and nothing is sent.
-                    cc.Save(filePath);
-                    cd.Save(filePath_small);
+                    compressed.Save(filePath);
+                    compressedSmall.Save(filePath_small);
                     // The sSaveFileName values carry the name without the extension. A stem plus
                     // ".jpg" becomes just the stem, and sPostfix carries the extension separately.
                     Newtonsoft.Json.Linq.JObject jo = new Newtonsoft.Json.Linq.JObject();

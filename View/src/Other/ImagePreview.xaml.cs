@@ -198,8 +198,8 @@ namespace View.Other
                     jsonObj2.Add("sSaveFileName", fileName_small.Replace(fileExtension, ""));
                     jsonObj2.Add("bIsShrink","2");
                     // The small copy's message is sent before the full-size one.
-                    PipeHelper.Instance.SendPipeContent(1013, JsonConvert.SerializeObject(jsonObj2));
-                    PipeHelper.Instance.SendPipeContent(1013, JsonConvert.SerializeObject(jsonObj1));
+                    PipeHelper.Instance.SendPipeContent((int)EventClass.ElmentEvents.UpLoadFile, JsonConvert.SerializeObject(jsonObj2));
+                    PipeHelper.Instance.SendPipeContent((int)EventClass.ElmentEvents.UpLoadFile, JsonConvert.SerializeObject(jsonObj1));
                     SettingHelper.Instance.CloseMdi(this);
                 }
                 catch (Exception)

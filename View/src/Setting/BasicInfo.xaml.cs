@@ -35,7 +35,7 @@ namespace View.Setting
             if ((bool?)e.NewValue == true)
             {
                 //吊起查询联系人信息
-                PipeHelper.Instance.SendPipeContent(1006, AddressBookDC.Instance.LoginUser.Id);
+                PipeHelper.Instance.SendPipeContent((int)CS_S4_PE.Proto_CS_GetUserDetailInfoReq, AddressBookDC.Instance.LoginUser.Id);
             }
         }
 

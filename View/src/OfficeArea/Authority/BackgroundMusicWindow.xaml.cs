@@ -385,7 +385,7 @@ namespace View.OfficeArea.Authority
                     jObject.Add("sMusicId", OfficeAreaAuthorityDC.Instance.PlayingSong.SMusicId);
                     jObject.Add("bPalyOrStop", "false");
 
-                    PipeHelper.Instance.SendPipeContent(2008, JsonConvert.SerializeObject(jObject));
+                    PipeHelper.Instance.SendPipeContent((int)PipeHelper.EnumPipeType.PlaySongBySMusicId, JsonConvert.SerializeObject(jObject));
                 }
 
                 //每一首歌曲是未选择的状态

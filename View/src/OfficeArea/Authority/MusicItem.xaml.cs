@@ -27,7 +27,7 @@ namespace View.OfficeArea.Authority
             JObject jo = new JObject();
             jo.Add("sMusicId", r4b.SMusicId);
             jo.Add("bPalyOrStop", "true");
-            PipeHelper.Instance.SendPipeContent(2008, JsonConvert.SerializeObject(jo));
+            PipeHelper.Instance.SendPipeContent((int)PipeHelper.EnumPipeType.PlaySongBySMusicId, JsonConvert.SerializeObject(jo));
         }
 
         /// <summary>
@@ -39,7 +39,7 @@ namespace View.OfficeArea.Authority
             JObject jo = new JObject();
             jo.Add("sMusicId", r4b.SMusicId);
             jo.Add("bPalyOrStop", "false");
-            PipeHelper.Instance.SendPipeContent(2008, JsonConvert.SerializeObject(jo));
+            PipeHelper.Instance.SendPipeContent((int)PipeHelper.EnumPipeType.PlaySongBySMusicId, JsonConvert.SerializeObject(jo));
         }
 
         /// <summary>
