@@ -15,13 +15,13 @@ namespace View.Converter
         {
             // Parameter "0" means the value is a user id to compare with the signed-in user; any
             // other parameter means the value is a boolean flag.
-            var number = parameter.ToString();
-            var award = value.ToString();
-            if (number == "0")
+            var mode = parameter.ToString();
+            var valueText = value.ToString();
+            if (mode == "0")
             {
                 // An empty id or the signed-in user's own id shows the plain go text; any other
                 // user's id needs an application.
-                if (!string.IsNullOrEmpty(award) && award != AddressBookDC.Instance.LoginUser.Id)
+                if (!string.IsNullOrEmpty(valueText) && valueText != AddressBookDC.Instance.LoginUser.Id)
                 {
                     return Application.Current.Resources["applyGo"].ToString();
                 }
@@ -31,7 +31,7 @@ namespace View.Converter
             {
                 // Compared as text, so only a value whose string form is exactly "True" gives the
                 // plain go text.
-                if (award == "True")
+                if (valueText == "True")
                 {
                     return Application.Current.Resources["go"].ToString();
                 }

@@ -20,7 +20,7 @@ namespace View.OfficeArea
         /// <summary>
         /// Seconds left before the request is treated as unanswered.
         /// </summary>
-        int t = 60;
+        int secondsLeft = 60;
         DispatcherTimer dt = new DispatcherTimer();
         public ApplyEnterMeetingRoomWindow()
         {
@@ -53,7 +53,7 @@ namespace View.OfficeArea
         {
             Top = 10d;
             Left = SystemParameters.WorkArea.Width - this.Width - 10d;
-            // One tick per second, so t reaches 0 after 60 ticks.
+            // One tick per second, so secondsLeft reaches 0 after 60 ticks.
             dt.Interval = new TimeSpan(0, 0, 0, 1);
             dt.Tick += Dt_Tick;
             dt.Start();
@@ -61,8 +61,8 @@ namespace View.OfficeArea
 
         private void Dt_Tick(object sender, EventArgs e)
         {
-            t--;
-            if (t == 0)
+            secondsLeft--;
+            if (secondsLeft == 0)
             {
                 // At zero the cancel button is swapped for a confirm button and the timer stops,
                 // so the withdrawal is sent once.
@@ -79,7 +79,7 @@ namespace View.OfficeArea
             }
             else
             {
-                this.txtTimer.Text = t + "S";
+                this.txtTimer.Text = secondsLeft + "S";
             }
         }
 

@@ -43,11 +43,11 @@ namespace View.OfficeArea
             PipeHelper.Instance.SendPipeContent((int)PipeCommand.RestoreMainWindow, "");
 
 
-            JObject js2 = new JObject();
-            js2.Add("id", areaId);
-            js2.Add("flag", "free");
-            string data2 = JsonConvert.SerializeObject(js2);
-            PipeHelper.Instance.SendPipeContent((int)PipeCommand.SetOfficeAreaLock, data2);
+            JObject js = new JObject();
+            js.Add("id", areaId);
+            js.Add("flag", "free");
+            string data = JsonConvert.SerializeObject(js);
+            PipeHelper.Instance.SendPipeContent((int)PipeCommand.SetOfficeAreaLock, data);
             #endregion
         }
 

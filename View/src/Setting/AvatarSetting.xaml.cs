@@ -25,20 +25,20 @@ namespace View.Setting
         private void Grid_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)
         {
             //拍照设置
-            Entity.RECEIVE116 main = new Entity.RECEIVE116()
+            Entity.RECEIVE116 photoRequest = new Entity.RECEIVE116()
             {
                 SIsPortrait = "1"
             };
-            main.TPM_GeShi = new List<string>()
+            photoRequest.TPM_GeShi = new List<string>()
             {
                 ".png",
                 ".jpg"
             };
-            main.NPhotosWidth = 1280;
-            main.NPhotosHegih = 1280;
+            photoRequest.NPhotosWidth = 1280;
+            photoRequest.NPhotosHegih = 1280;
 
             SettingHelper.Instance.CloseMdi(this);
-            CameraPreview window = new CameraPreview(main);
+            CameraPreview window = new CameraPreview(photoRequest);
             SettingHelper.Instance.ShowMdi(window);
         }
 
@@ -49,11 +49,11 @@ namespace View.Setting
         private void Grid_MouseLeftButtonDown_1(object sender, MouseButtonEventArgs e)
         {
             //拍照设置
-            Entity.RECEIVE116 main = new Entity.RECEIVE116();
-            main.SIsPortrait = "1";
-            main.TPM_GeShi = new List<string>() { ".png", ".jpg" };
-            main.NPhotosWidth = 1280;
-            main.NPhotosHegih = 1280;
+            Entity.RECEIVE116 photoRequest = new Entity.RECEIVE116();
+            photoRequest.SIsPortrait = "1";
+            photoRequest.TPM_GeShi = new List<string>() { ".png", ".jpg" };
+            photoRequest.NPhotosWidth = 1280;
+            photoRequest.NPhotosHegih = 1280;
 
             //本地照片
             Microsoft.Win32.OpenFileDialog openFileDialog = new Microsoft.Win32.OpenFileDialog();
@@ -64,7 +64,7 @@ namespace View.Setting
             if (openFileDialog.ShowDialog() == true)
             {
                 SettingHelper.Instance.CloseMdi(this);
-                ImagePreview window = new ImagePreview(openFileDialog.FileName, main);
+                ImagePreview window = new ImagePreview(openFileDialog.FileName, photoRequest);
                 // After a file is picked, every overlay is cleared and the main window is brought
                 // back before the preview is shown; on cancel nothing changes and this page stays
                 // open.
