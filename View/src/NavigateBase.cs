@@ -85,14 +85,14 @@ namespace View {
         }
 
         public virtual Window GetMainWindow() {
-            return mainWindow as Window;
+            return mainWindow;
         }
 
         /// <summary>
         /// Drops the reference without closing the window.
         /// </summary>
         public virtual void ClearnMainWindow() {
-            mainWindow = default(T);
+            mainWindow = null;
         }
 
         public void MinimizeWindow() {

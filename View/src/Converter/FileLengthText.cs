@@ -18,24 +18,24 @@ namespace View.Converter
             }
             else if (number < 1048576d)
             {
-                fileLengthText = (System.Convert.ToDouble(number / 1024d).ToString("0.00")) + "KB";
+                fileLengthText = (number / 1024d).ToString("0.00") + "KB";
             }
             else if (number < 1073741824d)
             {
-                fileLengthText = (System.Convert.ToDouble(number / 1024d / 1024d).ToString("0.00")) + "MB";
+                fileLengthText = (number / 1024d / 1024d).ToString("0.00") + "MB";
             }
             else if (number < 1099511627776d)
             {
-                fileLengthText = (System.Convert.ToDouble(number / 1024d / 1024d / 1024d).ToString("0.00")) + "GB";
+                fileLengthText = (number / 1024d / 1024d / 1024d).ToString("0.00") + "GB";
             }
             else if (number < 1125899906842624d)
             {
-                fileLengthText = (System.Convert.ToDouble(number / 1024d / 1024d / 1024d / 1024d).ToString("0.00")) + "TB";
+                fileLengthText = (number / 1024d / 1024d / 1024d / 1024d).ToString("0.00") + "TB";
             }
             else
             {
                 // Anything from 1024 TB up is shown in PB with no higher unit.
-                fileLengthText = (System.Convert.ToDouble(number / 1024d / 1024d / 1024d / 1024d / 1024d).ToString("0.00")) + "PB";
+                fileLengthText = (number / 1024d / 1024d / 1024d / 1024d / 1024d).ToString("0.00") + "PB";
             }
             return fileLengthText;
         }
