@@ -281,33 +281,33 @@ namespace View.OfficeArea.Authority
                 // "sample_rate=44100".
                 string[] results = output_ffprobe.Split(new String[] { "\r\n" }, StringSplitOptions.None);
 
-                foreach (string s2 in results)
+                foreach (string line in results)
                 {
                     // The order of these checks matters: Contains is a substring test, so the more
                     // specific keys are tested before the looser ones.
-                    if (s2.Contains("format_name"))
+                    if (line.Contains("format_name"))
                     {
-                        format_name = s2.Split('=')[1];
+                        format_name = line.Split('=')[1];
                         continue;
                     }
-                    else if (s2.Contains("duration"))
+                    else if (line.Contains("duration"))
                     {
-                        duration = ConvertTime(s2.Split('=')[1]);
+                        duration = ConvertTime(line.Split('=')[1]);
                         continue;
                     }
-                    else if (s2.Contains("sample_rate"))
+                    else if (line.Contains("sample_rate"))
                     {
-                        sample_rate = Convert.ToInt32(s2.Split('=')[1]);
+                        sample_rate = Convert.ToInt32(line.Split('=')[1]);
                         continue;
                     }
-                    else if (s2.Contains("channels"))
+                    else if (line.Contains("channels"))
                     {
-                        channels = Convert.ToInt32(s2.Split('=')[1]);
+                        channels = Convert.ToInt32(line.Split('=')[1]);
                         continue;
                     }
-                    else if (s2.Contains("bit_rate"))
+                    else if (line.Contains("bit_rate"))
                     {
-                        bit_rate = Convert.ToInt32(s2.Split('=')[1]);
+                        bit_rate = Convert.ToInt32(line.Split('=')[1]);
                         continue;
                     }
                 }
