@@ -124,7 +124,7 @@ namespace View.Other
         }
 
 
-        private void BtnCacel_CBSButtonClick(object sender, RoutedEventArgs e)
+        private void BtnCacel_CCButtonClick(object sender, RoutedEventArgs e)
         {
             // The capture device is released before the control is removed.
             videoPlayer.Close();
@@ -136,7 +136,7 @@ namespace View.Other
             }
         }
 
-        private void BtnConfirm_CBSButtonClick(object sender, RoutedEventArgs e)
+        private void BtnConfirm_CCButtonClick(object sender, RoutedEventArgs e)
         {
             // A temp file exists only after a successful capture, so this blocks Confirm until a
             // photo is taken.
@@ -203,7 +203,7 @@ namespace View.Other
             }
         }
 
-        private void BtnPhotograph_CBSButtonClick(object sender, RoutedEventArgs e)
+        private void BtnPhotograph_CCButtonClick(object sender, RoutedEventArgs e)
         {
             // Tag holds the button state. "0" means live preview, so a click captures. "1" means a
             // frozen photo, so a click resumes for a retake.

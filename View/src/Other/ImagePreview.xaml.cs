@@ -93,7 +93,7 @@ namespace View.Other
             }
         }
 
-        private void BtnConfirm_CBSButtonClick(object sender, RoutedEventArgs e)
+        private void BtnConfirm_CCButtonClick(object sender, RoutedEventArgs e)
         {
             // Normalises separators, because SLocalFileDir may carry forward slashes.
             filePath = filePath.Replace("/", @"\");
@@ -211,7 +211,7 @@ namespace View.Other
             #endregion
         }
 
-        private void BtnCacel_CBSButtonClick(object sender, RoutedEventArgs e)
+        private void BtnCacel_CCButtonClick(object sender, RoutedEventArgs e)
         {
             SettingHelper.Instance.CloseMdi(this);
         }
