@@ -56,7 +56,7 @@ namespace CyroTro.Other
         #endregion
 
         #region 按钮区
-        private unsafe void BtnConfirm_CBSButtonClick(object sender, RoutedEventArgs e)
+        private unsafe void BtnConfirm_CCButtonClick(object sender, RoutedEventArgs e)
         {
             // SelectedValue is the chosen camera name; it is passed as the live-show name, and the
             // two ANSI buffers are freed once the engine call returns.

@@ -223,7 +223,7 @@ namespace DrareRa.Other
         /// <summary>
         /// 取消
         /// </summary>
-        private void BtnCacel_CBSButtonClick(object sender, RoutedEventArgs e)
+        private void BtnCacel_CCButtonClick(object sender, RoutedEventArgs e)
         {
             //停止
             videoPlayer.Close();
@@ -240,7 +240,7 @@ namespace DrareRa.Other
         /// <summary>
         /// 确定
         /// </summary>
-        private void BtnConfirm_CBSButtonClick(object sender, RoutedEventArgs e)
+        private void BtnConfirm_CCButtonClick(object sender, RoutedEventArgs e)
         {
             //统一路径
             filePath = filePath.Replace("/", "\\");
@@ -371,7 +371,7 @@ namespace DrareRa.Other
         /// <summary>
         /// 拍照
         /// </summary>
-        private void BtnPhotograph_CBSButtonClick(object sender, RoutedEventArgs e)
+        private void BtnPhotograph_CCButtonClick(object sender, RoutedEventArgs e)
         {
             //拍照按钮
             CCButton btnPhotograph = sender as CCButton;

@@ -116,7 +116,7 @@ namespace DrareRa.Other
 
         }
 
-        private void BtnConfirm_CBSButtonClick(object sender, RoutedEventArgs e)
+        private void BtnConfirm_CCButtonClick(object sender, RoutedEventArgs e)
         {
             // The screenshot and copies are written with backslash separators.
             filePath = filePath.Replace("/", "\\");
@@ -244,7 +244,7 @@ namespace DrareRa.Other
 
         }
 
-        private void BtnCacel_CBSButtonClick(object sender, RoutedEventArgs e)
+        private void BtnCacel_CCButtonClick(object sender, RoutedEventArgs e)
         {
             TDHelper.Instance.CloseMdi(this);
         }
