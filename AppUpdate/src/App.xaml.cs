@@ -29,55 +29,55 @@ namespace AppUpdate
         {
             #region 全局异常设置
             //错误日志
-            PatternLayout layout1 = new PatternLayout();
+            PatternLayout layoutError = new PatternLayout();
             // Both appenders go to the root logger, each with its own file that it rolls. Each
             // LevelRangeFilter passes exactly one level, so Error and Info entries get different
             // layouts.
-            layout1.ConversionPattern = @"%newline%date [%thread]%newline%message%newline";
-            layout1.ActivateOptions();
-            RollingFileAppender roller1 = new RollingFileAppender();
-            roller1.Name = "logError";
-            LevelRangeFilter filter1 = new LevelRangeFilter();
-            filter1.LevelMin = log4net.Core.Level.Error;
-            filter1.LevelMax = log4net.Core.Level.Error;
-            roller1.AddFilter(filter1);
-            roller1.DatePattern = "yyyy-MM-dd";
-            roller1.File = AppDomain.CurrentDomain.BaseDirectory + "Log\\error.log";
-            roller1.PreserveLogFileNameExtension = true;
-            roller1.AppendToFile = true;
-            roller1.MaxSizeRollBackups = 100;
+            layoutError.ConversionPattern = @"%newline%date [%thread]%newline%message%newline";
+            layoutError.ActivateOptions();
+            RollingFileAppender rollerError = new RollingFileAppender();
+            rollerError.Name = "logError";
+            LevelRangeFilter filterError = new LevelRangeFilter();
+            filterError.LevelMin = log4net.Core.Level.Error;
+            filterError.LevelMax = log4net.Core.Level.Error;
+            rollerError.AddFilter(filterError);
+            rollerError.DatePattern = "yyyy-MM-dd";
+            rollerError.File = AppDomain.CurrentDomain.BaseDirectory + "Log\\error.log";
+            rollerError.PreserveLogFileNameExtension = true;
+            rollerError.AppendToFile = true;
+            rollerError.MaxSizeRollBackups = 100;
             // Each file rolls at 10 KB, and at most 100 backups are kept, about 1 MB in all.
-            roller1.MaxFileSize = 1024 * 10; //10KB
-            roller1.RollingStyle = RollingFileAppender.RollingMode.Size;
+            rollerError.MaxFileSize = 1024 * 10; //10KB
+            rollerError.RollingStyle = RollingFileAppender.RollingMode.Size;
             // MinimalLock opens the file only for each write.
-            roller1.LockingModel = new FileAppender.MinimalLock();
-            roller1.StaticLogFileName = false;
-            roller1.Layout = layout1;
-            roller1.ActivateOptions();
-            log4net.Config.BasicConfigurator.Configure(roller1);
+            rollerError.LockingModel = new FileAppender.MinimalLock();
+            rollerError.StaticLogFileName = false;
+            rollerError.Layout = layoutError;
+            rollerError.ActivateOptions();
+            log4net.Config.BasicConfigurator.Configure(rollerError);
 
             //信息日志
-            PatternLayout layout2 = new PatternLayout();
-            layout2.ConversionPattern = @"%newline%date %newline%message%newline";
-            layout2.ActivateOptions();
-            RollingFileAppender roller2 = new RollingFileAppender();
-            roller2.Name = "logInfo";
-            LevelRangeFilter filter2 = new LevelRangeFilter();
-            filter2.LevelMin = log4net.Core.Level.Info;
-            filter2.LevelMax = log4net.Core.Level.Info;
-            roller2.AddFilter(filter2);
-            roller2.DatePattern = "yyyy-MM-dd";
-            roller2.File = AppDomain.CurrentDomain.BaseDirectory + "Log\\.log";
-            roller2.PreserveLogFileNameExtension = true;
-            roller2.AppendToFile = true;
-            roller2.MaxSizeRollBackups = 100;
-            roller2.MaxFileSize = 1024 * 10; //10KB
-            roller2.RollingStyle = RollingFileAppender.RollingMode.Size;
-            roller2.LockingModel = new FileAppender.MinimalLock();
-            roller2.StaticLogFileName = false;
-            roller2.Layout = layout2;
-            roller2.ActivateOptions();
-            log4net.Config.BasicConfigurator.Configure(roller2);
+            PatternLayout layoutInfo = new PatternLayout();
+            layoutInfo.ConversionPattern = @"%newline%date %newline%message%newline";
+            layoutInfo.ActivateOptions();
+            RollingFileAppender rollerInfo = new RollingFileAppender();
+            rollerInfo.Name = "logInfo";
+            LevelRangeFilter filterInfo = new LevelRangeFilter();
+            filterInfo.LevelMin = log4net.Core.Level.Info;
+            filterInfo.LevelMax = log4net.Core.Level.Info;
+            rollerInfo.AddFilter(filterInfo);
+            rollerInfo.DatePattern = "yyyy-MM-dd";
+            rollerInfo.File = AppDomain.CurrentDomain.BaseDirectory + "Log\\.log";
+            rollerInfo.PreserveLogFileNameExtension = true;
+            rollerInfo.AppendToFile = true;
+            rollerInfo.MaxSizeRollBackups = 100;
+            rollerInfo.MaxFileSize = 1024 * 10; //10KB
+            rollerInfo.RollingStyle = RollingFileAppender.RollingMode.Size;
+            rollerInfo.LockingModel = new FileAppender.MinimalLock();
+            rollerInfo.StaticLogFileName = false;
+            rollerInfo.Layout = layoutInfo;
+            rollerInfo.ActivateOptions();
+            log4net.Config.BasicConfigurator.Configure(rollerInfo);
 
             Current.DispatcherUnhandledException += Current_DispatcherUnhandledException;
             AppDomain.CurrentDomain.UnhandledException += CurrentDomain_UnhandledException;
